@@ -1,0 +1,1 @@
+namespace CodeStage.AntiCheat.ObscuredTypes { public struct ObscuredInt {} }

@@ -1,0 +1,156 @@
+// Stand-in for UnityEngine's player services: Application, Time, Screen, Debug, PlayerPrefs,
+// QualitySettings, AudioListener, SystemInfo and Caching. Not Unity.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+
+	public static class Application
+	{
+		public static string loadedLevelName { get; internal set; } = "";
+		public static int loadedLevel { get; internal set; } = -1;
+		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static bool isPlaying { get { return true; } }
+		public static bool isMobilePlatform { get { return false; } }
+		public static bool runInBackground { get; set; }
+		public static int targetFrameRate { get; set; } = -1;
+		public static int levelCount { get { return Engine.LevelIndex(null) + 1; } }
+
+		public static void LoadLevel(string name) { Engine.RequestLevel(name); }
+		public static void LoadLevel(int index) { Engine.RequestLevel(Engine.LevelName(index)); }
+		public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLevelAsync(name); }
+		public static AsyncOperation LoadLevelAsync(int index) { return Engine.RequestLevelAsync(Engine.LevelName(index)); }
+		public static void Quit() { Engine.QuitRequested = true; Engine.Log("Application.Quit"); }
+		public static void OpenURL(string url) { Engine.Log("OpenURL: " + url); }
+	}
+
+	public static class Time
+	{
+		public static float time { get; internal set; }
+		public static float deltaTime { get; internal set; } = Engine.FrameTime;
+		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float timeScale { get; set; } = 1f;
+		public static int frameCount { get; internal set; }
+		public static float realtimeSinceStartup { get { return time; } }
+		public static float timeSinceLevelLoad { get { return time; } }
+		public static float smoothDeltaTime { get { return deltaTime; } }
+	}
+
+	public struct Resolution
+	{
+		public int width, height, refreshRate;
+	}
+
+	public static class Screen
+	{
+		public static int width { get; private set; } = 1024;
+		public static int height { get; private set; } = 768;
+		public static bool fullScreen { get; set; }
+		public static float dpi { get { return 96; } }
+		public static int sleepTimeout { get; set; }
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
+		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		public static void SetResolution(int w, int h, bool full, int refresh) { SetResolution(w, h, full); }
+	}
+
+	public static class Debug
+	{
+		public static void Log(object message) { Engine.Log(message == null ? "Null" : message.ToString()); }
+		public static void LogWarning(object message) { Log(message); }
+		public static void LogError(object message) { Log(message); }
+		public static void LogException(Exception e) { Engine.LogException(e); }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0) { }
+	}
+
+	/// <summary>Kept in a file in the folder that PLAYERPREFS_DIR names (or Folder, set before first use).</summary>
+	public static class PlayerPrefs
+	{
+		public static string Folder = Environment.GetEnvironmentVariable("PLAYERPREFS_DIR") ??
+			Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "playerprefs");
+		static Dictionary<string, string> values;
+		static string FilePath { get { return Path.Combine(Folder, "playerprefs.txt"); } }
+
+		static Dictionary<string, string> Values
+		{
+			get
+			{
+				if (values != null) return values;
+				values = new Dictionary<string, string>();
+				if (File.Exists(FilePath))
+					foreach (var line in File.ReadAllLines(FilePath))
+					{
+						int tab = line.IndexOf('\t');
+						if (tab > 0) values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
+					}
+				return values;
+			}
+		}
+		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
+		static string Unescape(string s)
+		{
+			var sb = new System.Text.StringBuilder();
+			for (int i = 0; i < s.Length; i++)
+			{
+				if (s[i] != '\\' || i + 1 == s.Length) { sb.Append(s[i]); continue; }
+				char c = s[++i];
+				sb.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
+			}
+			return sb.ToString();
+		}
+
+		/// <summary>Forgets what was read, so the next call reads the file again (a new run of the player).</summary>
+		public static void Reload() { values = null; }
+		public static void Save()
+		{
+			Directory.CreateDirectory(Folder);
+			File.WriteAllLines(FilePath, Values.Select(kv => Escape(kv.Key) + "\t" + Escape(kv.Value)));
+		}
+		static void Set(string key, string value) { Values[key] = value; Save(); }
+
+		public static bool HasKey(string key) { return Values.ContainsKey(key); }
+		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
+		public static void DeleteAll() { Values.Clear(); Save(); }
+		public static void SetString(string key, string value) { Set(key, value); }
+		public static string GetString(string key, string def = "") { return Values.TryGetValue(key, out var v) ? v : def; }
+		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
+		public static int GetInt(string key, int def = 0) { return Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : def; }
+		public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
+		public static float GetFloat(string key, float def = 0)
+		{
+			return Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : def;
+		}
+	}
+
+	public static class QualitySettings
+	{
+		public static readonly string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
+		static int level = 3;
+		public static void SetQualityLevel(int index) { level = index; }
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
+		public static int GetQualityLevel() { return level; }
+	}
+
+	public static class AudioListener
+	{
+		public static float volume = 1f;
+		public static bool pause;
+	}
+
+	public static class SystemInfo
+	{
+		public static string deviceUniqueIdentifier = "host-" + Environment.MachineName;
+		public static string deviceModel { get { return "Host"; } }
+		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+	}
+
+	public static class Caching
+	{
+		public static bool CleanCache() { return true; }
+	}
+}

@@ -1,0 +1,229 @@
+// Stand-in for UnityEngine's immediate-mode GUI: each frame every control an OnGUI draws is
+// recorded (kind, rect, text, enabled), and a click or text given for control N is returned by
+// that control in the next frame. Nothing is rendered. Not Unity.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ImagePosition { ImageLeft, ImageAbove, ImageOnly, TextOnly }
+
+	/// <summary>One control drawn in a frame.</summary>
+	public sealed class GuiControl
+	{
+		public string kind, text;
+		public Rect rect;
+		public bool enabled;
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.#}, {2:0.#}, {3:0.#}, {4:0.#}) \"{5}\"{6}", kind, rect.x, rect.y, rect.width, rect.height, text, enabled ? "" : " disabled");
+		}
+	}
+
+	public class GUIContent
+	{
+		public string text = "", tooltip = "";
+		public Texture image;
+		public GUIContent() { }
+		public GUIContent(string text) { this.text = text; }
+		public GUIContent(Texture image) { this.image = image; }
+		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
+		public static GUIContent none { get { return new GUIContent(); } }
+	}
+
+	public class GUIStyleState
+	{
+		public Texture2D background;
+		public Color textColor = Color.black;
+	}
+
+	public class RectOffset
+	{
+		public int left, right, top, bottom;
+		public RectOffset() { }
+		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+	}
+
+	public class GUIStyle
+	{
+		public string name = "";
+		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), focused = new GUIStyleState();
+		public GUIStyleState onNormal = new GUIStyleState(), onHover = new GUIStyleState(), onActive = new GUIStyleState(), onFocused = new GUIStyleState();
+		public RectOffset padding = new RectOffset(), margin = new RectOffset(), border = new RectOffset(), overflow = new RectOffset();
+		public Font font;
+		public int fontSize;
+		public FontStyle fontStyle;
+		public TextAnchor alignment;
+		public bool wordWrap, richText, stretchWidth, stretchHeight;
+		public float fixedWidth, fixedHeight;
+		public ImagePosition imagePosition;
+		public Vector2 contentOffset;
+		public GUIStyle() { }
+		public GUIStyle(GUIStyle other)
+		{
+			name = other.name; font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment;
+			wordWrap = other.wordWrap; fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
+			normal = Copy(other.normal); hover = Copy(other.hover); active = Copy(other.active); focused = Copy(other.focused);
+			onNormal = Copy(other.onNormal); onHover = Copy(other.onHover); onActive = Copy(other.onActive); onFocused = Copy(other.onFocused);
+		}
+		static GUIStyleState Copy(GUIStyleState s) { return new GUIStyleState { background = s.background, textColor = s.textColor }; }
+		public static implicit operator GUIStyle(string name) { return GUI.skin.GetStyle(name); }
+		public static GUIStyle none { get { return new GUIStyle(); } }
+		public Vector2 CalcSize(GUIContent content) { return new Vector2((content.text ?? "").Length * Mathf.Max(fontSize, 12) * 0.5f, Mathf.Max(fontSize, 12) * 1.2f); }
+	}
+
+	public class GUISkin : Object
+	{
+		public Font font;
+		public GUIStyle box = new GUIStyle { name = "box" }, button = new GUIStyle { name = "button" }, label = new GUIStyle { name = "label" };
+		public GUIStyle textField = new GUIStyle { name = "textfield" }, textArea = new GUIStyle { name = "textarea" }, window = new GUIStyle { name = "window" };
+		public GUIStyle horizontalSlider = new GUIStyle { name = "horizontalslider" }, horizontalSliderThumb = new GUIStyle { name = "horizontalsliderthumb" };
+		public GUIStyle verticalScrollbar = new GUIStyle { name = "verticalscrollbar" }, verticalScrollbarThumb = new GUIStyle { name = "verticalscrollbarthumb" };
+		public GUIStyle horizontalScrollbar = new GUIStyle { name = "horizontalscrollbar" }, toggle = new GUIStyle { name = "toggle" };
+		public GUIStyle[] customStyles = new GUIStyle[0];
+
+		public GUIStyle GetStyle(string styleName)
+		{
+			foreach (var s in new[] { box, button, label, textField, textArea, window, horizontalSlider, horizontalSliderThumb, verticalScrollbar, verticalScrollbarThumb, horizontalScrollbar, toggle })
+				if (string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
+			foreach (var s in customStyles) if (s.name == styleName) return s;
+			return new GUIStyle { name = styleName };
+		}
+	}
+
+	public static class GUI
+	{
+		static GUISkin defaultSkin;
+		static GUISkin current;
+		static List<GuiControl> drawing = new List<GuiControl>();
+		static Dictionary<int, object> pending = new Dictionary<int, object>(), given = new Dictionary<int, object>();
+		static string nextName, focused;
+
+		/// <summary>Every control drawn in the last finished frame, in draw order.</summary>
+		public static List<GuiControl> Controls { get; private set; } = new List<GuiControl>();
+
+		public static GUISkin skin
+		{
+			get { return current ?? (current = defaultSkin ?? (defaultSkin = new GUISkin { name = "Default" })); }
+			set { current = value; }
+		}
+		public static Color color = Color.white, backgroundColor = Color.white, contentColor = Color.white;
+		public static bool enabled = true;
+		public static int depth;
+		public static Matrix4x4 matrix = Matrix4x4.identity;
+		public static string tooltip = "";
+		public static bool changed;
+
+		/// <summary>Console input: control N (of the last frame) is clicked in the next frame.</summary>
+		public static void Click(int n) { pending[n] = true; }
+		/// <summary>Console input: control N returns this text (a slider, this number) in the next frame.</summary>
+		public static void Type(int n, string text) { pending[n] = text; }
+
+		internal static void BeginFrame()
+		{
+			given = pending;
+			pending = new Dictionary<int, object>();
+			drawing = new List<GuiControl>();
+			current = null;
+			enabled = true; color = Color.white; matrix = Matrix4x4.identity; depth = 0;
+		}
+		internal static void EndFrame() { Controls = drawing; }
+
+		static object Record(string kind, Rect rect, string text)
+		{
+			drawing.Add(new GuiControl { kind = kind, rect = rect, text = text ?? "", enabled = enabled });
+			int n = drawing.Count;
+			nextName = null;
+			return enabled && given.TryGetValue(n, out var v) ? v : null;
+		}
+		static string Text(Texture t) { return t == null ? "<no texture>" : "<" + t.name + " " + t.width + "x" + t.height + ">"; }
+		static string Text(GUIContent c) { return c == null ? "" : c.image != null && string.IsNullOrEmpty(c.text) ? Text(c.image) : c.text; }
+
+		public static void Label(Rect r, string text) { Record("Label", r, text); }
+		public static void Label(Rect r, string text, GUIStyle style) { Record("Label", r, text); }
+		public static void Label(Rect r, Texture image) { Record("Label", r, Text(image)); }
+		public static void Label(Rect r, Texture image, GUIStyle style) { Record("Label", r, Text(image)); }
+		public static void Label(Rect r, GUIContent content) { Record("Label", r, Text(content)); }
+		public static void Label(Rect r, GUIContent content, GUIStyle style) { Record("Label", r, Text(content)); }
+		public static void Box(Rect r, string text) { Record("Box", r, text); }
+		public static void Box(Rect r, string text, GUIStyle style) { Record("Box", r, text); }
+		public static void Box(Rect r, Texture image) { Record("Box", r, Text(image)); }
+		public static void Box(Rect r, Texture image, GUIStyle style) { Record("Box", r, Text(image)); }
+		public static void Box(Rect r, GUIContent content) { Record("Box", r, Text(content)); }
+		public static void Box(Rect r, GUIContent content, GUIStyle style) { Record("Box", r, Text(content)); }
+		public static bool Button(Rect r, string text) { return Record("Button", r, text) is bool; }
+		public static bool Button(Rect r, string text, GUIStyle style) { return Button(r, text); }
+		public static bool Button(Rect r, Texture image) { return Button(r, Text(image)); }
+		public static bool Button(Rect r, Texture image, GUIStyle style) { return Button(r, Text(image)); }
+		public static bool Button(Rect r, GUIContent content) { return Button(r, Text(content)); }
+		public static bool Button(Rect r, GUIContent content, GUIStyle style) { return Button(r, Text(content)); }
+		public static bool RepeatButton(Rect r, string text) { return Button(r, text); }
+		public static bool Toggle(Rect r, bool value, string text) { return Record("Toggle", r, text) is bool ? !value : value; }
+
+		public static string TextField(Rect r, string text) { return TextField(r, text, -1); }
+		public static string TextField(Rect r, string text, int maxLength)
+		{
+			string name = nextName;
+			if (Record("TextField", r, text) is string typed)
+			{
+				text = maxLength >= 0 && typed.Length > maxLength ? typed.Substring(0, maxLength) : typed;
+				focused = name;
+			}
+			return text;
+		}
+		public static string TextField(Rect r, string text, GUIStyle style) { return TextField(r, text, -1); }
+		public static string TextField(Rect r, string text, int maxLength, GUIStyle style) { return TextField(r, text, maxLength); }
+		public static string PasswordField(Rect r, string text, char mask) { return TextField(r, text, -1); }
+		public static string PasswordField(Rect r, string text, char mask, int maxLength) { return TextField(r, text, maxLength); }
+
+		public static float HorizontalSlider(Rect r, float value, float left, float right)
+		{
+			var v = Record("HorizontalSlider", r, value.ToString(CultureInfo.InvariantCulture));
+			if (v is string s && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var f)) return Mathf.Clamp(f, Mathf.Min(left, right), Mathf.Max(left, right));
+			return value;
+		}
+		public static float HorizontalSlider(Rect r, float value, float left, float right, GUIStyle slider, GUIStyle thumb) { return HorizontalSlider(r, value, left, right); }
+
+		public static void DrawTexture(Rect r, Texture image) { Record("Texture", r, Text(image)); }
+		public static void DrawTexture(Rect r, Texture image, ScaleMode mode) { DrawTexture(r, image); }
+		public static void DrawTexture(Rect r, Texture image, ScaleMode mode, bool alphaBlend) { DrawTexture(r, image); }
+		public static void DrawTexture(Rect r, Texture image, ScaleMode mode, bool alphaBlend, float aspect) { DrawTexture(r, image); }
+
+		public static Vector2 BeginScrollView(Rect r, Vector2 scroll, Rect view) { Record("ScrollView", r, ""); return scroll; }
+		public static Vector2 BeginScrollView(Rect r, Vector2 scroll, Rect view, bool alwaysH, bool alwaysV) { return BeginScrollView(r, scroll, view); }
+		public static Vector2 BeginScrollView(Rect r, Vector2 scroll, Rect view, GUIStyle h, GUIStyle v) { return BeginScrollView(r, scroll, view); }
+		public static void EndScrollView() { }
+		public static void BeginGroup(Rect r) { }
+		public static void EndGroup() { }
+
+		public static void SetNextControlName(string name) { nextName = name; }
+		public static string GetNameOfFocusedControl() { return focused ?? ""; }
+		public static void FocusControl(string name) { focused = name; }
+	}
+
+	public static class GUILayout
+	{
+		public static void Label(string text, params GUILayoutOption[] options) { GUI.Label(new Rect(0, 0, 0, 0), text); }
+		public static void Label(Texture image, params GUILayoutOption[] options) { GUI.Label(new Rect(0, 0, 0, 0), image); }
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Button(new Rect(0, 0, 0, 0), text); }
+		public static GUILayoutOption Width(float w) { return new GUILayoutOption(); }
+		public static GUILayoutOption Height(float h) { return new GUILayoutOption(); }
+	}
+	public sealed class GUILayoutOption { }
+
+	public static class GUIUtility
+	{
+		public static int hotControl, keyboardControl;
+		/// <summary>Turns GUI.matrix by the angle around the pivot, as Unity does.</summary>
+		public static void RotateAroundPivot(float angle, Vector2 pivot)
+		{
+			var p = new Vector3(pivot.x, pivot.y, 0);
+			GUI.matrix = Matrix4x4.TRS(p, Quaternion.Euler(0, 0, angle), Vector3.one) * Matrix4x4.TRS(-p, Quaternion.identity, Vector3.one) * GUI.matrix;
+		}
+		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivot) { }
+	}
+}

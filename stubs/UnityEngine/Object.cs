@@ -1,0 +1,401 @@
+// Stand-in for UnityEngine's object model (Object, GameObject, Component, Behaviour,
+// MonoBehaviour, Transform): plain C# objects driven by Engine's frame loop. Not Unity.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		static int nextId = 1;
+		readonly int id = nextId++;
+		internal bool destroyed;
+		string objName = "";
+
+		public virtual string name { get { return objName; } set { objName = value; } }
+		public HideFlags hideFlags { get; set; }
+		public int GetInstanceID() { return id; }
+		public override string ToString() { return name + " (" + GetType().Name + ")"; }
+		public override bool Equals(object o) { return (o == null && destroyed) || ReferenceEquals(this, o); }
+		public override int GetHashCode() { return id; }
+
+		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+		public static bool operator ==(Object a, Object b) { return IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b); }
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public static implicit operator bool(Object o) { return !IsNull(o); }
+
+		public static void Destroy(Object obj) { Destroy(obj, 0f); }
+		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.Destroy(obj, t); }
+		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
+		public static void DontDestroyOnLoad(Object obj)
+		{
+			var go = obj as GameObject ?? (obj as Component)?.gameObject;
+			if (go != null) go.transform.root.gameObject.keep = true;
+		}
+
+		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
+
+		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			return Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
+				.Where(c => type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)).Cast<Object>().ToArray();
+		}
+		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
+	}
+
+	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum Space { World, Self }
+
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		internal bool activeSelfFlag = true, keep, isPrefab;
+		public string tag = "Untagged";
+		public int layer;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name, params Type[] components)
+		{
+			this.name = name;
+			isPrefab = Engine.buildingPrefab;
+			if (!isPrefab) Engine.Objects.Add(this);
+			AddComponentInternal(typeof(Transform));
+			foreach (var t in components) AddComponent(t);
+		}
+
+		public GameObject gameObject { get { return this; } }
+		public Transform transform { get { return (Transform)components[0]; } }
+		public bool activeSelf { get { return activeSelfFlag; } }
+		public bool activeInHierarchy
+		{
+			get { return activeSelfFlag && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+		}
+		[Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public bool isStatic { get; set; }
+
+		public void SetActive(bool value)
+		{
+			if (activeSelfFlag == value) return;
+			var before = Engine.ActiveBehaviours(this);
+			activeSelfFlag = value;
+			Engine.ActivationChanged(this, before);
+		}
+		public void SetActiveRecursively(bool state)
+		{
+			var before = Engine.ActiveBehaviours(this);
+			foreach (var t in transform.AllInTree()) t.gameObject.activeSelfFlag = state;
+			Engine.ActivationChanged(this, before);
+		}
+
+		public bool CompareTag(string t) { return tag == t; }
+
+		internal Component AddComponentInternal(Type type)
+		{
+			var c = (Component)Activator.CreateInstance(type, true);
+			c.go = this;
+			components.Add(c);
+			return c;
+		}
+		public Component AddComponent(Type type)
+		{
+			var c = AddComponentInternal(type);
+			Engine.Added(c);
+			return c;
+		}
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
+
+		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
+		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
+		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
+		public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
+		public T[] GetComponents<T>() where T : Component { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
+		public Component GetComponentInChildren(Type type)
+		{
+			return transform.AllInTree().Where(t => t.gameObject.activeInHierarchy).Select(t => t.gameObject.GetComponent(type)).FirstOrDefault(c => c != null);
+		}
+		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
+		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+		{
+			return transform.AllInTree().Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
+		}
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		{
+			return transform.AllInTree().Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.GetComponents(type)).ToArray();
+		}
+
+		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
+		public void SendMessage(string method, object value, SendMessageOptions options)
+		{
+			Engine.Send(this, method, value, options == SendMessageOptions.RequireReceiver);
+		}
+		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			foreach (var t in transform.AllInTree().ToList()) if (t.gameObject.activeInHierarchy) Engine.Send(t.gameObject, method, value, false);
+		}
+		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			for (var t = transform; t != null; t = t.parent) Engine.Send(t.gameObject, method, value, false);
+		}
+
+		public static GameObject Find(string name)
+		{
+			if (name.Contains("/"))
+			{
+				var parts = name.Trim('/').Split('/');
+				foreach (var g in Engine.Objects.ToList())
+					if (g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy)
+					{
+						var t = parts.Length == 1 ? g.transform : g.transform.Find(string.Join("/", parts.Skip(1)));
+						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+					}
+				return null;
+			}
+			return Engine.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		}
+		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+		public static GameObject FindGameObjectWithTag(string tag) { return Engine.Objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
+		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.Objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
+
+		// Unity 4 shortcut properties
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
+		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
+	}
+
+	public class Component : Object
+	{
+		internal GameObject go;
+		public GameObject gameObject { get { return go; } }
+		public Transform transform { get { return go.transform; } }
+		public override string name { get { return go.name; } set { go.name = value; } }
+		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public bool CompareTag(string t) { return go.tag == t; }
+
+		public Component GetComponent(Type type) { return go.GetComponent(type); }
+		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
+		public Component GetComponent(string type) { return go.GetComponent(type); }
+		public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
+		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
+		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
+		public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
+		public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return go.GetComponentsInChildren<T>(includeInactive); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return go.GetComponentsInChildren(type, includeInactive); }
+
+		public void SendMessage(string method) { go.SendMessage(method); }
+		public void SendMessage(string method, object value) { go.SendMessage(method, value); }
+		public void SendMessage(string method, object value, SendMessageOptions options) { go.SendMessage(method, value, options); }
+		public void SendMessage(string method, SendMessageOptions options) { go.SendMessage(method, options); }
+		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(method, value, options); }
+		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessageUpwards(method, value, options); }
+
+		public Rigidbody rigidbody { get { return go.rigidbody; } }
+		public Collider collider { get { return go.collider; } }
+		public Renderer renderer { get { return go.renderer; } }
+		public AudioSource audio { get { return go.audio; } }
+		public Animation animation { get { return go.animation; } }
+		public Camera camera { get { return go.camera; } }
+		public NetworkView networkView { get { return go.networkView; } }
+		public ParticleSystem particleSystem { get { return go.particleSystem; } }
+		public ParticleEmitter particleEmitter { get { return go.particleEmitter; } }
+	}
+
+	public class Behaviour : Component
+	{
+		bool enabledFlag = true;
+		public bool enabled
+		{
+			get { return enabledFlag; }
+			set
+			{
+				if (enabledFlag == value) return;
+				bool was = isActiveAndEnabled;
+				enabledFlag = value;
+				Engine.EnabledChanged(this, was);
+			}
+		}
+		public bool isActiveAndEnabled { get { return enabledFlag && !destroyed && go.activeInHierarchy; } }
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, started;
+		public bool useGUILayout = true;
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			var m = Engine.FindMethod(GetType(), methodName);
+			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+			var it = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
+			return Engine.StartCoroutine(this, it, methodName);
+		}
+		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
+		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
+		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
+		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
+
+		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
+		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
+		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
+
+		public static void print(object message) { Debug.Log(message); }
+	}
+
+	public sealed class Coroutine
+	{
+		internal IEnumerator routine;
+		internal string method;
+		internal MonoBehaviour owner;
+		internal object waitingFor;
+		internal bool done;
+		internal float resumeAt;
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string method) { this.owner = owner; this.routine = routine; this.method = method; }
+	}
+
+	public class YieldInstruction { }
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+	public class Transform : Component, IEnumerable
+	{
+		Transform parentT;
+		internal readonly List<Transform> children = new List<Transform>();
+		public Vector3 localPosition;
+		public Quaternion localRotation = Quaternion.identity;
+		public Vector3 localScale = Vector3.one;
+
+		public Transform parent
+		{
+			get { return parentT; }
+			set { SetParent(value, true); }
+		}
+		public void SetParent(Transform p) { SetParent(p, true); }
+		public void SetParent(Transform p, bool worldPositionStays)
+		{
+			Vector3 pos = position; Quaternion rot = rotation;
+			var before = Engine.ActiveBehaviours(gameObject);
+			if (parentT != null) parentT.children.Remove(this);
+			parentT = p;
+			if (p != null) p.children.Add(this);
+			if (worldPositionStays) { position = pos; rotation = rot; }
+			Engine.ActivationChanged(gameObject, before);
+		}
+		internal void SetParentRaw(Transform p) { parentT = p; p.children.Add(this); }
+		public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int i) { return children[i]; }
+		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+		public void DetachChildren() { foreach (var c in children.ToList()) c.parent = null; }
+		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
+		internal IEnumerable<Transform> AllInTree()
+		{
+			yield return this;
+			foreach (var c in children.ToList()) foreach (var d in c.AllInTree()) yield return d;
+		}
+		public Transform Find(string path)
+		{
+			Transform t = this;
+			foreach (var part in path.Split('/'))
+			{
+				t = t.children.FirstOrDefault(c => c.name == part);
+				if (t == null) return null;
+			}
+			return t;
+		}
+		public Transform FindChild(string path) { return Find(path); }
+
+		public Matrix4x4 localToWorldMatrix
+		{
+			get
+			{
+				var m = Matrix4x4.TRS(localPosition, localRotation, localScale);
+				return parentT == null ? m : parentT.localToWorldMatrix * m;
+			}
+		}
+		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
+		public Vector3 position
+		{
+			get { return parentT == null ? localPosition : parentT.localToWorldMatrix.MultiplyPoint3x4(localPosition); }
+			set { localPosition = parentT == null ? value : parentT.worldToLocalMatrix.MultiplyPoint3x4(value); }
+		}
+		public Quaternion rotation
+		{
+			get { return parentT == null ? localRotation : parentT.rotation * localRotation; }
+			set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
+		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+		public Vector3 lossyScale
+		{
+			get { var s = localScale; return parentT == null ? s : Vector3.Scale(parentT.lossyScale, s); }
+		}
+		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
+
+		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
+		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
+		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+
+		public void Translate(Vector3 v) { Translate(v, Space.Self); }
+		public void Translate(Vector3 v, Space space) { position += space == Space.Self ? TransformDirection(v) : v; }
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
+		public void Rotate(Vector3 euler, Space space)
+		{
+			var q = Quaternion.Euler(euler);
+			if (space == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
+		}
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
+		public void RotateAround(Vector3 point, Vector3 axis, float angle)
+		{
+			var q = Quaternion.AngleAxis(angle, axis);
+			position = point + q * (position - point);
+			rotation = q * rotation;
+		}
+		public void LookAt(Transform target) { LookAt(target.position); }
+		public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
+		public void LookAt(Vector3 target, Vector3 up)
+		{
+			var d = target - position;
+			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, up);
+		}
+	}
+
+	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Method)] public sealed class RPC : Attribute { }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+}
