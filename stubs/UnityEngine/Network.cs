@@ -1,4 +1,226 @@
+// Stand-in for Unity's legacy networking (Network, MasterServer, NetworkView and their value
+// types). The other side (master server and game server) is whatever Network.Backend holds;
+// with none, host lists are empty and connecting fails. Not Unity.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine
 {
-	public class NetworkView : Behaviour { }
+	public enum RPCMode { Server, Others = 1, OthersBuffered = 5, All = 2, AllBuffered = 6 }
+	public enum NetworkDisconnection { LostConnection = 20, Disconnected = 19 }
+	public enum NetworkConnectionError
+	{
+		NoError = 0, RSAPublicKeyMismatch = 21, InvalidPassword = 23, ConnectionFailed = 15, TooManyConnectedPlayers = 18,
+		ConnectionBanned = 22, AlreadyConnectedToServer = 16, AlreadyConnectedToAnotherServer = -1, CreateSocketOrThreadFailure = -2,
+		IncorrectParameters = -3, EmptyConnectTarget = -4, InternalDirectConnectFailed = -5, NATTargetNotConnected = 69,
+		NATTargetConnectionLost = 71, NATPunchthroughFailed = 73
+	}
+	public enum MasterServerEvent { RegistrationFailedGameName, RegistrationFailedGameType, RegistrationFailedNoServer, RegistrationSucceeded, HostListReceived }
+	public enum NetworkPeerType { Disconnected, Server, Client, Connecting }
+	public enum NetworkStateSynchronization { Off, ReliableDeltaCompressed, Unreliable }
+
+	public struct NetworkPlayer
+	{
+		internal int index;
+		public NetworkPlayer(int index) { this.index = index; }
+		public string ipAddress { get { return "127.0.0.1"; } }
+		public int port { get { return 25000 + index; } }
+		public string externalIP { get { return ipAddress; } }
+		public string guid { get { return index.ToString(); } }
+		public static bool operator ==(NetworkPlayer a, NetworkPlayer b) { return a.index == b.index; }
+		public static bool operator !=(NetworkPlayer a, NetworkPlayer b) { return a.index != b.index; }
+		public override bool Equals(object o) { return o is NetworkPlayer p && p.index == index; }
+		public override int GetHashCode() { return index; }
+		public override string ToString() { return index.ToString(); }
+	}
+
+	public struct NetworkViewID
+	{
+		internal int id;
+		internal int ownerIndex;
+		public NetworkViewID(int id, NetworkPlayer owner) { this.id = id; ownerIndex = owner.index; }
+		public static NetworkViewID unassigned { get { return new NetworkViewID(); } }
+		public bool isMine { get { return ownerIndex == Network.player.index; } }
+		public NetworkPlayer owner { get { return new NetworkPlayer(ownerIndex); } }
+		public static bool operator ==(NetworkViewID a, NetworkViewID b) { return a.id == b.id; }
+		public static bool operator !=(NetworkViewID a, NetworkViewID b) { return a.id != b.id; }
+		public override bool Equals(object o) { return o is NetworkViewID v && v.id == id; }
+		public override int GetHashCode() { return id; }
+		public override string ToString() { return "AllocatedID: " + id; }
+	}
+
+	public struct NetworkMessageInfo
+	{
+		public double timestamp { get; internal set; }
+		public NetworkPlayer sender { get; internal set; }
+		public NetworkView networkView { get; internal set; }
+	}
+
+	public class HostData
+	{
+		public bool useNat;
+		public string gameType = "", gameName = "", comment = "", guid = "";
+		public int connectedPlayers, playerLimit, port;
+		public string[] ip = new string[0];
+		public bool passwordProtected;
+	}
+
+	public class NetworkView : Behaviour
+	{
+		public NetworkViewID viewID;
+		public Component observed;
+		public NetworkStateSynchronization stateSynchronization = NetworkStateSynchronization.ReliableDeltaCompressed;
+		public int group;
+		public bool isMine { get { return viewID.isMine; } }
+		public NetworkPlayer owner { get { return viewID.owner; } }
+
+		public void RPC(string name, RPCMode mode, params object[] args) { Network.SendRPC(this, name, mode, args); }
+		public void RPC(string name, NetworkPlayer target, params object[] args) { Network.SendRPC(this, name, target, args); }
+		public static NetworkView Find(NetworkViewID id)
+		{
+			return Engine.Objects.SelectMany(g => g.components).OfType<NetworkView>().FirstOrDefault(v => !v.destroyed && v.viewID == id);
+		}
+	}
+
+	/// <summary>The other side of the legacy networking: the master server and the game server.</summary>
+	public interface INetworkBackend
+	{
+		HostData[] HostList(string gameType);
+		NetworkConnectionError Connect(string ip, int port, string password, out int playerIndex);
+		void Disconnect();
+		void RPC(NetworkView view, string name, RPCMode mode, NetworkPlayer? target, object[] args);
+		void Instantiated(Object prefab, NetworkView view, Vector3 position, Quaternion rotation, int group);
+		void RemoveRPCs(NetworkPlayer player);
+		void DestroyPlayerObjects(NetworkPlayer player);
+		void CloseConnection(NetworkPlayer target);
+		int Ping(NetworkPlayer player);
+	}
+
+	public static class Network
+	{
+		public static INetworkBackend Backend;
+		static int nextViewId = 1;
+		public static NetworkPlayer player { get; internal set; }
+		public static NetworkPeerType peerType { get; internal set; }
+		public static bool isClient { get { return peerType == NetworkPeerType.Client; } }
+		public static bool isServer { get { return peerType == NetworkPeerType.Server; } }
+		public static NetworkPlayer[] connections { get { return peerType == NetworkPeerType.Client ? new[] { new NetworkPlayer(0) } : new NetworkPlayer[0]; } }
+		public static string natFacilitatorIP = "127.0.0.1";
+		public static int natFacilitatorPort = 50005;
+		public static float sendRate = 15;
+		public static bool isMessageQueueRunning = true;
+		public static double time { get { return Time.time; } }
+
+		public static NetworkConnectionError Connect(HostData host) { return Connect(host, ""); }
+		public static NetworkConnectionError Connect(HostData host, string password)
+		{
+			return Connect(host.ip.FirstOrDefault() ?? "", host.port, password);
+		}
+		public static NetworkConnectionError Connect(string ip, int port) { return Connect(ip, port, ""); }
+		public static NetworkConnectionError Connect(string ip, int port, string password)
+		{
+			if (Backend == null) return NetworkConnectionError.ConnectionFailed;
+			peerType = NetworkPeerType.Connecting;
+			var error = Backend.Connect(ip, port, password ?? "", out int index);
+			if (error != NetworkConnectionError.NoError) { peerType = NetworkPeerType.Disconnected; Engine.Broadcast("OnFailedToConnect", error); }
+			return error;
+		}
+
+		/// <summary>Called by the backend once a connection is accepted: this player's index and OnConnectedToServer.</summary>
+		public static void Connected(int playerIndex)
+		{
+			player = new NetworkPlayer(playerIndex);
+			peerType = NetworkPeerType.Client;
+			Engine.Broadcast("OnConnectedToServer");
+		}
+		/// <summary>Called by the backend when the connection ends.</summary>
+		public static void Disconnected(NetworkDisconnection why)
+		{
+			if (peerType == NetworkPeerType.Disconnected) return;
+			peerType = NetworkPeerType.Disconnected;
+			Engine.Broadcast("OnDisconnectedFromServer", why);
+		}
+
+		public static NetworkConnectionError InitializeServer(int connections, int port, bool useNat) { return NetworkConnectionError.CreateSocketOrThreadFailure; }
+		public static bool HavePublicAddress() { return false; }
+		public static NetworkViewID AllocateViewID() { return new NetworkViewID(nextViewId++ + player.index * 100000, player); }
+
+		public static Object Instantiate(Object prefab, Vector3 position, Quaternion rotation, int group)
+		{
+			var copy = Object.Instantiate(prefab, position, rotation);
+			var go = copy as GameObject ?? ((Component)copy).gameObject;
+			var view = go.GetComponent<NetworkView>();
+			if (view != null)
+			{
+				view.viewID = AllocateViewID();
+				view.group = group;
+			}
+			Backend?.Instantiated(prefab, view, position, rotation, group);
+			return copy;
+		}
+
+		internal static void SendRPC(NetworkView view, string name, RPCMode mode, object[] args)
+		{
+			if (mode == RPCMode.All || mode == RPCMode.AllBuffered) Deliver(view, name, args, player);
+			Backend?.RPC(view, name, mode, null, args);
+		}
+		internal static void SendRPC(NetworkView view, string name, NetworkPlayer target, object[] args)
+		{
+			if (target == player) Deliver(view, name, args, player);
+			else Backend?.RPC(view, name, RPCMode.Others, target, args);
+		}
+
+		/// <summary>Runs the [RPC] method of that name on the view's object, filling a trailing NetworkMessageInfo.</summary>
+		public static void Deliver(NetworkView view, string name, object[] args, NetworkPlayer sender)
+		{
+			if (!view) return;
+			foreach (var mb in view.gameObject.components.OfType<MonoBehaviour>().ToList())
+			{
+				var m = Engine.FindMethod(mb.GetType(), name);
+				if (m == null || m.GetCustomAttributes(typeof(RPC), true).Length == 0) continue;
+				var ps = m.GetParameters();
+				var a = args.ToList();
+				if (ps.Length == a.Count + 1 && ps[ps.Length - 1].ParameterType == typeof(NetworkMessageInfo))
+					a.Add(new NetworkMessageInfo { sender = sender, networkView = view, timestamp = Time.time });
+				Engine.Call(mb, name, a.ToArray());
+				return;
+			}
+			Engine.Log("RPC call failed because the function '" + name + "' does not exist in any script attached to '" + view.name + "'");
+		}
+
+		public static void CloseConnection(NetworkPlayer target, bool sendDisconnectionNotification) { Backend?.CloseConnection(target); }
+		public static void Disconnect() { Disconnect(200); }
+		public static void Disconnect(int timeout)
+		{
+			Backend?.Disconnect();
+			Disconnected(NetworkDisconnection.Disconnected);
+		}
+		public static void RemoveRPCs(NetworkPlayer p) { Backend?.RemoveRPCs(p); }
+		public static void RemoveRPCs(NetworkViewID id) { }
+		public static void DestroyPlayerObjects(NetworkPlayer p) { Backend?.DestroyPlayerObjects(p); }
+		public static void Destroy(NetworkViewID id) { var v = NetworkView.Find(id); if (v) Object.Destroy(v.gameObject); }
+		public static void Destroy(GameObject go) { Object.Destroy(go); }
+		public static int GetAveragePing(NetworkPlayer p) { return Backend?.Ping(p) ?? -1; }
+		public static int GetLastPing(NetworkPlayer p) { return GetAveragePing(p); }
+	}
+
+	public static class MasterServer
+	{
+		public static string ipAddress = "127.0.0.1";
+		public static int port = 23466;
+		public static int updateRate;
+		public static bool dedicatedServer;
+		static HostData[] hosts = new HostData[0];
+
+		public static void RequestHostList(string gameType)
+		{
+			hosts = Network.Backend?.HostList(gameType) ?? new HostData[0];
+			if (hosts.Length > 0) Engine.Broadcast("OnMasterServerEvent", MasterServerEvent.HostListReceived);
+		}
+		public static HostData[] PollHostList() { return hosts; }
+		public static void ClearHostList() { hosts = new HostData[0]; }
+		public static void RegisterHost(string gameType, string gameName, string comment = "") { }
+		public static void UnregisterHost() { }
+	}
 }
