@@ -20,7 +20,7 @@ namespace UnityEngine
 		public bool enabled;
 		public override string ToString()
 		{
-			return string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.#}, {2:0.#}, {3:0.#}, {4:0.#}) \"{5}\"{6}", kind, rect.x, rect.y, rect.width, rect.height, text, enabled ? "" : " disabled");
+			return string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.#}, {2:0.#}, {3:0.#}, {4:0.#}) \"{5}\"{6}", kind, rect.x, rect.y, rect.width, rect.height, text.Replace("\n", "\\n"), enabled ? "" : " disabled");
 		}
 	}
 
