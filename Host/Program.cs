@@ -23,7 +23,7 @@ public static class Program
 	/// <summary>Registers the levels and loads the first one, as the player does at launch.</summary>
 	public static void Start()
 	{
-		Engine.QuitRequested = false;
+		Engine.Reset();
 		Scenes.Register();
 		Engine.LoadLevel("Splash");
 	}

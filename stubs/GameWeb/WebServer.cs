@@ -66,7 +66,6 @@ namespace GameWeb
             var done = new ManualResetEventSlim();
             Console.CancelKeyPress += (o, e) => { e.Cancel = true; done.Set(); };
             AppDomain.CurrentDomain.ProcessExit += (o, e) => done.Set();
-            new Thread(() => { try { while (Console.In.ReadLine() != null) { } } catch { } done.Set(); }) { IsBackground = true }.Start();
             done.Wait();
             server.Stop();
         }

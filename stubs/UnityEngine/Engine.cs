@@ -37,6 +37,17 @@ namespace UnityEngine
 
 		public static void Log(string line) { Output(line); }
 
+		/// <summary>Forgets every object, level, coroutine and timer, as a fresh start of the player.</summary>
+		public static void Reset()
+		{
+			foreach (var g in Objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
+			Objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pendingAwake.Clear(); levels.Clear();
+			pendingLevel = null; pendingAsync = null; QuitRequested = false;
+			Time.time = 0; Time.frameCount = 0;
+			Application.loadedLevelName = ""; Application.loadedLevel = -1;
+			PlayerPrefs.Reload();
+		}
+
 		// ---- levels ----
 		public static void RegisterLevel(string name, Action build) { levels.Add(new KeyValuePair<string, Action>(name, build)); }
 		public static int LevelIndex(string name) { return levels.FindIndex(l => l.Key == name); }
