@@ -115,6 +115,7 @@ namespace UnityEngine
 			foreach (var mb in Behaviours(true)) if (mb.started) Call(mb, "Update");
 			RunInvokes();
 			Resume(Ready);
+			Playback.Step(Time.deltaTime);
 			foreach (var mb in Behaviours(true)) if (mb.started) Call(mb, "LateUpdate");
 			GUI.BeginFrame();
 			foreach (var mb in Behaviours(true)) if (mb.started || mb.isActiveAndEnabled) Call(mb, "OnGUI");
