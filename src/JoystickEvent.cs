@@ -287,7 +287,7 @@ public class JoystickEvent : MonoBehaviour {
 			script_FPS.directionVector = new Vector3(0, 0, 0);
 			script_shoot.touch_shoot = false;
 			// Buying is allowed only during countdown or waiting.
-			if(script_server.server_mode == Server.server_modes.count_down || script_server.server_mode == Server.server_modes.waiting){
+			if(script_server.server_mode == Server.server_modes.count_down || script_server.server_mode == Server.server_modes.watting){
 				script_shoot.shopping = true;
 				script_server.menu_btn.enable = false;
 				disable_joystick();

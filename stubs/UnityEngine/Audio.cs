@@ -11,7 +11,7 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		AudioClip clipValue;
-		public float volume = 1f, pitch = 1f;
+		public float volume = 1f, pitch = 1f, maxDistance = 500f;
 		public bool loop, mute, playOnAwake = true;
 		// Playback state is not copied by Instantiate.
 		[NonSerialized] float position;

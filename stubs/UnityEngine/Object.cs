@@ -187,6 +187,7 @@ namespace UnityEngine
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public bool CompareTag(string t) { return go.tag == t; }
+		[Obsolete] public bool active { get { return go.activeInHierarchy; } set { go.SetActive(value); } }
 
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
