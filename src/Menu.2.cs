@@ -878,11 +878,21 @@ public partial class Menu : MonoBehaviour
 				{
 					GUI.enabled = false;
 				}
+				if(GUI.Button(new Rect(215,350,200,50),menu_buttons[25]))
+				{
+					btn_sound.Play();
+					StartCoroutine(changeToMoney());
+				}
 				GUI.enabled = true;
 
 				if(script_menu_details.money < 250000)
 				{
 					GUI.enabled = false;
+				}
+				if(GUI.Button(new Rect(215,405,200,50),menu_buttons[26]))
+				{
+					btn_sound.Play();
+					StartCoroutine(cash_request());
 				}
 				GUI.enabled = true;
 

@@ -1,0 +1,61 @@
+// Test helpers: one GameWeb for the whole run (WWW reaches it through http_proxy), and Host
+// started afresh for each test, driven by the same console commands a player types.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using GameWeb;
+using UnityEngine;
+
+public static class Play
+{
+	public static WebServer Web;
+	public static readonly List<string> Log = new List<string>();
+
+	[ModuleInitializer]
+	internal static void Init()
+	{
+		Web = WebServer.Start(0);
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Web.Port);
+		Engine.Output = Log.Add;
+	}
+
+	/// <summary>Starts Host as a player does; a new PlayerPrefs folder unless the last one is kept (a restart).</summary>
+	public static void Start(bool keepPrefs = false)
+	{
+		Log.Clear();
+		if (!keepPrefs) PlayerPrefs.Folder = Path.Combine(Path.GetTempPath(), "playerprefs-" + Guid.NewGuid().ToString("N"));
+		Program.Start();
+	}
+
+	public static void Run(string commands)
+	{
+		foreach (var line in commands.Split('\n')) Program.Execute(line);
+	}
+
+	/// <summary>Persian text as the menu shows it, shaped by the game's own ToFarsi.</summary>
+	public static string Farsi(string text) { return new ToFarsi().tabdilfarsi(true, text); }
+
+	/// <summary>The number `click` takes for the first control of the last frame showing this text (or its shaped form).</summary>
+	public static int Control(string text)
+	{
+		var shaped = Farsi(text);
+		var i = GUI.Controls.FindIndex(c => c.text == text || c.text == shaped);
+		if (i < 0) throw new InvalidOperationException("no control \"" + text + "\" on screen:\n" + Screen());
+		return i + 1;
+	}
+
+	/// <summary>The number of the k-th text field on screen (from 1).</summary>
+	public static int Field(int k)
+	{
+		int seen = 0;
+		for (int i = 0; i < GUI.Controls.Count; i++) if (GUI.Controls[i].kind == "TextField" && ++seen == k) return i + 1;
+		throw new InvalidOperationException("no text field " + k + " on screen:\n" + Screen());
+	}
+
+	public static void Click(string text) { Run("click " + Control(text)); }
+	public static bool Shows(string text) { var s = Farsi(text); return GUI.Controls.Any(c => c.text.Contains(text) || c.text.Contains(s)); }
+	public static string Screen() { return string.Join("\n", GUI.Controls.Select((c, i) => "[" + (i + 1) + "] " + c)); }
+	public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+}
