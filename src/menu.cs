@@ -492,7 +492,7 @@ public partial class Menu : MonoBehaviour {
 				
 			}
 			
-			else if(page == menu_items.main){
+			else if(page == menu_items.main && message_box_num == 1){
 				
 				show_loading = false;
 				show_progress = false ;
