@@ -83,17 +83,20 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>The other side of the legacy networking: the master server and the game server.</summary>
+	/// <summary>The other side of the legacy networking: the master server and the game server.
+	/// Calls come in as the client makes them; the backend answers through Network.Connected,
+	/// Network.Disconnected and Network.Deliver, at the time it chooses.</summary>
 	public interface INetworkBackend
 	{
-		HostData[] HostList(string gameType);
-		NetworkConnectionError Connect(string ip, int port, string password, out int playerIndex);
+		/// <summary>The hosts registered for a game type at the master server ip:port (empty when no master answers there).</summary>
+		HostData[] HostList(string masterIp, int masterPort, string gameType);
+		/// <summary>Starts a connection; an error fails it at once, otherwise the backend calls Network.Connected later.</summary>
+		NetworkConnectionError Connect(string ip, int port, string password);
+		/// <summary>The client closes its connection (Network.Disconnect or CloseConnection to the server).</summary>
 		void Disconnect();
 		void RPC(NetworkView view, string name, RPCMode mode, NetworkPlayer? target, object[] args);
 		void Instantiated(Object prefab, NetworkView view, Vector3 position, Quaternion rotation, int group);
 		void RemoveRPCs(NetworkPlayer player);
-		void DestroyPlayerObjects(NetworkPlayer player);
-		void CloseConnection(NetworkPlayer target);
 		int Ping(NetworkPlayer player);
 	}
 
@@ -101,11 +104,13 @@ namespace UnityEngine
 	{
 		public static INetworkBackend Backend;
 		static int nextViewId = 1;
+		/// <summary>The server's player (index 0); clients get 1 and up.</summary>
+		public static readonly NetworkPlayer ServerPlayer = new NetworkPlayer(0);
 		public static NetworkPlayer player { get; internal set; }
 		public static NetworkPeerType peerType { get; internal set; }
 		public static bool isClient { get { return peerType == NetworkPeerType.Client; } }
 		public static bool isServer { get { return peerType == NetworkPeerType.Server; } }
-		public static NetworkPlayer[] connections { get { return peerType == NetworkPeerType.Client ? new[] { new NetworkPlayer(0) } : new NetworkPlayer[0]; } }
+		public static NetworkPlayer[] connections { get { return peerType == NetworkPeerType.Client ? new[] { ServerPlayer } : new NetworkPlayer[0]; } }
 		public static string natFacilitatorIP = "127.0.0.1";
 		public static int natFacilitatorPort = 50005;
 		public static float sendRate = 15;
@@ -118,13 +123,20 @@ namespace UnityEngine
 			return Connect(host.ip.FirstOrDefault() ?? "", host.port, password);
 		}
 		public static NetworkConnectionError Connect(string ip, int port) { return Connect(ip, port, ""); }
+		/// <summary>Starts connecting; the result comes later as OnConnectedToServer or OnFailedToConnect.</summary>
 		public static NetworkConnectionError Connect(string ip, int port, string password)
 		{
-			if (Backend == null) return NetworkConnectionError.ConnectionFailed;
-			peerType = NetworkPeerType.Connecting;
-			var error = Backend.Connect(ip, port, password ?? "", out int index);
-			if (error != NetworkConnectionError.NoError) { peerType = NetworkPeerType.Disconnected; Engine.Broadcast("OnFailedToConnect", error); }
-			return error;
+			if (peerType != NetworkPeerType.Disconnected) return NetworkConnectionError.AlreadyConnectedToServer;
+			if (string.IsNullOrEmpty(ip)) return NetworkConnectionError.EmptyConnectTarget;
+			var error = Backend == null ? NetworkConnectionError.ConnectionFailed : Backend.Connect(ip, port, password ?? "");
+			if (error != NetworkConnectionError.NoError)
+			{
+				peerType = NetworkPeerType.Disconnected;
+				Engine.Log("Failed to connect to " + ip + ":" + port + ": " + error);
+				Engine.Broadcast("OnFailedToConnect", error);
+			}
+			else peerType = NetworkPeerType.Connecting;
+			return NetworkConnectionError.NoError;
 		}
 
 		/// <summary>Called by the backend once a connection is accepted: this player's index and OnConnectedToServer.</summary>
@@ -134,7 +146,7 @@ namespace UnityEngine
 			peerType = NetworkPeerType.Client;
 			Engine.Broadcast("OnConnectedToServer");
 		}
-		/// <summary>Called by the backend when the connection ends.</summary>
+		/// <summary>Called by the backend when the connection ends (closed here or lost).</summary>
 		public static void Disconnected(NetworkDisconnection why)
 		{
 			if (peerType == NetworkPeerType.Disconnected) return;
@@ -144,31 +156,43 @@ namespace UnityEngine
 
 		public static NetworkConnectionError InitializeServer(int connections, int port, bool useNat) { return NetworkConnectionError.CreateSocketOrThreadFailure; }
 		public static bool HavePublicAddress() { return false; }
-		public static NetworkViewID AllocateViewID() { return new NetworkViewID(nextViewId++ + player.index * 100000, player); }
+		public static NetworkViewID AllocateViewID() { return AllocateViewID(player); }
+		/// <summary>A new view id owned by the given player (the backend uses it for other players' objects).</summary>
+		public static NetworkViewID AllocateViewID(NetworkPlayer owner) { return new NetworkViewID(nextViewId++ + owner.index * 100000, owner); }
 
+		/// <summary>Instantiates here with new view ids owned by this player and tells the server.</summary>
 		public static Object Instantiate(Object prefab, Vector3 position, Quaternion rotation, int group)
+		{
+			var copy = InstantiateFor(player, prefab, position, rotation, group);
+			var go = copy as GameObject ?? ((Component)copy).gameObject;
+			Backend?.Instantiated(prefab, go.GetComponent<NetworkView>(), position, rotation, group);
+			return copy;
+		}
+
+		/// <summary>Instantiates an object another player created over the network: its views get ids owned by that player.</summary>
+		public static Object InstantiateFor(NetworkPlayer owner, Object prefab, Vector3 position, Quaternion rotation, int group)
 		{
 			var copy = Object.Instantiate(prefab, position, rotation);
 			var go = copy as GameObject ?? ((Component)copy).gameObject;
-			var view = go.GetComponent<NetworkView>();
-			if (view != null)
+			foreach (var view in go.GetComponentsInChildren<NetworkView>(true))
 			{
-				view.viewID = AllocateViewID();
+				view.viewID = AllocateViewID(owner);
 				view.group = group;
 			}
-			Backend?.Instantiated(prefab, view, position, rotation, group);
+			instantiated.Add(go);
 			return copy;
 		}
+		static readonly List<GameObject> instantiated = new List<GameObject>();
 
 		internal static void SendRPC(NetworkView view, string name, RPCMode mode, object[] args)
 		{
 			if (mode == RPCMode.All || mode == RPCMode.AllBuffered) Deliver(view, name, args, player);
-			Backend?.RPC(view, name, mode, null, args);
+			if (peerType == NetworkPeerType.Client) Backend?.RPC(view, name, mode, null, args.ToArray());
 		}
 		internal static void SendRPC(NetworkView view, string name, NetworkPlayer target, object[] args)
 		{
 			if (target == player) Deliver(view, name, args, player);
-			else Backend?.RPC(view, name, RPCMode.Others, target, args);
+			else if (peerType == NetworkPeerType.Client) Backend?.RPC(view, name, RPCMode.Server, target, args.ToArray());
 		}
 
 		/// <summary>Runs the [RPC] method of that name on the view's object, filling a trailing NetworkMessageInfo.</summary>
@@ -189,22 +213,37 @@ namespace UnityEngine
 			Engine.Log("RPC call failed because the function '" + name + "' does not exist in any script attached to '" + view.name + "'");
 		}
 
-		public static void CloseConnection(NetworkPlayer target, bool sendDisconnectionNotification) { Backend?.CloseConnection(target); }
+		/// <summary>On a client the only connection is the server's: closing it disconnects (OnDisconnectedFromServer follows).</summary>
+		public static void CloseConnection(NetworkPlayer target, bool sendDisconnectionNotification)
+		{
+			if (peerType != NetworkPeerType.Disconnected && target == ServerPlayer) Disconnect();
+		}
 		public static void Disconnect() { Disconnect(200); }
 		public static void Disconnect(int timeout)
 		{
-			Backend?.Disconnect();
-			Disconnected(NetworkDisconnection.Disconnected);
+			if (peerType == NetworkPeerType.Disconnected) return;
+			if (Backend != null) Backend.Disconnect();
+			else Disconnected(NetworkDisconnection.Disconnected);
 		}
 		public static void RemoveRPCs(NetworkPlayer p) { Backend?.RemoveRPCs(p); }
 		public static void RemoveRPCs(NetworkViewID id) { }
-		public static void DestroyPlayerObjects(NetworkPlayer p) { Backend?.DestroyPlayerObjects(p); }
+		/// <summary>Destroys here the objects that player created with Network.Instantiate.</summary>
+		public static void DestroyPlayerObjects(NetworkPlayer p)
+		{
+			foreach (var go in instantiated.ToList())
+			{
+				if (!go) { instantiated.Remove(go); continue; }
+				var view = go.GetComponent<NetworkView>();
+				if (view != null && view.owner == p) { instantiated.Remove(go); Object.Destroy(go); }
+			}
+		}
 		public static void Destroy(NetworkViewID id) { var v = NetworkView.Find(id); if (v) Object.Destroy(v.gameObject); }
 		public static void Destroy(GameObject go) { Object.Destroy(go); }
-		public static int GetAveragePing(NetworkPlayer p) { return Backend?.Ping(p) ?? -1; }
+		public static int GetAveragePing(NetworkPlayer p) { return peerType == NetworkPeerType.Client && Backend != null ? Backend.Ping(p) : -1; }
 		public static int GetLastPing(NetworkPlayer p) { return GetAveragePing(p); }
 	}
 
+	/// <summary>Host lists come from Network.Backend for the address in ipAddress/port, one frame after the request.</summary>
 	public static class MasterServer
 	{
 		public static string ipAddress = "127.0.0.1";
@@ -212,12 +251,20 @@ namespace UnityEngine
 		public static int updateRate;
 		public static bool dedicatedServer;
 		static HostData[] hosts = new HostData[0];
+		static string pendingType;
 
-		public static void RequestHostList(string gameType)
+		static MasterServer() { Engine.FrameStarted += Answer; }
+
+		static void Answer()
 		{
-			hosts = Network.Backend?.HostList(gameType) ?? new HostData[0];
+			if (pendingType == null) return;
+			var type = pendingType;
+			pendingType = null;
+			hosts = Network.Backend?.HostList(ipAddress, port, type) ?? new HostData[0];
 			if (hosts.Length > 0) Engine.Broadcast("OnMasterServerEvent", MasterServerEvent.HostListReceived);
 		}
+
+		public static void RequestHostList(string gameType) { pendingType = gameType; }
 		public static HostData[] PollHostList() { return hosts; }
 		public static void ClearHostList() { hosts = new HostData[0]; }
 		public static void RegisterHost(string gameType, string gameName, string comment = "") { }
