@@ -28,7 +28,7 @@ namespace GameServer
 		readonly Backend backend;
 		Settings S { get { return backend.Settings; } }
 		public readonly string GameType, Name, Password;
-		public readonly int Port;
+		public readonly int Port, PlayerLimit;
 		readonly int idlePlayers;
 		int nextPlayerIndex = 1;
 		public readonly Player Opponent;
@@ -44,13 +44,15 @@ namespace GameServer
 		{
 			this.backend = backend;
 			GameType = gameType; Name = name; Port = port; Password = password;
-			Opponent = new Player { Net = new NetworkPlayer(nextPlayerIndex++), Name = S.OpponentName, Group = 1, Health = S.OpponentHealth };
-			idlePlayers = full ? S.PlayerLimit - 2 : 0;
+			Opponent = new Player { Net = new NetworkPlayer(nextPlayerIndex++), Name = S.OpponentName, Group = 2, Health = S.OpponentHealth };
+			// A full host is a small room (two players) that has its two.
+			PlayerLimit = full ? 3 : S.PlayerLimit;
+			idlePlayers = full ? 1 : 0;
 		}
 
 		IEnumerable<Player> Players { get { return Client != null ? new[] { Opponent, Client } : new[] { Opponent }; } }
 		int ConnectedPlayers { get { return 1 + Players.Count() + idlePlayers; } }
-		public bool Full { get { return ConnectedPlayers >= S.PlayerLimit; } }
+		public bool Full { get { return ConnectedPlayers >= PlayerLimit; } }
 		int Count(int group) { return Players.Count(p => p.Group == group); }
 		int InPlay(int group) { return Players.Count(p => p.Group == group && p.InBattle && p.Alive); }
 
@@ -58,7 +60,7 @@ namespace GameServer
 		{
 			return new HostData {
 				gameType = GameType, gameName = "baw25", comment = Name, ip = new[] { "127.0.0.1" }, port = Port,
-				guid = Port.ToString(), passwordProtected = Password != null, connectedPlayers = ConnectedPlayers, playerLimit = S.PlayerLimit
+				guid = Port.ToString(), passwordProtected = Password != null, connectedPlayers = ConnectedPlayers, playerLimit = PlayerLimit
 			};
 		}
 
@@ -175,7 +177,6 @@ namespace GameServer
 			}
 			// The client's own change kills its player (player_setLayer_die); the opponent changes too, the same way.
 			c.Group = group;
-			c.Pose = FreePose(c);
 			c.Alive = c.InBattle = false;
 			var o = Opponent;
 			if (o.Group == group)
@@ -184,6 +185,7 @@ namespace GameServer
 				o.Pose = FreePose(o);
 				o.Alive = o.InBattle = false;
 			}
+			c.Pose = FreePose(c);
 			ToServerView("server_change_res", group, c.Pose, Count(1), Count(2));
 			if (o.Group != 3 - c.Group) return;
 			ToClient(o.View, "player_setLayer_die", o.Net, 0, o.Group, Count(1), Count(2));

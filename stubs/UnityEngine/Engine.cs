@@ -416,6 +416,7 @@ namespace UnityEngine
 					if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					if (t == typeof(MonoBehaviour) && f.Name != "useGUILayout") continue;
 					if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (f.FieldType.IsArray && f.FieldType.GetArrayRank() > 1) continue; // not serialized: the copy keeps its initializer
 					f.SetValue(dst, CopyValue(f.GetValue(src), map));
 				}
 			}

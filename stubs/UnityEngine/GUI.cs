@@ -137,7 +137,8 @@ namespace UnityEngine
 		{
 			drawing.Add(new GuiControl { kind = kind, rect = rect, text = text ?? "", enabled = enabled });
 			int n = drawing.Count;
-			nextName = null;
+			// As in Unity, labels and textures take no control id, so a control name set before them goes to the next control.
+			if (kind != "Label" && kind != "Texture") nextName = null;
 			return enabled && given.TryGetValue(n, out var v) ? v : null;
 		}
 		static string Text(Texture t) { return t == null ? "<no texture>" : "<" + t.name + " " + t.width + "x" + t.height + ">"; }
@@ -168,7 +169,9 @@ namespace UnityEngine
 		public static string TextField(Rect r, string text, int maxLength)
 		{
 			string name = nextName;
-			if (Record("TextField", r, text) is string typed)
+			var given = Record("TextField", r, text);
+			if (given is bool) focused = name; // a click focuses the field
+			if (given is string typed)
 			{
 				text = maxLength >= 0 && typed.Length > maxLength ? typed.Substring(0, maxLength) : typed;
 				focused = name;

@@ -117,6 +117,16 @@ namespace UnityEngine
 		public static bool isMessageQueueRunning = true;
 		public static double time { get { return Time.time; } }
 
+		/// <summary>For Host and tests: a fresh start, not connected, with this backend (or none).</summary>
+		public static void Reset(INetworkBackend backend)
+		{
+			Backend = backend;
+			player = new NetworkPlayer(0);
+			peerType = NetworkPeerType.Disconnected;
+			instantiated.Clear();
+			MasterServer.Reset();
+		}
+
 		public static NetworkConnectionError Connect(HostData host) { return Connect(host, ""); }
 		public static NetworkConnectionError Connect(HostData host, string password)
 		{
@@ -267,6 +277,7 @@ namespace UnityEngine
 		public static void RequestHostList(string gameType) { pendingType = gameType; }
 		public static HostData[] PollHostList() { return hosts; }
 		public static void ClearHostList() { hosts = new HostData[0]; }
+		internal static void Reset() { hosts = new HostData[0]; pendingType = null; }
 		public static void RegisterHost(string gameType, string gameName, string comment = "") { }
 		public static void UnregisterHost() { }
 	}
