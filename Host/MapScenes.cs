@@ -339,6 +339,7 @@ public static class MapScenes
 		var tpMuzzles = tpWeapons.Select(w => Obj("muzzle", w.transform, 0, 0, 0.6f)).ToArray();
 		var tpGrenade = tpWeapons[13].AddComponent<grenade2>();
 		tpGrenade.grenade_obj = grenadeObj(tpWeapons[13].transform).transform;
+		fpGrenade.grenade_obj.GetComponent<grenade_alert>().kamar = tpGrenade.grenade_obj.GetComponent<grenade_alert>().kamar = kamar.transform;
 		var nameTarget = Obj("name_target", third.transform, 0, 2.2f).transform;
 		var healthTarget = Obj("health_target", third.transform, 0, 2.1f).transform;
 		var tagGo = Obj("name_tag", third.transform, 0, 2.3f);
