@@ -9,6 +9,7 @@ public static partial class Scenes
 	{
 		Engine.RegisterLevel("Splash", Splash);
 		Engine.RegisterLevel("S0", Menu);
+		MapScenes.Register();
 	}
 
 	static Texture2D Tex(string name) { return Texture2D.Blank(name); }

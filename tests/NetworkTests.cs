@@ -8,16 +8,6 @@ using Xunit;
 public class NetworkTests
 {
 	const string Anbar = "NHBServerGamesBlackAndWhiteSAnbar";
-	static readonly GameWeb.WebServer web = StartWeb();
-
-	static GameWeb.WebServer StartWeb()
-	{
-		var w = GameWeb.WebServer.Start(0);
-		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + w.Port);
-		PlayerPrefs.Folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "network-tests-prefs-" + Environment.ProcessId);
-		return w;
-	}
-
 	/// <summary>1-based number of the first control of the last frame that matches (as `show` numbers them).</summary>
 	static int Find(Func<GuiControl, bool> match)
 	{
@@ -26,12 +16,12 @@ public class NetworkTests
 		return i + 1;
 	}
 	static bool Shown(string text) { return GUI.Controls.Any(c => c.text.Contains(text)); }
-	static void Do(string command) { Program.Execute(command); }
+	static void Do(string command) { Play.Run(command); }
 
 	/// <summary>The map loaded as the menu leaves it: menu_details kept, with the chosen host.</summary>
 	static Server Join(int host)
 	{
-		GC.KeepAlive(web);
+		Play.Start();
 		Engine.Reset();
 		Scenes.Register();
 		var details = new GameObject("menu_details").AddComponent<Menu_Details>();
@@ -57,9 +47,9 @@ public class NetworkTests
 	[Fact]
 	public void MenuListsEachMapsHostsWithCountsAndAFullOne()
 	{
-		web.Pages.Answer("/Products/black_and_white/login_v1_2.php", new Dictionary<string, string> {
+		Play.Web.Pages.Answer("/Products/black_and_white/login_v1_2.php", new Dictionary<string, string> {
 			["action"] = "nhb_login", ["mail"] = "list@example.com", ["mobile"] = "09120000001", ["name"] = "lister", ["pass"] = "1234" });
-		Program.Start();
+		Play.Start();
 		Do("wait 7");
 		// Online players: the three maps' hosts summed, one fewer each (server itself): 3 x (1 + 1 + 2).
 		Assert.Contains(GUI.Controls, c => c.kind == "Label" && c.rect.x == 704 && c.rect.y == 548 && c.text == "12");
