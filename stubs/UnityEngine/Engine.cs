@@ -46,6 +46,7 @@ namespace UnityEngine
 			Time.time = 0; Time.frameCount = 0;
 			Application.loadedLevelName = ""; Application.loadedLevel = -1;
 			PlayerPrefs.Reload();
+			Screen.SetResolution(1024, 768, false);
 		}
 
 		// ---- levels ----
