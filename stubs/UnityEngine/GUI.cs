@@ -18,9 +18,12 @@ namespace UnityEngine
 		public string kind, text;
 		public Rect rect;
 		public bool enabled;
+		/// <summary>The picture the control's style draws behind it, when it has no text.</summary>
+		public Texture background;
 		public override string ToString()
 		{
-			return string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.#}, {2:0.#}, {3:0.#}, {4:0.#}) \"{5}\"{6}", kind, rect.x, rect.y, rect.width, rect.height, text.Replace("\n", "\\n"), enabled ? "" : " disabled");
+			return string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.#}, {2:0.#}, {3:0.#}, {4:0.#}) \"{5}\"{6}{7}", kind, rect.x, rect.y, rect.width, rect.height, text.Replace("\n", "\\n"),
+				text == "" && background != null && background.name != "" ? " <" + background.name + ">" : "", enabled ? "" : " disabled");
 		}
 	}
 
@@ -133,9 +136,10 @@ namespace UnityEngine
 		}
 		internal static void EndFrame() { Controls = drawing; }
 
-		static object Record(string kind, Rect rect, string text)
+		static object Record(string kind, Rect rect, string text, GUIStyle style = null)
 		{
-			drawing.Add(new GuiControl { kind = kind, rect = rect, text = text ?? "", enabled = enabled });
+			style = style ?? (kind == "Label" ? skin.label : kind == "Box" ? skin.box : kind == "Button" ? skin.button : null);
+			drawing.Add(new GuiControl { kind = kind, rect = rect, text = text ?? "", enabled = enabled, background = style?.normal.background });
 			int n = drawing.Count;
 			// As in Unity, labels and textures take no control id, so a control name set before them goes to the next control.
 			if (kind != "Label" && kind != "Texture") nextName = null;
@@ -145,19 +149,19 @@ namespace UnityEngine
 		static string Text(GUIContent c) { return c == null ? "" : c.image != null && string.IsNullOrEmpty(c.text) ? Text(c.image) : c.text; }
 
 		public static void Label(Rect r, string text) { Record("Label", r, text); }
-		public static void Label(Rect r, string text, GUIStyle style) { Record("Label", r, text); }
+		public static void Label(Rect r, string text, GUIStyle style) { Record("Label", r, text, style); }
 		public static void Label(Rect r, Texture image) { Record("Label", r, Text(image)); }
 		public static void Label(Rect r, Texture image, GUIStyle style) { Record("Label", r, Text(image)); }
 		public static void Label(Rect r, GUIContent content) { Record("Label", r, Text(content)); }
 		public static void Label(Rect r, GUIContent content, GUIStyle style) { Record("Label", r, Text(content)); }
 		public static void Box(Rect r, string text) { Record("Box", r, text); }
-		public static void Box(Rect r, string text, GUIStyle style) { Record("Box", r, text); }
+		public static void Box(Rect r, string text, GUIStyle style) { Record("Box", r, text, style); }
 		public static void Box(Rect r, Texture image) { Record("Box", r, Text(image)); }
 		public static void Box(Rect r, Texture image, GUIStyle style) { Record("Box", r, Text(image)); }
 		public static void Box(Rect r, GUIContent content) { Record("Box", r, Text(content)); }
 		public static void Box(Rect r, GUIContent content, GUIStyle style) { Record("Box", r, Text(content)); }
 		public static bool Button(Rect r, string text) { return Record("Button", r, text) is bool; }
-		public static bool Button(Rect r, string text, GUIStyle style) { return Button(r, text); }
+		public static bool Button(Rect r, string text, GUIStyle style) { return Record("Button", r, text, style) is bool; }
 		public static bool Button(Rect r, Texture image) { return Button(r, Text(image)); }
 		public static bool Button(Rect r, Texture image, GUIStyle style) { return Button(r, Text(image)); }
 		public static bool Button(Rect r, GUIContent content) { return Button(r, Text(content)); }
