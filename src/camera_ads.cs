@@ -61,9 +61,8 @@ public class camera_ads : MonoBehaviour {
 	}
 	
 	void Update () {
-		// touch 0 is read only on Android, where a touch exists. The !check branch below reads it
-		// on every platform and needs one.
-		if(check && Application.platform==RuntimePlatform.Android){
+		// touch 0 is read only while a touch exists.
+		if(check && Input.touchCount>0){
 			if(Input.GetTouch(0).phase==TouchPhase.Ended && !script_server.show_menu && !script_server.show_ask){
 				if(!script_server.show_helpMessage || script_server.Group_player==0){
 					RaycastHit hit;
@@ -84,7 +83,7 @@ public class camera_ads : MonoBehaviour {
 		
 		// Once the prompt closes, a new touch re-arms the tap check. This stops the same touch
 		// from triggering twice.
-		if(!check && !script_server.show_ask){
+		if(!check && !script_server.show_ask && Input.touchCount>0){
 			if(Input.GetTouch(0).phase==TouchPhase.Began){
 				check=true;
 			}

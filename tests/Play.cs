@@ -34,6 +34,22 @@ public static class Play
 		foreach (var line in commands.Split('\n')) Program.Execute(line);
 	}
 
+	/// <summary>Starts Host, lets the menu fetch its lists (adverts and their pictures, host lists), then
+	/// joins the level's open host as the menu's connect does: menu_details keeps the host, the level loads.</summary>
+	public static Server Enter(string level, int levelDetails = 1)
+	{
+		Start();
+		Run("wait 7");
+		var details = GameObject.Find("menu_details").GetComponent<Menu_Details>();
+		details.name = "ali";
+		details.mail = "ali@example.com";
+		details.level_details_setting = levelDetails;
+		details.server_data = MapScenes.Servers.HostList("127.0.0.1", 23466, MapScenes.Servers.Settings.GameTypes[0])[0];
+		Application.LoadLevel(level);
+		Run("wait 1");
+		return GameObject.Find("server").GetComponent<Server>();
+	}
+
 	/// <summary>Persian text as the menu shows it, shaped by the game's own ToFarsi.</summary>
 	public static string Farsi(string text) { return new ToFarsi().tabdilfarsi(true, text); }
 

@@ -54,7 +54,8 @@ namespace UnityEngine
 		public static int sleepTimeout { get; set; }
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		/// <summary>A size of no pixels (DisplayMetricsAndroid's sizes off Android are 0) leaves the screen's size as it is.</summary>
+		public static void SetResolution(int w, int h, bool full) { if (w > 0 && h > 0) { width = w; height = h; } fullScreen = full; }
 		public static void SetResolution(int w, int h, bool full, int refresh) { SetResolution(w, h, full); }
 	}
 
