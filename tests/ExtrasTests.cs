@@ -36,9 +36,9 @@ public class ExtrasTests
 		// Before a team is chosen the own camera is in advertisement mode at the first spot.
 		Assert.Equal(Server.server_modes.advertisment, server.server_mode);
 		AssertAt(Spots[0]);
-		Do("wait 7");
+		Do("wait 6");
 		AssertAt(Spots[0]);
-		Do("wait 1");
+		Do("wait 1.5"); // 8 s at each spot (ads_times)
 		AssertAt(Spots[1]);
 		Do("button next");
 		AssertAt(Spots[2]);
