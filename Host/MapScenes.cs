@@ -78,6 +78,11 @@ public static class MapScenes
 		Box("wall_wood", null, new Vector3(40, 2, 0), new Vector3(1, 4, 60), "wood");
 		Box("sand_bags", null, new Vector3(-40, 1, 0), new Vector3(1, 2, 60), "sand");
 		Box("crates", null, new Vector3(8, 1, 0), new Vector3(2, 2, 2), "wood");
+		// Panels ahead of the black spawns (which face the white ones along +z), 6 m to the left of the
+		// first spawn's line of fire and 6 and 12 m to its right; the wood one is a grenade's cover.
+		Box("panel_sand", null, new Vector3(-16, 2, 6), new Vector3(6, 4, 0.5f), "sand");
+		Box("panel_wood", null, new Vector3(-4, 2, 6), new Vector3(6, 4, 0.5f), "wood");
+		Box("panel_metal", null, new Vector3(2, 2, 6), new Vector3(6, 4, 0.5f), "metal");
 
 		var positions = Obj("soldier_positions", null).AddComponent<soldier_positions>();
 		positions.soldierPositions_groupOne = Enumerable.Range(0, 6).Select(i => Obj("black_" + i, positions.transform, -10 + 4 * i, 1.1f, -10).transform).ToArray();
@@ -92,7 +97,7 @@ public static class MapScenes
 		pool.bullet_perefab = Bullet(); pool.bullet_decal_perefab = Decal();
 		Obj("bullet_parents", null);
 
-		var ammoGo = Obj("trigger_ammo", null, 0, 1, 0);
+		var ammoGo = Obj("trigger_ammo", null, -4, 1, -15); // 5 m behind where the first black spawn faces the wood panel
 		ammoGo.AddComponent<BoxCollider>().isTrigger = true;
 		ammoGo.GetComponent<BoxCollider>().size = new Vector3(3, 2, 3);
 		Audio(ammoGo, "ammo_full");
@@ -219,7 +224,8 @@ public static class MapScenes
 		w.kheshab = mag; w.kheshab_S = mag; w.kheshab_num = mags; w.kheshab_num_S = mags;
 		w.bullet_num = mag; w.bullet_num_S = mag;
 		w.total_bullet = mag * Math.Max(0, mags - 1); w.total_bullet_S = mag * Math.Max(0, mags - 1);
-		w.shoot_dellay_amount = w.automatic ? 0.1f : w.snipe ? 1.2f : 0.3f;
+		// A knife swing outlasts its hit check (0.4 s into the swing; the swing ends 0.1 s before the delay).
+		w.shoot_dellay_amount = w.automatic ? 0.1f : w.snipe ? 1.2f : w.knife ? 0.6f : 0.3f;
 		return w;
 	}
 
@@ -245,6 +251,9 @@ public static class MapScenes
 		fpsGo.AddComponent<ToFarsi>();
 		var shoot = fpsGo.AddComponent<player_shoot>(); shoot.enabled = false;
 		var health = fpsGo.AddComponent<player_health>();
+		// The controller is a hit collider too: a grenade's area check lists it (its masks hold the
+		// controller layers) and its cover check can meet it before the body parts inside it.
+		var fpsHit = fpsGo.AddComponent<parent_viewID>(); fpsHit.viewID = view; fpsHit.script_health = health;
 		var ragdoll = fpsGo.AddComponent<player_ragdoll>();
 		var fps = fpsGo.transform;
 
@@ -292,7 +301,7 @@ public static class MapScenes
 		// The grenade a throw drops (first person), and the one a remote copy drops.
 		Func<Transform, grenade_alert> grenadeObj = parent => {
 			var g = Obj("grenade_obj", parent);
-			var rb = g.AddComponent<Rigidbody>(); rb.isKinematic = true;
+			var rb = g.AddComponent<Rigidbody>(); rb.isKinematic = true; rb.mass = 3; // the throw's 2000 N: about 20 m
 			var col = g.AddComponent<SphereCollider>(); col.radius = 0.1f; col.enabled = false;
 			g.AddComponent<TrailRenderer>();
 			Audio(g, "explosion");
@@ -310,7 +319,7 @@ public static class MapScenes
 		fpGrenade.grenade_obj = grenadeObj(weapons[13]).transform; fpGrenade.script_shoot = shoot;
 		var knifeScript = weapons[12].gameObject.AddComponent<knife>();
 		knifeScript.FPS = fps; knifeScript.rays_obj = new[] { Obj("ray_1", weapons[12], 0, 0, 0.2f), Obj("ray_2", weapons[12], 0.1f, 0, 0.2f) };
-		knifeScript.masklayer1 = BlackBody; knifeScript.masklayer2 = WhiteBody;
+		knifeScript.masklayer1 = BlackBody; knifeScript.masklayer2 = WhiteBody; knifeScript.damage = 50; // the knife weapon's damage
 		knifeScript.script_network = net; knifeScript.script_anim = anim; knifeScript.script_shoot = shoot;
 
 		anim.first_person = fps; anim.red_soldier = handle; anim.body_graphic = arms.transform;
@@ -367,6 +376,7 @@ public static class MapScenes
 		var adsGo = Obj("camera_zoom", camZoom.transform);
 		adsGo.SetActive(false);
 		adsGo.AddComponent<Camera>();
+		adsGo.tag = "MainCamera"; // Camera.main while the first-person camera is off (dead, adverts)
 		var follow = adsGo.AddComponent<SmoothFollow>(); follow.enabled = false;
 		var adsCam = adsGo.AddComponent<camera_ads>();
 		adsCam.soldier = root.transform; adsCam.firstPerson = fps; adsCam.cam_zoom = camZoom.transform;

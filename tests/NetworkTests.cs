@@ -18,32 +18,6 @@ public class NetworkTests
 	static bool Shown(string text) { return GUI.Controls.Any(c => c.text.Contains(text)); }
 	static void Do(string command) { Play.Run(command); }
 
-	/// <summary>The map loaded as the menu leaves it: menu_details kept, with the chosen host.</summary>
-	static Server Join(int host)
-	{
-		Play.Start();
-		Engine.Reset();
-		Scenes.Register();
-		var details = new GameObject("menu_details").AddComponent<Menu_Details>();
-		UnityEngine.Object.DontDestroyOnLoad(details);
-		details.name = "ali";
-		details.mail = "ali@example.com";
-		details.masters_ip.Add(new Menu_Details.masters_details { ip = "127.0.0.1" });
-		details.server_data = MapScenes.Servers.HostList("127.0.0.1", 23466, Anbar)[host];
-		Engine.LoadLevel("S2");
-		Do("wait 1");
-		return GameObject.Find("server").GetComponent<Server>();
-	}
-
-	static Server JoinTeam(int group)
-	{
-		var server = Join(0);
-		Do("button menu");
-		Do("click " + Find(c => c.kind == "Button" && c.rect.x == (group == 1 ? 779 : 894)));
-		Do("wait 1");
-		return server;
-	}
-
 	[Fact]
 	public void MenuListsEachMapsHostsWithCountsAndAFullOne()
 	{
@@ -80,7 +54,7 @@ public class NetworkTests
 	[Fact]
 	public void JoiningSpawnsThePlayerAndShowsTheOpponent()
 	{
-		var server = Join(0);
+		var server = Play.Join(0);
 		Assert.True(Network.isClient);
 		Assert.True(server.real_player.networkView.isMine);
 		Assert.Equal("ali", server.real_player.name);
@@ -96,7 +70,7 @@ public class NetworkTests
 	[Fact]
 	public void ProtectedHostRefusesAWrongPasswordAndTakesTheRightOne()
 	{
-		var server = Join(1);
+		var server = Play.Join(1);
 		Assert.False(Network.isClient);
 		int field = Find(c => c.kind == "TextField");
 		Do("click " + field);
@@ -115,7 +89,7 @@ public class NetworkTests
 	[Fact]
 	public void ChoosingAndChangingTeamSetsLayersAndSpawns()
 	{
-		var server = JoinTeam(1);
+		var server = Play.JoinTeam(1);
 		var link = server.real_player.GetComponent<server_link>();
 		Assert.Equal(1, server.Group_player);
 		Assert.Equal(15, link.Fps_Controller.gameObject.layer);
@@ -136,7 +110,7 @@ public class NetworkTests
 	[Fact]
 	public void RoundsCountDownStartFinishAndEndAtTenWins()
 	{
-		var server = JoinTeam(1);
+		var server = Play.JoinTeam(1);
 		var host = MapScenes.Servers.Current;
 		Do("wait 3");
 		Assert.Equal(Server.server_modes.count_down, server.server_mode);
@@ -168,7 +142,7 @@ public class NetworkTests
 	[Fact]
 	public void ChatIsFilteredAndShown()
 	{
-		JoinTeam(1);
+		Play.JoinTeam(1);
 		Do("wait 14");
 		Do("button chat");
 		Do("wait 0.3");
@@ -180,7 +154,7 @@ public class NetworkTests
 	[Fact]
 	public void ScoreboardShowsTeamsWinsAndPing()
 	{
-		JoinTeam(1);
+		Play.JoinTeam(1);
 		Do("wait 6");
 		Do("key Tab");
 		Assert.True(Shown("reza"));
@@ -194,7 +168,7 @@ public class NetworkTests
 	[Fact]
 	public void LeavingAndAPingLimitDisconnectGoBackToTheMenu()
 	{
-		var server = JoinTeam(1);
+		var server = Play.JoinTeam(1);
 		Do("key Tab");
 		Do("click " + Find(c => c.kind == "Button" && c.rect.y == 683));
 		Do("wait 2");
@@ -202,7 +176,7 @@ public class NetworkTests
 		Assert.False(Network.isClient);
 		Assert.False(GameObject.Find("menu_details").GetComponent<Menu_Details>().disconnect);
 
-		server = JoinTeam(1);
+		server = Play.JoinTeam(1);
 		MapScenes.Servers.Settings.PingMs = 500;
 		Do("wait 27");
 		Assert.Equal("S0", Application.loadedLevelName);

@@ -54,6 +54,41 @@ public static class Play
 		throw new InvalidOperationException("no text field " + k + " on screen:\n" + Screen());
 	}
 
+	/// <summary>The number `click` takes for the first control of the last frame that matches.</summary>
+	public static int Control(Func<GuiControl, bool> match)
+	{
+		var i = GUI.Controls.FindIndex(c => match(c));
+		if (i < 0) throw new InvalidOperationException("no such control on screen:\n" + Screen());
+		return i + 1;
+	}
+
+	/// <summary>The map S2 loaded as the menu leaves it: menu_details kept, with host `host` of the Anbar list.</summary>
+	public static Server Join(int host)
+	{
+		Start();
+		Engine.Reset();
+		Scenes.Register();
+		var details = new GameObject("menu_details").AddComponent<Menu_Details>();
+		UnityEngine.Object.DontDestroyOnLoad(details);
+		details.name = "ali";
+		details.mail = "ali@example.com";
+		details.masters_ip.Add(new Menu_Details.masters_details { ip = "127.0.0.1" });
+		details.server_data = MapScenes.Servers.HostList("127.0.0.1", 23466, "NHBServerGamesBlackAndWhiteSAnbar")[host];
+		Engine.LoadLevel("S2");
+		Run("wait 1");
+		return GameObject.Find("server").GetComponent<Server>();
+	}
+
+	/// <summary>Joins the open host and picks team 1 (black) or 2 (white) in the team menu; the round counts down 3 s later.</summary>
+	public static Server JoinTeam(int group)
+	{
+		var server = Join(0);
+		Run("button menu");
+		Run("click " + Control(c => c.kind == "Button" && c.rect.x == (group == 1 ? 779 : 894)));
+		Run("wait 1");
+		return server;
+	}
+
 	public static void Click(string text) { Run("click " + Control(text)); }
 	public static bool Shows(string text) { var s = Farsi(text); return GUI.Controls.Any(c => c.text.Contains(text) || c.text.Contains(s)); }
 	public static string Screen() { return string.Join("\n", GUI.Controls.Select((c, i) => "[" + (i + 1) + "] " + c)); }

@@ -6,6 +6,7 @@
 // and all timing is game time.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -25,6 +26,12 @@ namespace GameServer
 		public float WaitSeconds = 3, CountdownSeconds = 10, RoundSeconds = 240, FinishSeconds = 6, EndSeconds = 10;
 		public int WinsToEnd = 10;
 		public int OpponentHealth = 100;
+		/// <summary>Seconds between the opponent's shots at the client's player in a round (GAMESERVER_FIRE); 0: it holds its fire.</summary>
+		public float OpponentFireSeconds = 0;
+		/// <summary>The damage each of its shots does (an ak47 in the chest).</summary>
+		public int OpponentDamage = 30;
+		/// <summary>Seconds into a round when the opponent throws its grenade (GAMESERVER_GRENADE); 0: it keeps it.</summary>
+		public float OpponentGrenadeSeconds = 0;
 		public string OpponentName = "reza";
 		public string[] GameTypes = { "NHBServerGamesBlackAndWhiteSAnbar", "NHBServerGamesBlackAndWhiteSHotel", "NHBServerGamesBlackAndWhiteSMaskoni" };
 
@@ -34,6 +41,8 @@ namespace GameServer
 			var pass = Environment.GetEnvironmentVariable("GAMESERVER_PASSWORD");
 			if (!string.IsNullOrEmpty(pass)) s.Password = pass;
 			if (int.TryParse(Environment.GetEnvironmentVariable("GAMESERVER_PING"), out int ping)) s.PingMs = ping;
+			if (float.TryParse(Environment.GetEnvironmentVariable("GAMESERVER_FIRE"), NumberStyles.Float, CultureInfo.InvariantCulture, out float fire)) s.OpponentFireSeconds = fire;
+			if (float.TryParse(Environment.GetEnvironmentVariable("GAMESERVER_GRENADE"), NumberStyles.Float, CultureInfo.InvariantCulture, out float throwAt)) s.OpponentGrenadeSeconds = throwAt;
 			return s;
 		}
 	}

@@ -1,10 +1,11 @@
 // Stand-in for one of the game's dedicated servers (not the real one): the server side of the RPCs
 // in src/Server.cs for the one client of this process, and one opponent kept in the team other than
-// the client's. The opponent plays no game of its own: its copy on the client is a remote copy of
+// the client's. The opponent does not move: its copy on the client is a remote copy of
 // the prefab the client Network.Instantiate'd, the server keeps its health from the client's
 // shoot_to_player calls, and what its own client would send (player_setLayer, first_pos,
-// player_relife, client_ready, player_die, ...) the server sends in its name. Rounds: waiting,
-// countdown, start, finish when a team has no living player, end at ten wins, reset.
+// player_relife, client_ready, player_die, and, when the settings ask, its shots and its grenade)
+// the server sends in its name. Rounds: waiting, countdown, start, finish when a team has no
+// living player, end at ten wins, reset.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,7 +37,8 @@ namespace GameServer
 		public Mode Mode { get; private set; }
 		public int Round { get; private set; }
 		public readonly int[] Wins = new int[3];
-		float modeEnds;
+		float modeEnds, roundStarted, nextShot;
+		bool grenadeThrown;
 		UnityEngine.Object prefab;
 		NetworkViewID serverView;
 
@@ -211,6 +213,56 @@ namespace GameServer
 			ToServerView("amar_battlePlayers", InPlay(1), InPlay(2));
 		}
 
+		// ---- the opponent's fire, as its own client's player_shoot and grenade_alert send it ----
+		/// <summary>With OpponentGrenadeSeconds set, the opponent throws its one grenade that long into a round; with
+		/// OpponentFireSeconds set, it fires at the client's player that often. It turns to the client's player first (its
+		/// copy's controller follows its cube follower's rotation); a shot shows on the copy by the cube follower's z scale
+		/// (1.002 while the trigger is down, then 1.001) and hits unless a wall is in the way.</summary>
+		void OpponentFights()
+		{
+			Player o = Opponent, c = Client;
+			bool throws = S.OpponentGrenadeSeconds > 0 && !grenadeThrown && Time.time >= roundStarted + S.OpponentGrenadeSeconds;
+			bool fires = S.OpponentFireSeconds > 0 && Time.time >= nextShot;
+			if (!o.Alive || !c.Alive || !(throws || fires)) return;
+			var them = NetworkView.Find(o.View);
+			var me = NetworkView.Find(c.View);
+			if (!them || !me) return;
+			Vector3 from = them.GetComponentInChildren<CharacterController>().transform.position;
+			Vector3 at = me.GetComponentInChildren<CharacterController>().transform.position;
+			var cube = them.transform.Find("cube_follower");
+			cube.localRotation = Quaternion.LookRotation(new Vector3(at.x - from.x, 0, at.z - from.z));
+			if (throws)
+			{
+				grenadeThrown = true;
+				ToClient(o.View, "change_weapon_alert", o.Net, 0, 13);
+				ToClient(o.View, "grenade", o.Net, 0);
+				backend.Send(() => GrenadeExplodes(c, them, me), Mathf.RoundToInt(3.9f / Engine.FrameTime));
+			}
+			if (!fires) return;
+			nextShot = Time.time + S.OpponentFireSeconds;
+			cube.localScale = new Vector3(cube.localScale.x, cube.localScale.y, 1.002f);
+			backend.Send(() => { if (cube) cube.localScale = new Vector3(cube.localScale.x, cube.localScale.y, 1.001f); }, 10);
+			RaycastHit hit;
+			if (Physics.Linecast(from, at, out hit) && hit.collider.transform.root == me.transform)
+				ToClient(o.View, "shoot_to_player", o.Net, 0, from, hit.point, c.View, S.OpponentDamage, 0);
+		}
+
+		/// <summary>Its grenade's explosion, 3.9 s after the throw (1 s to let go, a 3 s fuse) while the client's copy of the
+		/// grenade lies where it landed: grenade_alert's 70 damage to each of the client's colliders within 10 m that the line
+		/// from the grenade meets first, so cover shields them.</summary>
+		void GrenadeExplodes(Player c, NetworkView them, NetworkView me)
+		{
+			if (Client != c || Mode != Mode.Start || !c.Alive || !them || !me) return;
+			var thrower = them.GetComponentsInChildren<MonoBehaviour>(true).FirstOrDefault(m => m.GetType().Name == "grenade2");
+			var grenade = thrower ? thrower.GetType().GetField("grenade_obj").GetValue(thrower) as Transform : null;
+			if (!grenade) return;
+			Vector3 at = grenade.position;
+			RaycastHit hit;
+			foreach (var part in Physics.OverlapSphere(at, 10).Where(p => p.transform.root == me.transform))
+				if (Physics.Linecast(at, part.transform.position, out hit) && hit.collider.transform.root == me.transform)
+					ToClient(Opponent.View, "shoot_to_player", Opponent.Net, 0, at, hit.point, c.View, 70, 2);
+		}
+
 		int FreePose(Player p) { return Players.Count(o => o != p && o.Group == p.Group); }
 
 		Vector3 SpawnPoint(Player p)
@@ -243,6 +295,7 @@ namespace GameServer
 					if (!teams) Mode = Mode.Waiting;
 					else if (one == 0 || two == 0) Finish(one == two ? 0 : one == 0 ? 2 : 1);
 					else if (Time.time >= modeEnds) Finish(0);
+					else OpponentFights();
 					break;
 				case Mode.Finish:
 					if (Time.time >= modeEnds) { if (teams) CountDown(); else Mode = Mode.Waiting; }
@@ -274,6 +327,9 @@ namespace GameServer
 			Mode = Mode.Start;
 			modeEnds = Time.time + S.RoundSeconds;
 			foreach (var p in Players) p.Alive = p.InBattle;
+			roundStarted = Time.time;
+			nextShot = Time.time + S.OpponentFireSeconds;
+			grenadeThrown = false;
 			ToServerView("start_mode", InPlay(1), InPlay(2));
 		}
 
