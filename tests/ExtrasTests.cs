@@ -53,7 +53,7 @@ public class ExtrasTests
 	public void DeathCameraLooksDownShowsTheKillerThenTours()
 	{
 		var server = Play.Enter("S2");
-		MapScenes.Servers.Settings.FinishSeconds = 30; // the round's end leaves time for the whole death camera
+		MapScenes.Servers.Settings.ClientTeammates = 1; // a living teammate keeps the round going after the player's death
 		Do("button menu");
 		Do("click " + (GUI.Controls.FindIndex(c => c.kind == "Button" && c.rect.x == 779) + 1));
 		Do("wait 14");

@@ -33,6 +33,9 @@ namespace GameServer
 		/// <summary>Seconds into a round when the opponent throws its grenade (GAMESERVER_GRENADE); 0: it keeps it.</summary>
 		public float OpponentGrenadeSeconds = 0;
 		public string OpponentName = "reza";
+		/// <summary>Living teammates the server counts in the client's team, with no objects of their own: while there are
+		/// any, the client's death does not finish the round (its death camera runs on to the killer view).</summary>
+		public int ClientTeammates = 0;
 		public string[] GameTypes = { "NHBServerGamesBlackAndWhiteSAnbar", "NHBServerGamesBlackAndWhiteSHotel", "NHBServerGamesBlackAndWhiteSMaskoni" };
 
 		public static Settings FromEnvironment()

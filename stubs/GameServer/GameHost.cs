@@ -56,7 +56,7 @@ namespace GameServer
 		int ConnectedPlayers { get { return 1 + Players.Count() + idlePlayers; } }
 		public bool Full { get { return ConnectedPlayers >= PlayerLimit; } }
 		int Count(int group) { return Players.Count(p => p.Group == group); }
-		int InPlay(int group) { return Players.Count(p => p.Group == group && p.InBattle && p.Alive); }
+		int InPlay(int group) { return Players.Count(p => p.Group == group && p.InBattle && p.Alive) + (Client != null && Client.Group == group ? S.ClientTeammates : 0); }
 
 		public HostData Data()
 		{
