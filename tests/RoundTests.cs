@@ -64,6 +64,9 @@ public class RoundTests
 		Assert.True(fps.position.y > 4);
 		Do("wait 2");
 		Assert.Equal(1, fps.position.y, 1);
+		float yaw = fps.eulerAngles.y;
+		Do("stick RotateJoystick 1 0 0.5");
+		Assert.True(Mathf.DeltaAngle(yaw, fps.eulerAngles.y) > 10, "the rotate stick turns the player right");
 	}
 
 	[Fact]

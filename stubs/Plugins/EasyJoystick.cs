@@ -1,6 +1,6 @@
 // Stand-in for EasyTouch's EasyJoystick and its event argument MovingJoystick; not the real
-// plugin. Nothing is drawn or touched: the console's `stick NAME X Y S` moves a stick through Drive,
-// and the stick raises its events from its own Update while its component is enabled, its object
+// plugin. Nothing is drawn: the console's `stick NAME X Y S` moves a stick through Drive (with a finger
+// on the screen that follows it), and the stick raises its events from its own Update while its component is enabled, its object
 // active, and it is enable.
 using UnityEngine;
 
@@ -33,7 +33,14 @@ public class EasyJoystick : MonoBehaviour
 	public static void Drive(string name, float x, float y, float seconds)
 	{
 		foreach (var j in FindObjectsOfType<EasyJoystick>())
-			if (j.JoystickName == name && j.enable) { j.axis = new Vector2(x, y); j.driveFor = Mathf.Max(0, seconds); return; }
+			if (j.JoystickName == name && j.enable)
+			{
+				j.axis = new Vector2(x, y);
+				j.driveFor = Mathf.Max(0, seconds);
+				// The finger on the stick, as the scripts that read touches see it.
+				Input.Drag(new Vector2(Screen.width * 0.75f, Screen.height * 0.5f), j.axis * 5, Mathf.RoundToInt(j.driveFor / Engine.FrameTime));
+				return;
+			}
 		Engine.Log("stick: no enabled EasyJoystick named " + name);
 	}
 

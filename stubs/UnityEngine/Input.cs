@@ -57,6 +57,15 @@ namespace UnityEngine
 			queuedTouches.Add(new Touch { position = position, phase = TouchPhase.Ended, tapCount = 1 });
 		}
 
+		/// <summary>Console input: a finger that touches down at a screen point in the next frame, moves by delta each
+		/// frame for the given number of frames, then lifts (how an on-screen stick is driven).</summary>
+		public static void Drag(Vector2 position, Vector2 delta, int frames)
+		{
+			queuedTouches.Add(new Touch { position = position, phase = TouchPhase.Began, tapCount = 1 });
+			for (int i = 0; i < frames; i++) queuedTouches.Add(new Touch { position = position += delta, deltaPosition = delta, deltaTime = Engine.FrameTime, phase = TouchPhase.Moved });
+			queuedTouches.Add(new Touch { position = position, phase = TouchPhase.Ended });
+		}
+
 		internal static void BeginFrame()
 		{
 			foreach (var k in heldUntil.Where(k => k.Value < Time.time - 1e-4f).Select(k => k.Key).ToList()) { heldUntil.Remove(k); up.Add(k); }
