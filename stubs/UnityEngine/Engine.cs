@@ -99,6 +99,12 @@ namespace UnityEngine
 		{
 			var list = pendingAwake.ToList();
 			pendingAwake.Clear();
+			WakeAll(list);
+		}
+
+		// Awake for each that is active and not yet awake, then OnEnable for each active and enabled.
+		static void WakeAll(List<MonoBehaviour> list)
+		{
 			foreach (var mb in list) if (!mb.destroyed && mb.gameObject.activeInHierarchy && !mb.awoken) Wake(mb);
 			foreach (var mb in list) if (mb.isActiveAndEnabled) Call(mb, "OnEnable");
 		}
@@ -396,16 +402,8 @@ namespace UnityEngine
 			if (position.HasValue) root.transform.position = position.Value;
 			if (rotation.HasValue) root.transform.rotation = rotation.Value;
 			foreach (var c in copies) CopyFields(c, map[c], map, true);
-			if (root.isPrefab == false)
-			{
-				var added = copies.Select(c => (Component)map[c]).OfType<MonoBehaviour>().ToList();
-				if (building > 0) pendingAwake.AddRange(added);
-				else
-				{
-					foreach (var mb in added) if (!mb.destroyed && mb.gameObject.activeInHierarchy && !mb.awoken) Wake(mb);
-					foreach (var mb in added) if (mb.isActiveAndEnabled) Call(mb, "OnEnable");
-				}
-			}
+			var added = copies.Select(c => (Component)map[c]).OfType<MonoBehaviour>().ToList();
+			if (building > 0) pendingAwake.AddRange(added); else WakeAll(added);
 			return (Object)map[original];
 		}
 
