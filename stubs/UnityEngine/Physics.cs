@@ -114,7 +114,7 @@ namespace UnityEngine
 				var starts = bodies.ToDictionary(b => b, b => b.transform.position);
 				foreach (var rb in bodies.OrderBy(b => Depth(b.transform))) rb.Step(dt, starts[rb], shapes);
 			}
-			Triggers(Live());
+			Triggers(colliders);
 		}
 
 		static int Depth(Transform t) { int d = 0; for (; t.parent != null; t = t.parent) d++; return d; }
