@@ -125,7 +125,7 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
 		{
-			return transform.AllInTree().Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
+			return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
 		}
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
 		{
