@@ -15,7 +15,6 @@ namespace UnityEngine
 		string objName = "";
 
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public HideFlags hideFlags { get; set; }
 		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override bool Equals(object o) { return (o == null && destroyed) || ReferenceEquals(this, o); }
@@ -28,7 +27,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			var go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -49,7 +47,6 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 	}
 
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	public enum Space { World, Self }
 
@@ -78,7 +75,6 @@ namespace UnityEngine
 			get { return activeSelfFlag && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 		[Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public bool isStatic { get; set; }
 
 		public void SetActive(bool value)
 		{
@@ -139,14 +135,6 @@ namespace UnityEngine
 		{
 			Engine.Send(this, method, value, options == SendMessageOptions.RequireReceiver);
 		}
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (var t in transform.AllInTree().ToList()) if (t.gameObject.activeInHierarchy) Engine.Send(t.gameObject, method, value, false);
-		}
-		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (var t = transform; t != null; t = t.parent) Engine.Send(t.gameObject, method, value, false);
-		}
 
 		public static GameObject Find(string name)
 		{
@@ -163,9 +151,7 @@ namespace UnityEngine
 			}
 			return Engine.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { return Engine.Objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.Objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 
 		// Unity 4 shortcut properties
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
@@ -176,7 +162,6 @@ namespace UnityEngine
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 	}
 
 	public class Component : Object
@@ -204,8 +189,6 @@ namespace UnityEngine
 		public void SendMessage(string method, object value) { go.SendMessage(method, value); }
 		public void SendMessage(string method, object value, SendMessageOptions options) { go.SendMessage(method, value, options); }
 		public void SendMessage(string method, SendMessageOptions options) { go.SendMessage(method, options); }
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(method, value, options); }
-		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessageUpwards(method, value, options); }
 
 		public Rigidbody rigidbody { get { return go.rigidbody; } }
 		public Collider collider { get { return go.collider; } }
@@ -215,7 +198,6 @@ namespace UnityEngine
 		public Camera camera { get { return go.camera; } }
 		public NetworkView networkView { get { return go.networkView; } }
 		public ParticleSystem particleSystem { get { return go.particleSystem; } }
-		public ParticleEmitter particleEmitter { get { return go.particleEmitter; } }
 	}
 
 	public class Behaviour : Component
@@ -249,10 +231,8 @@ namespace UnityEngine
 			var it = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
 			return Engine.StartCoroutine(this, it, methodName);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
@@ -310,10 +290,7 @@ namespace UnityEngine
 		}
 		internal void SetParentRaw(Transform p) { parentT = p; p.children.Add(this); }
 		public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-		public void DetachChildren() { foreach (var c in children.ToList()) c.parent = null; }
 		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 		internal IEnumerable<Transform> AllInTree()
 		{
@@ -330,7 +307,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string path) { return Find(path); }
 
 		public Matrix4x4 localToWorldMatrix
 		{
@@ -362,7 +338,6 @@ namespace UnityEngine
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
-		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
@@ -377,12 +352,6 @@ namespace UnityEngine
 		}
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			var q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
 		public void LookAt(Vector3 target, Vector3 up)
@@ -398,5 +367,4 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 }
