@@ -92,17 +92,13 @@ namespace GameServer
 			return NetworkConnectionError.NoError;
 		}
 
-		public void Disconnect() { Close(NetworkDisconnection.Disconnected); }
-		/// <summary>The server drops the client (OnDisconnectedFromServer with LostConnection follows).</summary>
-		public void Drop() { Close(NetworkDisconnection.LostConnection); }
-
-		void Close(NetworkDisconnection why)
+		public void Disconnect()
 		{
 			if (Current == null) return;
 			Current.Leave();
 			Current = null;
 			inbox.Clear();
-			Send(() => Network.Disconnected(why));
+			Send(() => Network.Disconnected(NetworkDisconnection.Disconnected));
 		}
 
 		public void RPC(NetworkView view, string name, RPCMode mode, NetworkPlayer? target, object[] args)

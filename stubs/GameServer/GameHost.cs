@@ -39,7 +39,6 @@ namespace GameServer
 		public readonly int[] Wins = new int[3];
 		float modeEnds, roundStarted, nextShot;
 		bool grenadeThrown;
-		UnityEngine.Object prefab;
 		NetworkViewID serverView;
 
 		internal GameHost(Backend backend, string gameType, string name, int port, string password, bool full)
@@ -77,7 +76,6 @@ namespace GameServer
 		internal void Leave()
 		{
 			Client = null;
-			prefab = null;
 			if (Mode != Mode.Waiting) { Mode = Mode.Waiting; Engine.Log("GameServer " + Port + ": waiting for players"); }
 		}
 
@@ -92,7 +90,6 @@ namespace GameServer
 		// ---- what the client sends ----
 		internal void Instantiated(UnityEngine.Object prefab, NetworkViewID view)
 		{
-			this.prefab = prefab;
 			Client.View = view;
 			// The opponent's player, as Network.Instantiate on its client made it: a copy of the same prefab it owns.
 			var c = Client;
