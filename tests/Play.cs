@@ -24,9 +24,15 @@ public static class Play
 	/// <summary>Starts Host as a player does; a new PlayerPrefs folder unless the last one is kept (a restart).</summary>
 	public static void Start(bool keepPrefs = false)
 	{
+		Fresh(keepPrefs);
+		Program.Start();
+	}
+
+	/// <summary>A cleared log and, unless kept, a new PlayerPrefs folder.</summary>
+	static void Fresh(bool keepPrefs)
+	{
 		Log.Clear();
 		if (!keepPrefs) PlayerPrefs.Folder = Path.Combine(Path.GetTempPath(), "playerprefs-" + Guid.NewGuid().ToString("N"));
-		Program.Start();
 	}
 
 	public static void Run(string commands)
@@ -81,7 +87,7 @@ public static class Play
 	/// <summary>The map S2 loaded as the menu leaves it: menu_details kept, with host `host` of the Anbar list.</summary>
 	public static Server Join(int host)
 	{
-		Start();
+		Fresh(false);
 		Engine.Reset();
 		Scenes.Register();
 		var details = new GameObject("menu_details").AddComponent<Menu_Details>();
