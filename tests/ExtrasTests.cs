@@ -55,7 +55,7 @@ public class ExtrasTests
 		var server = Play.Enter("S2");
 		MapScenes.Servers.Settings.ClientTeammates = 1; // a living teammate keeps the round going after the player's death
 		Do("button menu");
-		Do("click " + (GUI.Controls.FindIndex(c => c.kind == "Button" && c.rect.x == 779) + 1));
+		Do("click " + Play.Control(c => c.kind == "Button" && c.rect.x == 779));
 		Do("wait 14");
 		Assert.Equal(Server.server_modes.start, server.server_mode);
 		GameObject.Find("reza").networkView.RPC("shoot_to_player", RPCMode.All, Vector3.zero, Vector3.zero, server.real_player.networkView.viewID, 100, 0);

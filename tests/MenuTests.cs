@@ -31,12 +31,7 @@ public class MenuTests : IDisposable
 	/// <summary>Clicks the buttons one after another, each in the page its forerunner led to.</summary>
 	static void Tap(params string[] texts) { foreach (var t in texts) Play.Run("click " + Button(t) + "\nwait 0.3"); }
 	static void TapSecond(string text) { Play.Run("click " + Button(text, 2) + "\nwait 0.3"); }
-	static void TapPicture(Texture pic)
-	{
-		int i = GUI.Controls.FindIndex(c => c.kind == "Button" && c.background == pic);
-		Assert.True(i >= 0, "no button showing " + pic.name + ":\n" + Play.Screen());
-		Play.Run("click " + (i + 1) + "\nwait 0.3");
-	}
+	static void TapPicture(Texture pic) { Play.Run("click " + Play.Control(c => c.kind == "Button" && c.background == pic) + "\nwait 0.3"); }
 	static void Ok() { Tap("باشه"); }
 
 	/// <summary>Types into the text fields on screen in order; null leaves a field as it is.</summary>

@@ -8,13 +8,6 @@ using Xunit;
 public class NetworkTests
 {
 	const string Anbar = "NHBServerGamesBlackAndWhiteSAnbar";
-	/// <summary>1-based number of the first control of the last frame that matches (as `show` numbers them).</summary>
-	static int Find(Func<GuiControl, bool> match)
-	{
-		var i = GUI.Controls.FindIndex(c => match(c));
-		Assert.True(i >= 0, "no such control in:\n" + string.Join("\n", GUI.Controls));
-		return i + 1;
-	}
 	static bool Shown(string text) { return GUI.Controls.Any(c => c.text.Contains(text)); }
 	static void Do(string command) { Play.Run(command); }
 
@@ -27,17 +20,17 @@ public class NetworkTests
 		Do("wait 7");
 		// Online players: the three maps' hosts summed, one fewer each (server itself): 3 x (1 + 1 + 2).
 		Assert.Contains(GUI.Controls, c => c.kind == "Label" && c.rect.x == 704 && c.rect.y == 548 && c.text == "12");
-		Do("type " + Find(c => c.kind == "TextField") + " list@example.com");
+		Do("type " + Play.Control(c => c.kind == "TextField") + " list@example.com");
 		Do("type " + (GUI.Controls.FindLastIndex(c => c.kind == "TextField") + 1) + " 1234");
-		Do("click " + Find(c => c.kind == "Button" && c.rect.y == 394));
+		Do("click " + Play.Control(c => c.kind == "Button" && c.rect.y == 394));
 		Do("wait 2");
-		Do("click " + Find(c => c.kind == "Button" && c.rect.y == 518));
+		Do("click " + Play.Control(c => c.kind == "Button" && c.rect.y == 518));
 		Do("wait 0.5");
-		Do("click " + Find(c => c.kind == "Button" && c.rect.y == 708));
+		Do("click " + Play.Control(c => c.kind == "Button" && c.rect.y == 708));
 		Do("wait 0.5");
-		Do("click " + Find(c => c.kind == "Button" && c.rect.x == 200 && c.rect.y == 200));
+		Do("click " + Play.Control(c => c.kind == "Button" && c.rect.x == 200 && c.rect.y == 200));
 		Do("wait 0.5");
-		Do("click " + Find(c => c.kind == "Button" && c.rect.width == 500));
+		Do("click " + Play.Control(c => c.kind == "Button" && c.rect.width == 500));
 		Do("wait 0.5");
 		var joins = GUI.Controls.Where(c => c.kind == "Button" && c.rect.x == 27).ToList();
 		Assert.Equal(new[] { true, true, false }, joins.Select(j => j.enabled));
@@ -45,7 +38,7 @@ public class NetworkTests
 		var limits = GUI.Controls.Where(c => c.kind == "Label" && c.rect.x == 392).Select(c => c.text);
 		Assert.Equal(new[] { "1", "1", "2" }, players);
 		Assert.Equal(new[] { "12", "12", "2" }, limits);
-		Do("click " + Find(c => c.kind == "Button" && c.rect.x == 27));
+		Do("click " + Play.Control(c => c.kind == "Button" && c.rect.x == 27));
 		Do("wait 2");
 		Assert.Equal("S2", Application.loadedLevelName);
 		Assert.Equal(31000, GameObject.Find("menu_details").GetComponent<Menu_Details>().server_data.port);
@@ -72,15 +65,15 @@ public class NetworkTests
 	{
 		var server = Play.Join(1);
 		Assert.False(Network.isClient);
-		int field = Find(c => c.kind == "TextField");
+		int field = Play.Control(c => c.kind == "TextField");
 		Do("click " + field);
 		Do("type " + field + " 1111");
-		Do("click " + Find(c => c.kind == "Button"));
+		Do("click " + Play.Control(c => c.kind == "Button"));
 		Do("wait 0.5");
 		Assert.False(Network.isClient);
 		Assert.True(Shown("1111"));
 		Do("type " + field + " " + MapScenes.Servers.Settings.Password);
-		Do("click " + Find(c => c.kind == "Button"));
+		Do("click " + Play.Control(c => c.kind == "Button"));
 		Do("wait 0.5");
 		Assert.True(Network.isClient);
 		Assert.NotNull(server.real_player);
@@ -98,7 +91,7 @@ public class NetworkTests
 		Assert.Equal(spawn.soldierPositions_groupOne[0].position, server.real_player.localPosition);
 		Do("wait 14");
 		Do("button menu");
-		Do("click " + Find(c => c.kind == "Button" && c.rect.x == 894));
+		Do("click " + Play.Control(c => c.kind == "Button" && c.rect.x == 894));
 		Do("wait 8");
 		Assert.Equal(2, server.Group_player);
 		Assert.Equal(16, link.Fps_Controller.gameObject.layer);
@@ -170,7 +163,7 @@ public class NetworkTests
 	{
 		var server = Play.JoinTeam(1);
 		Do("key Tab");
-		Do("click " + Find(c => c.kind == "Button" && c.rect.y == 683));
+		Do("click " + Play.Control(c => c.kind == "Button" && c.rect.y == 683));
 		Do("wait 2");
 		Assert.Equal("S0", Application.loadedLevelName);
 		Assert.False(Network.isClient);
