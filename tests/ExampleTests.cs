@@ -18,7 +18,6 @@ public class ExampleTests : IDisposable
 		Assert.True(Examples.Start(name));
 		foreach (var l in lines) Examples.Execute(l);
 	}
-	static T Find<T>() where T : Component { return UnityEngine.Object.FindObjectOfType<T>(); }
 	const string NoStartMenu = "Level 'StartMenu' (-1) couldn't be loaded because it has not been added to the build settings.";
 
 	[Fact]
@@ -41,7 +40,7 @@ public class ExampleTests : IDisposable
 	public void ArrowPointsTowardsTheTarget()
 	{
 		Run("GUI_Arrow", "wait 0.1");
-		var arrow = Find<GUI_Arrow>();
+		var arrow = Play.Find<GUI_Arrow>();
 		Assert.Equal(0f, arrow.ArrowAngle, 1);
 		Examples.Execute("target 5 0 10");
 		Assert.Equal(41.6f, arrow.ArrowAngle, 1);
@@ -54,7 +53,7 @@ public class ExampleTests : IDisposable
 	public void LookatTurnsCameraAndSoldierTowardsTheTarget()
 	{
 		Run("lookat", "wait 0.1", "target 10 1.6 0", "wait 0.5");
-		var look = Find<lookat>();
+		var look = Play.Find<lookat>();
 		float half = look.transform.eulerAngles.y;
 		Assert.InRange(half, 30f, 80f);
 		Examples.Execute("wait 3");
@@ -67,7 +66,7 @@ public class ExampleTests : IDisposable
 	public void SpacePlaysJumpAndReleasePlaysStay()
 	{
 		Run("test_anim", "wait 0.1", "hold space 1");
-		var anim = Find<Animation>();
+		var anim = Play.Find<Animation>();
 		Assert.Equal(WrapMode.Loop, anim["jump"].wrapMode);
 		Assert.True(anim.IsPlaying("stay"));
 		Assert.Contains(log, l => l.EndsWith("test_anim: playing jump (Loop)"));
@@ -99,8 +98,8 @@ public class ExampleTests : IDisposable
 	[Fact]
 	public void ReuseParticleStopsAtStart()
 	{
-		Assert.True(Examples.Start("reuse_particle"));
-		var ps = Find<ParticleSystem>();
+		Run("reuse_particle");
+		var ps = Play.Find<ParticleSystem>();
 		Assert.True(ps.isPlaying);
 		Examples.Execute("wait 1");
 		Assert.False(ps.isPlaying);
