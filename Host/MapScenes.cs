@@ -45,7 +45,8 @@ public static class MapScenes
 		foreach (var c in clips.Distinct()) a.AddClip(new AnimationClip { name = c, length = 1f }, c);
 		return a;
 	}
-	static void Textures(object script)
+	/// <summary>Gives each Texture2D field the script leaves unset a blank picture named after the field.</summary>
+	internal static void Textures(object script)
 	{
 		foreach (var f in script.GetType().GetFields().Where(f => f.FieldType == typeof(Texture2D) && f.GetValue(script) == null))
 			f.SetValue(script, Tex(f.Name));

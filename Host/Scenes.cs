@@ -41,7 +41,6 @@ public static partial class Scenes
 		menu.Levels = Texs("map", 3);
 		menu.help_pics = Texs("help", 4);
 		menu.ad_explain = Texs("ad_explain", 2);
-		foreach (var f in typeof(Menu).GetFields().Where(f => f.FieldType == typeof(Texture2D) && f.GetValue(menu) == null))
-			f.SetValue(menu, Tex(f.Name));
+		MapScenes.Textures(menu);
 	}
 }
