@@ -28,7 +28,8 @@ public static class Program
 		Engine.LoadLevel("Splash");
 	}
 
-	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+	/// <summary>A number as the console commands write it.</summary>
+	public static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
 	/// <summary>Runs one console command.</summary>
 	public static void Execute(string line)

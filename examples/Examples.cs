@@ -50,7 +50,7 @@ public static class Examples
 		var a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (a.Length == 4 && a[0] == "target" && target != null)
 		{
-			try { target.position = new Vector3(N(a[1]), N(a[2]), N(a[3])); Engine.Frame(); }
+			try { target.position = new Vector3(Program.Number(a[1]), Program.Number(a[2]), Program.Number(a[3])); Engine.Frame(); }
 			catch (FormatException) { Engine.Log("bad command: " + line); }
 		}
 		else Program.Execute(line);
@@ -58,7 +58,6 @@ public static class Examples
 	}
 
 	static void Report() { if (report != null) Engine.Log(report()); }
-	static float N(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 	static string F(float f) { return f.ToString("0.0", CultureInfo.InvariantCulture); }
 
 	static Camera MainCamera(Vector3 at)
