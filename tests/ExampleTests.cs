@@ -5,16 +5,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Each example's level, driven through its console as its user would.</summary>
-public class ExampleTests : IDisposable
+public class ExampleTests
 {
-	readonly List<string> log = new List<string>();
-	readonly Action<string> output = Engine.Output;
-
-	public ExampleTests() { Engine.Output = log.Add; }
-	public void Dispose() { Engine.Output = output; }
+	static readonly List<string> log = Play.Log;
 
 	static void Run(string name, params string[] lines)
 	{
+		log.Clear();
 		Assert.True(Examples.Start(name));
 		foreach (var l in lines) Examples.Execute(l);
 	}
