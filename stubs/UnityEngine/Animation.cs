@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
 
 	/// <summary>A blank clip: only its name, length and wrap mode.</summary>
 	public class AnimationClip : Object
@@ -29,13 +28,7 @@ namespace UnityEngine
 		public int layer;
 		public bool enabled;
 		public WrapMode wrapMode;
-		public AnimationBlendMode blendMode;
 		public float length { get { return clip != null ? clip.length : 0f; } }
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
 		internal float fadeTarget, fadeRate;
 		internal bool fading, stopWhenFaded;
 
@@ -99,7 +92,6 @@ namespace UnityEngine
 			var s = Find(newName);
 			if (s != null) s.clip = clip; else MakeState(clip, newName);
 		}
-		public AnimationClip GetClip(string name) { var s = Find(name); return s != null ? s.clip : null; }
 
 		public bool Play() { return Play(PlayMode.StopSameLayer); }
 		public bool Play(PlayMode mode)
@@ -137,7 +129,6 @@ namespace UnityEngine
 		public void Stop(string name) { Sync(); var s = Find(name); if (s != null) s.Stop(); }
 		public void Rewind() { foreach (var s in States()) s.time = 0f; }
 		public void Rewind(string name) { var s = Find(name); if (s != null) s.time = 0f; }
-		public void Sample() { }
 
 		// Follows enabling and activation as Unity's OnEnable would.
 		internal void Sync()

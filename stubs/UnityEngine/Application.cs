@@ -15,10 +15,6 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; } = -1;
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return false; } }
-		public static bool runInBackground { get; set; }
-		public static int targetFrameRate { get; set; } = -1;
-		public static int levelCount { get { return Engine.LevelIndex(null) + 1; } }
 
 		public static void LoadLevel(string name) { Engine.RequestLevel(name); }
 		public static void LoadLevel(int index) { Engine.RequestLevel(Engine.LevelName(index)); }
@@ -33,11 +29,7 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; } = Engine.FrameTime;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
-		public static float realtimeSinceStartup { get { return time; } }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 	}
 
 	public struct Resolution
@@ -50,10 +42,7 @@ namespace UnityEngine
 		public static int width { get; private set; } = 1024;
 		public static int height { get; private set; } = 768;
 		public static bool fullScreen { get; set; }
-		public static float dpi { get { return 96; } }
-		public static int sleepTimeout { get; set; }
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
 		/// <summary>A size of no pixels (DisplayMetricsAndroid's sizes off Android are 0) leaves the screen's size as it is.</summary>
 		public static void SetResolution(int w, int h, bool full) { if (w > 0 && h > 0) { width = w; height = h; } fullScreen = full; }
 		public static void SetResolution(int w, int h, bool full, int refresh) { SetResolution(w, h, full); }
@@ -62,11 +51,8 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Log(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
 		public static void LogException(Exception e) { Engine.LogException(e); }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0) { }
 	}
 
 	/// <summary>Kept in a file in the folder that PLAYERPREFS_DIR names (or Folder, set before first use).</summary>
@@ -115,17 +101,8 @@ namespace UnityEngine
 		static void Set(string key, string value) { Values[key] = value; Save(); }
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static string GetString(string key, string def = "") { return Values.TryGetValue(key, out var v) ? v : def; }
-		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-		public static int GetInt(string key, int def = 0) { return Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : def; }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-		public static float GetFloat(string key, float def = 0)
-		{
-			return Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : def;
-		}
 	}
 
 	public static class QualitySettings
@@ -146,8 +123,6 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static string deviceUniqueIdentifier = "host-" + Environment.MachineName;
-		public static string deviceModel { get { return "Host"; } }
-		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 	}
 
 	public static class Caching

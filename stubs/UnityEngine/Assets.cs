@@ -5,14 +5,12 @@ using System;
 namespace UnityEngine
 {
 	public enum TextureFormat { Alpha8 = 1, ARGB4444, RGB24, RGBA32, ARGB32, RGB565 = 7, DXT1 = 10, DXT5 = 12 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
 	public enum TextureWrapMode { Repeat, Clamp }
 
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode { get; set; }
 		public TextureWrapMode wrapMode { get; set; }
 	}
 
@@ -29,12 +27,8 @@ namespace UnityEngine
 		public static Texture2D Blank(string name, int width = 64, int height = 64) { return new Texture2D(width, height) { name = name }; }
 
 		public void SetPixel(int x, int y, Color c) { Pixels()[Index(x, y)] = c; }
-		public Color GetPixel(int x, int y) { return Pixels()[Index(x, y)]; }
-		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
-		public Color[] GetPixels() { return (Color[])Pixels().Clone(); }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
-		public void Resize(int w, int h) { width = w; height = h; pixels = null; }
 		Color[] Pixels() { return pixels ?? (pixels = new Color[Math.Max(1, width * height)]); }
 		int Index(int x, int y) { return Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1); }
 
@@ -73,7 +67,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class RenderTexture : Texture { }
 	public class Font : Object { }
 	public class Shader : Object
 	{
@@ -94,9 +87,5 @@ namespace UnityEngine
 		public Shader shader;
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; shader = source.shader; }
-		public void SetColor(string prop, Color c) { color = c; }
-		public void SetTexture(string prop, Texture t) { mainTexture = t; }
 	}
-
-	public class Mesh : Object { }
 }

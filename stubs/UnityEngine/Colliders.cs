@@ -83,7 +83,6 @@ namespace UnityEngine
 
 		public Vector3 velocity { get { return velocityValue; } }
 		public bool isGrounded { get { return (flags & CollisionFlags.Below) != 0; } }
-		public CollisionFlags collisionFlags { get { return flags; } }
 
 		internal override Shape GetShape() { return Capsule(center, radius, height, 1); }
 

@@ -10,7 +10,6 @@ namespace UnityEngine
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
-	public enum ImagePosition { ImageLeft, ImageAbove, ImageOnly, TextOnly }
 
 	/// <summary>One control drawn in a frame.</summary>
 	public sealed class GuiControl
@@ -63,8 +62,6 @@ namespace UnityEngine
 		public TextAnchor alignment;
 		public bool wordWrap, richText, stretchWidth, stretchHeight;
 		public float fixedWidth, fixedHeight;
-		public ImagePosition imagePosition;
-		public Vector2 contentOffset;
 		public GUIStyle() { }
 		public GUIStyle(GUIStyle other)
 		{
@@ -76,7 +73,6 @@ namespace UnityEngine
 		static GUIStyleState Copy(GUIStyleState s) { return new GUIStyleState { background = s.background, textColor = s.textColor }; }
 		public static implicit operator GUIStyle(string name) { return GUI.skin.GetStyle(name); }
 		public static GUIStyle none { get { return new GUIStyle(); } }
-		public Vector2 CalcSize(GUIContent content) { return new Vector2((content.text ?? "").Length * Mathf.Max(fontSize, 12) * 0.5f, Mathf.Max(fontSize, 12) * 1.2f); }
 	}
 
 	public class GUISkin : Object
@@ -166,7 +162,6 @@ namespace UnityEngine
 		public static bool Button(Rect r, Texture image, GUIStyle style) { return Button(r, Text(image)); }
 		public static bool Button(Rect r, GUIContent content) { return Button(r, Text(content)); }
 		public static bool Button(Rect r, GUIContent content, GUIStyle style) { return Button(r, Text(content)); }
-		public static bool RepeatButton(Rect r, string text) { return Button(r, text); }
 		public static bool Toggle(Rect r, bool value, string text) { return Record("Toggle", r, text) is bool ? !value : value; }
 
 		public static string TextField(Rect r, string text) { return TextField(r, text, -1); }
@@ -204,8 +199,6 @@ namespace UnityEngine
 		public static Vector2 BeginScrollView(Rect r, Vector2 scroll, Rect view, bool alwaysH, bool alwaysV) { return BeginScrollView(r, scroll, view); }
 		public static Vector2 BeginScrollView(Rect r, Vector2 scroll, Rect view, GUIStyle h, GUIStyle v) { return BeginScrollView(r, scroll, view); }
 		public static void EndScrollView() { }
-		public static void BeginGroup(Rect r) { }
-		public static void EndGroup() { }
 
 		public static void SetNextControlName(string name) { nextName = name; }
 		public static string GetNameOfFocusedControl() { return focused ?? ""; }
@@ -217,7 +210,6 @@ namespace UnityEngine
 		public static void Label(string text, params GUILayoutOption[] options) { GUI.Label(new Rect(0, 0, 0, 0), text); }
 		public static void Label(Texture image, params GUILayoutOption[] options) { GUI.Label(new Rect(0, 0, 0, 0), image); }
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Button(new Rect(0, 0, 0, 0), text); }
-		public static GUILayoutOption Width(float w) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float h) { return new GUILayoutOption(); }
 	}
 	public sealed class GUILayoutOption { }
@@ -231,6 +223,5 @@ namespace UnityEngine
 			var p = new Vector3(pivot.x, pivot.y, 0);
 			GUI.matrix = Matrix4x4.TRS(p, Quaternion.Euler(0, 0, angle), Vector3.one) * Matrix4x4.TRS(-p, Quaternion.identity, Vector3.one) * GUI.matrix;
 		}
-		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivot) { }
 	}
 }

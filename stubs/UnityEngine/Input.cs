@@ -20,7 +20,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
@@ -82,21 +81,11 @@ namespace UnityEngine
 		public static bool GetKey(string name) { return GetKey(ParseKey(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(ParseKey(name)); }
 		public static bool GetKeyUp(string name) { return GetKeyUp(ParseKey(name)); }
-		public static bool GetMouseButton(int b) { return GetKey(KeyCode.Mouse0 + b); }
-		public static bool GetMouseButtonDown(int b) { return GetKeyDown(KeyCode.Mouse0 + b); }
-		public static bool GetMouseButtonUp(int b) { return GetKeyUp(KeyCode.Mouse0 + b); }
-		public static bool GetButton(string name) { return false; }
-		public static bool GetButtonDown(string name) { return false; }
 		public static float GetAxis(string name) { return 0f; }
-		public static float GetAxisRaw(string name) { return 0f; }
-		public static bool anyKey { get { return heldUntil.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
-		public static Vector3 mousePosition { get; set; }
 
 		public static Touch[] touches { get { return current.ToArray(); } }
 		public static int touchCount { get { return current.Length; } }
 		public static Touch GetTouch(int index) { return current[index]; }
-		public static bool multiTouchEnabled { get; set; } = true;
 	}
 
 	public class TouchScreenKeyboard
@@ -105,8 +94,6 @@ namespace UnityEngine
 		public static TouchScreenKeyboard Current { get; private set; }
 		public string text;
 		public bool done, active = true, wasCanceled;
-		public static bool hideInput;
-		public static bool isSupported { get { return true; } }
 
 		public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type, bool autocorrection = true, bool multiline = false, bool secure = false)

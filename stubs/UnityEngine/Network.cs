@@ -69,7 +69,6 @@ namespace UnityEngine
 	public class NetworkView : Behaviour
 	{
 		public NetworkViewID viewID;
-		public Component observed;
 		public NetworkStateSynchronization stateSynchronization = NetworkStateSynchronization.ReliableDeltaCompressed;
 		public int group;
 		public bool isMine { get { return viewID.isMine; } }
@@ -109,12 +108,9 @@ namespace UnityEngine
 		public static NetworkPlayer player { get; internal set; }
 		public static NetworkPeerType peerType { get; internal set; }
 		public static bool isClient { get { return peerType == NetworkPeerType.Client; } }
-		public static bool isServer { get { return peerType == NetworkPeerType.Server; } }
 		public static NetworkPlayer[] connections { get { return peerType == NetworkPeerType.Client ? new[] { ServerPlayer } : new NetworkPlayer[0]; } }
 		public static string natFacilitatorIP = "127.0.0.1";
 		public static int natFacilitatorPort = 50005;
-		public static float sendRate = 15;
-		public static bool isMessageQueueRunning = true;
 		public static double time { get { return Time.time; } }
 
 		/// <summary>For Host and tests: a fresh start, not connected, with this backend (or none).</summary>
@@ -250,7 +246,6 @@ namespace UnityEngine
 		public static void Destroy(NetworkViewID id) { var v = NetworkView.Find(id); if (v) Object.Destroy(v.gameObject); }
 		public static void Destroy(GameObject go) { Object.Destroy(go); }
 		public static int GetAveragePing(NetworkPlayer p) { return peerType == NetworkPeerType.Client && Backend != null ? Backend.Ping(p) : -1; }
-		public static int GetLastPing(NetworkPlayer p) { return GetAveragePing(p); }
 	}
 
 	/// <summary>Host lists come from Network.Backend for the address in ipAddress/port, one frame after the request.</summary>
@@ -258,8 +253,6 @@ namespace UnityEngine
 	{
 		public static string ipAddress = "127.0.0.1";
 		public static int port = 23466;
-		public static int updateRate;
-		public static bool dedicatedServer;
 		static HostData[] hosts = new HostData[0];
 		static string pendingType;
 
@@ -279,6 +272,5 @@ namespace UnityEngine
 		public static void ClearHostList() { hosts = new HostData[0]; }
 		internal static void Reset() { hosts = new HostData[0]; pendingType = null; }
 		public static void RegisterHost(string gameType, string gameName, string comment = "") { }
-		public static void UnregisterHost() { }
 	}
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
 		[NonSerialized] bool playing, wasActive;
 
 		public bool isPlaying { get { Sync(); return playing; } }
-		public bool isStopped { get { Sync(); return !playing; } }
 		public float time { get { Sync(); return position; } }
 
 		public void Play() { Sync(); if (!playing) position = 0f; playing = true; }

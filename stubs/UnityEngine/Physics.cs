@@ -12,16 +12,7 @@ namespace UnityEngine
 		public int value { get { return m_Mask; } set { m_Mask = value; } }
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int mask) { return new LayerMask { m_Mask = mask }; }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] : ""; }
 		public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName); }
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-			return mask;
-		}
-		/// <summary>Stand-in only: names a layer, as the project's tag manager settings would.</summary>
-		public static void SetLayerName(int layer, string name) { names[layer] = name ?? ""; }
 	}
 
 	public struct RaycastHit
