@@ -82,8 +82,11 @@ namespace UnityEngine
 		{
 			building++;
 			try { build(); }
-			finally { building--; }
-			if (building == 0) FlushAwake();
+			finally
+			{
+				building--;
+				if (building == 0) FlushAwake(); // queued scripts wake even if the build threw
+			}
 		}
 
 		/// <summary>Creates a prefab: objects made inside are not in the scene and get no messages.</summary>
