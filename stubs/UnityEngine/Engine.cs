@@ -82,8 +82,11 @@ namespace UnityEngine
 		{
 			building++;
 			try { build(); }
-			finally { building--; }
-			if (building == 0) FlushAwake();
+			finally
+			{
+				building--;
+				if (building == 0) FlushAwake(); // queued scripts wake even if the build threw
+			}
 		}
 
 		/// <summary>Creates a prefab: objects made inside are not in the scene and get no messages.</summary>
@@ -467,7 +470,5 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 }
