@@ -2,7 +2,7 @@
 // Registers the levels, loads the splash level, then runs frames and takes console commands from
 // standard input, one a line:
 //   wait S | show | click N | type N TEXT | key NAME | hold NAME S | touch X Y
-//   button NAME | stick NAME X Y S | keyboard TEXT
+//   button NAME | stick NAME X Y S | keyboard TEXT | pause
 // The run ends at the end of input or on Application.Quit.
 using System;
 using System.Globalization;
@@ -58,6 +58,10 @@ public static class Program
 					EasyJoystick.Drive(a[0], Number(a[1]), Number(a[2]), Number(a[3]));
 					Engine.Run(Number(a[3]) + 3 * Engine.FrameTime); break;
 				case "keyboard": TouchScreenKeyboard.Enter(rest); Engine.Frame(); break;
+				case "pause":
+					// The player goes to the background (Home, sleep) and comes back.
+					Engine.Broadcast("OnApplicationPause", true); Engine.Frame();
+					Engine.Broadcast("OnApplicationPause", false); Engine.Frame(); break;
 				default: System.Console.WriteLine("unknown command: " + cmd); break;
 			}
 		}

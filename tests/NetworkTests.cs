@@ -159,7 +159,7 @@ public class NetworkTests
 	}
 
 	[Fact]
-	public void LeavingAndAPingLimitDisconnectGoBackToTheMenu()
+	public void LeavingAPingLimitAndPausingDisconnectGoBackToTheMenu()
 	{
 		var server = Play.JoinTeam(1);
 		Do("key Tab");
@@ -174,6 +174,13 @@ public class NetworkTests
 		Do("wait 27");
 		Assert.Equal("S0", Application.loadedLevelName);
 		Do("wait 1");
+		Assert.Contains(GUI.Controls, c => c.kind == "Box" && c.rect.y == 45);
+
+		// Going to the background (Home, sleep) drops the connection too.
+		Play.JoinTeam(1);
+		Do("pause");
+		Do("wait 3");
+		Assert.Equal("S0", Application.loadedLevelName);
 		Assert.Contains(GUI.Controls, c => c.kind == "Box" && c.rect.y == 45);
 	}
 }
