@@ -101,7 +101,7 @@ public class MenuTests : IDisposable
 			Play.Run("wait 1");
 			Box(26);
 			Play.Run("click " + Play.Control("دانلود"));
-			Assert.Contains("OpenURL: http://www.teltavio.example/blackandwhite.php#download", Play.Log);
+			Assert.Contains("OpenURL: http://www.studio.example/blackandwhite.php#download", Play.Log);
 			Play.Web.UpdateAvailable = false;
 			Play.Web.Inactive = true;
 			Launch();
@@ -267,8 +267,8 @@ public class MenuTests : IDisposable
 		Assert.Equal(Menu.menu_items.pic_news2, M.page);
 		Tap("مشاهده", "بازگشت", "درباره ما", "سایر محصولات");
 		TapPicture(M.works[0].pic);
-		Assert.Equal(new[] { "http://www.teltavio.example/blackandwhite.php#advers", "http://www.teltavio.example/blackandwhite.php#news1",
-			"http://www.teltavio.example/racing.php" }, Play.Log.Where(l => l.StartsWith("OpenURL: ")).Select(l => l.Substring(9)));
+		Assert.Equal(new[] { "http://www.teltavio.example/blackandwhite.php#advers", "http://www.studio.example/blackandwhite.php#news1",
+			"http://www.studio.example/racing.php" }, Play.Log.Where(l => l.StartsWith("OpenURL: ")).Select(l => l.Substring(9)));
 	}
 
 	[Fact]
