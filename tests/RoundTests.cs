@@ -151,6 +151,10 @@ public class RoundTests
 	[Fact]
 	public void TheOpponentDiesAndLaterItsShotsKillThePlayer()
 	{
+		Play.Web.Pages.Answer("/Products/black_and_white/login_v1_2.php", new System.Collections.Generic.Dictionary<string, string> {
+			["action"] = "nhb_login", ["mail"] = "ali@example.com", ["mobile"] = "09120000009", ["name"] = "ali", ["pass"] = "1234" });
+		Func<GameWeb.Account> account = () => Play.Web.Pages.Accounts.Single(a => a.Mail == "ali@example.com");
+		int score = account().TotalScore, kills = account().Kills;
 		Join();
 		Do("stick MoveJoystick 0 1 2");
 		Do("hold mouse0 1");
@@ -167,6 +171,9 @@ public class RoundTests
 		// Next round reza fires every second, 30 a shot: the fourth kills.
 		settings.OpponentFireSeconds = 1;
 		Do("wait 21");
+		// The next round's start recorded the last one's stars and kill on star_record.php.
+		Assert.Equal(score + 5, account().TotalScore);
+		Assert.Equal(kills + 1, account().Kills);
 		Assert.True(health.die);
 		Assert.Equal(1, server.players_toalInfo[0].dies);
 		Assert.Equal(1, host.Opponent.Kills);
