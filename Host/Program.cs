@@ -52,7 +52,7 @@ public static class Program
 				case "hold":
 					Input.Press(Input.ParseKey(string.Join(" ", a.Take(a.Length - 1))), Number(a.Last()));
 					Engine.Run(Number(a.Last()) + 2 * Engine.FrameTime); break;
-				case "touch": Input.Tap(new Vector2(Number(a[0]), Number(a[1]))); Engine.Run(2 * Engine.FrameTime); break;
+				case "touch": Input.Drag(new Vector2(Number(a[0]), Number(a[1])), Vector2.zero, 0); Engine.Run(2 * Engine.FrameTime); break;
 				case "button": EasyButton.Press(a[0], 0); Engine.Run(3 * Engine.FrameTime); break;
 				case "stick":
 					EasyJoystick.Drive(a[0], Number(a[1]), Number(a[2]), Number(a[3]));

@@ -139,7 +139,7 @@ namespace UnityEngine
 			Playback.Step(Time.deltaTime);
 			foreach (var mb in Behaviours(true)) if (mb.started) Call(mb, "LateUpdate");
 			GUI.BeginFrame();
-			foreach (var mb in Behaviours(true)) if (mb.started || mb.isActiveAndEnabled) Call(mb, "OnGUI");
+			foreach (var mb in Behaviours(true)) Call(mb, "OnGUI");
 			GUI.EndFrame();
 			Resume(c => c.waitingFor is WaitForEndOfFrame);
 			foreach (var d in destroyQueue.Where(d => d.Key <= Time.time).ToList()) { destroyQueue.Remove(d); if (d.Value) DestroyNow(d.Value); }

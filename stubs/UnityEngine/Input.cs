@@ -23,7 +23,6 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -49,18 +48,11 @@ namespace UnityEngine
 
 		/// <summary>Console input: the key goes down in the next frame and is held for the given seconds (at least a frame).</summary>
 		public static void Press(KeyCode key, float seconds) { queued.Add(new KeyValuePair<KeyCode, float>(key, seconds)); }
-		/// <summary>Console input: a touch at a screen point (origin bottom left) begins in the next frame and ends in the one after.</summary>
-		public static void Tap(Vector2 position)
-		{
-			queuedTouches.Add(new Touch { position = position, phase = TouchPhase.Began, tapCount = 1 });
-			queuedTouches.Add(new Touch { position = position, phase = TouchPhase.Ended, tapCount = 1 });
-		}
-
-		/// <summary>Console input: a finger that touches down at a screen point in the next frame, moves by delta each
-		/// frame for the given number of frames, then lifts (how an on-screen stick is driven).</summary>
+		/// <summary>Console input: a finger that touches down at a screen point (origin bottom left) in the next frame,
+		/// moves by delta each frame for the given number of frames, then lifts (0 frames: a tap).</summary>
 		public static void Drag(Vector2 position, Vector2 delta, int frames)
 		{
-			queuedTouches.Add(new Touch { position = position, phase = TouchPhase.Began, tapCount = 1 });
+			queuedTouches.Add(new Touch { position = position, phase = TouchPhase.Began });
 			for (int i = 0; i < frames; i++) queuedTouches.Add(new Touch { position = position += delta, deltaPosition = delta, deltaTime = Engine.FrameTime, phase = TouchPhase.Moved });
 			queuedTouches.Add(new Touch { position = position, phase = TouchPhase.Ended });
 		}
