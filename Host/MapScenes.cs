@@ -162,7 +162,7 @@ public static class MapScenes
 		serverGo.AddComponent<ToFarsi>();
 		serverGo.AddComponent<chat_filter>();
 		var server = serverGo.AddComponent<Server>();
-		server.player = Engine.Prefab(Player);
+		server.player = Engine.Prefab(() => Player(buttons.First(b => b.ButtonName == "chat")));
 		server.chat_alarm = Audio(Obj("chat_alarm", serverGo.transform), "chat_alarm");
 		server.skin = new GUISkin { name = "server_skin" };
 		server.font = new Font { name = "persian_font" };
@@ -230,7 +230,7 @@ public static class MapScenes
 		return w;
 	}
 
-	static Transform Player()
+	static Transform Player(EasyButton chat)
 	{
 		var root = new GameObject("soldier");
 		var view = root.AddComponent<NetworkView>();
@@ -407,7 +407,7 @@ public static class MapScenes
 		alert.shootIndicator = Tex("shoot_indicator"); alert.grenadeIndicator = Tex("grenade_indicator"); alert.splashes = new[] { Tex("blood_splash") };
 		alert.cam = cam; alert.solider = firstPerson.transform; alert.script_mouseLook = lookX; alert.script_mouseLookY = lookY;
 
-		joy.soldier = root.transform; joy.normal_button = Tex("shoot_button"); joy.hover_button = Tex("shoot_button_hover");
+		joy.soldier = root.transform; joy.chatButton = chat; joy.normal_button = Tex("shoot_button"); joy.hover_button = Tex("shoot_button_hover");
 		joy.script_network = net; joy.ch_motor = motor; joy.ch_controller = cc; joy.script_FPS = fpsInput; joy.script_controller = controller;
 		joy.script_shoot = shoot; joy.script_anim = anim; joy.mouse_fps = lookX; joy.mouse_red = lookY; joy.script_health = health; joy.script_ads = adsCam;
 

@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Runs the coroutines behind Task on one object of its own, made on first use and kept across
-/// levels, so a task goes on whoever started it. Stop ends the task at once; Finished then says
+/// Runs the coroutines behind Task on one object of its own, made on first use, so a task goes on
+/// whoever started it, until its level ends. Stop ends the task at once; Finished then says
 /// manual true. A coroutine that runs to its end says manual false.
 /// </summary>
 public class TaskManager : MonoBehaviour {
@@ -89,7 +89,6 @@ public class TaskManager : MonoBehaviour {
 		if (singleton == null) {
 			GameObject go = new GameObject("TaskManager");
 			singleton = go.AddComponent<TaskManager>();
-			DontDestroyOnLoad(go);
 		}
 		return new TaskState(coroutine);
 	}

@@ -42,7 +42,7 @@ public class ToFarsi : MonoBehaviour {
 		if(ch.Length==1){
 			// A single character is only remapped, never shaped, because it has no neighbours.
 			for(int i=0;i<34;i++){
-     			if(code_ASCII[i]==ch[0].GetHashCode()){
+     			if(code_ASCII[i]==(int)ch[0]){
 					if(code_ASCII[i]==1740){
 						ch[0]=System.Convert.ToChar(1610);
 					}else{
@@ -60,7 +60,7 @@ public class ToFarsi : MonoBehaviour {
 			// the replacement codes.
 			for(int i=0;i<ch.Length;i++){
 	     		for(j=0;j<38;j++){
-	     			if(code_ASCII[j]==ch[i].GetHashCode()){
+	     			if(code_ASCII[j]==(int)ch[i]){
 	     				if(code_ASCII[j]==1740 || code_ASCII[j]==1609){
 	     					ch[i]=System.Convert.ToChar(1610);
 	     					
@@ -82,7 +82,7 @@ public class ToFarsi : MonoBehaviour {
 	     		// c stays 0 when there is no match, but keep then selects the raw character
 	     		// instead of the table.
 	     		for(j=0;j<35;j++){
-	     			if(code_ASCII[j]==ch[i].GetHashCode()){
+	     			if(code_ASCII[j]==(int)ch[i]){
 	     				c=j;
 	     				harf_array[i]=j;
 	   					keep=true;
@@ -97,7 +97,7 @@ public class ToFarsi : MonoBehaviour {
 		     			state1=false;
 		     		}else{
 		     			for(j=0;j<35;j++){
-				     		if(ch[i-1].GetHashCode()==code_ASCII[j]){
+				     		if((int)ch[i-1]==code_ASCII[j]){
 				     			state1=true;
 				     			
 				     			// Letters at these indices never join forward, so the next letter
@@ -118,7 +118,7 @@ public class ToFarsi : MonoBehaviour {
 			     		state2=false;
 			     	}else{
 			     		for(j=0;j<35;j++){
-						     if(ch[i+1].GetHashCode()==code_ASCII[j]){
+						     if((int)ch[i+1]==code_ASCII[j]){
 						     	state2=true;
 						     	// Any known letter after this one counts as joining, whatever its
 						     	// own index.
@@ -155,13 +155,13 @@ public class ToFarsi : MonoBehaviour {
 				marker.Clear();
 				// Runs of two or more entries passing the 48..57 check are reversed here. The full
 				// reversal below then restores their left-to-right order.
-				if(matn_array[i].GetHashCode()>=48 && matn_array[i].GetHashCode()<=57){
+				if(matn_array[i][0]>=48 && matn_array[i][0]<=57){
 					temp_match.Add(matn_array[i]);
 					marker.Add(i);
 					while(keep){
 						if((i+1)<matn_array.Count){
 							i++;
-							if(matn_array[i].GetHashCode()>=48 && matn_array[i].GetHashCode()<=57){
+							if(matn_array[i][0]>=48 && matn_array[i][0]<=57){
 								temp_match.Add(matn_array[i]);
 								marker.Add(i);
 							}else{

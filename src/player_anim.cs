@@ -63,7 +63,7 @@ public class player_anim : MonoBehaviour
         public Vector3 weapon_pos_normal;
         public Vector3 weapon_rot_normal;
     }
-    void Start()
+    void Awake()
     {
         script_controller = first_person.GetComponent<player_controller>();
         ch_controller = first_person.GetComponent<CharacterController>();

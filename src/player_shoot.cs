@@ -244,6 +244,11 @@ public class player_shoot : MonoBehaviour {
 	[HideInInspector]
 	public bool touch_shoot;
 
+	// Awake, not Start: relife calls change_weapon before the first Start when the player first spawns.
+	void Awake () {
+		script_anim=soldier.GetComponent<player_anim>();
+	}
+
 	// Use this for initialization
 	void Start () {
 		// Looks these up by name. Start throws if "bullet_parents", "menu_details" or "server" is
@@ -256,7 +261,6 @@ public class player_shoot : MonoBehaviour {
 		ch_motor=GetComponent<CharacterMotor>();
 		script_fps=GetComponent<FPSInputController>();
 		script_mouse=soldier.GetComponent<MouseLook>();
-		script_anim=soldier.GetComponent<player_anim>();
 		
 		script_network=soldier_parent.gameObject.GetComponent<network_management>();
 		script_weapons_network=soldier_parent.gameObject.GetComponent<weapons_network>();

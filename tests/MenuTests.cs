@@ -84,6 +84,8 @@ public class MenuTests : IDisposable
 		Assert.Equal("S0", Application.loadedLevelName);
 		Assert.True(M.page == Menu.menu_items.login && M.signin && !M.show_loading);
 		Assert.Equal(2, GUI.Controls.Count(c => c.kind == "TextField"));
+		// ToFarsi joins the letters: the labels hold Arabic presentation forms.
+		Assert.Contains(GUI.Controls, c => c.text.Any(ch => ch >= '\uFB50' && ch <= '\uFEFF'));
 		Assert.True(Button("ورود") > 0 && Button("ثبت نام") > 0 && GUI.Controls.Exists(c => c.background == M.news[0].pic));
 		Assert.Equal("127.0.0.1", D.masters_ip[0].ip);
 		Assert.Equal(Play.Web.Pages.Accounts.Count.ToString(), M.total_users);

@@ -98,6 +98,7 @@ public class NetworkTests
 		Assert.Equal(1, server.players_toalInfo[1].playerGroup);
 		Assert.Equal(11, GameObject.Find("reza").GetComponentsInChildren<Rigidbody>()[0].gameObject.layer);
 		Assert.Equal(spawn.soldierPositions_groupTwo[0].position, server.real_player.localPosition);
+		Assert.False(Play.Threw, string.Join("\n", Play.Log));
 	}
 
 	[Fact]
@@ -161,6 +162,16 @@ public class NetworkTests
 	[Fact]
 	public void LeavingAPingLimitAndPausingDisconnectGoBackToTheMenu()
 	{
+		// Leaving before choosing a team: the loading screen draws, and the map's advert tour ends with it.
+		Play.Join(0);
+		Do("button menu");
+		Do("click " + Play.Control(c => c.kind == "Button" && c.rect.y == 683));
+		Do("wait 0.02");
+		Assert.Contains(GUI.Controls, c => c.background != null && c.background.name == "loading_bg");
+		Do("wait 12");
+		Assert.Equal("S0", Application.loadedLevelName);
+		Assert.False(Play.Threw, string.Join("\n", Play.Log));
+
 		var server = Play.JoinTeam(1);
 		Do("key Tab");
 		Do("click " + Play.Control(c => c.kind == "Button" && c.rect.y == 683));
@@ -181,6 +192,7 @@ public class NetworkTests
 		Do("pause");
 		Do("wait 3");
 		Assert.Equal("S0", Application.loadedLevelName);
-		Assert.Contains(GUI.Controls, c => c.kind == "Box" && c.rect.y == 45);
+		Assert.Contains(GUI.Controls, c => c.kind == "Box" && c.rect.y == 45 && c.text.Contains(" 60 "));
+		Assert.False(Play.Threw, string.Join("\n", Play.Log));
 	}
 }

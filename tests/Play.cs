@@ -95,6 +95,7 @@ public static class Play
 		details.name = "ali";
 		details.mail = "ali@example.com";
 		details.masters_ip.Add(new Menu_Details.masters_details { ip = "127.0.0.1" });
+		for (int i = 0; i < 4; i++) details.advers_pics.Add(new Menu_Details.advertisement_detail());
 		details.server_data = MapScenes.Servers.HostList("127.0.0.1", 23466, "NHBServerGamesBlackAndWhiteSAnbar")[host];
 		Engine.LoadLevel("S2");
 		Run("wait 1");
@@ -110,6 +111,9 @@ public static class Play
 		Run("wait 1");
 		return server;
 	}
+
+	/// <summary>Whether a script threw since the log was last cleared (Unity's console prints the exception).</summary>
+	public static bool Threw { get { return Log.Any(l => l.Contains("Exception:")); } }
 
 	public static void Click(string text) { Run("click " + Control(text)); }
 	public static bool Shows(string text) { var s = Farsi(text); return GUI.Controls.Any(c => c.text.Contains(text) || c.text.Contains(s)); }

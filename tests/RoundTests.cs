@@ -67,6 +67,7 @@ public class RoundTests
 		float yaw = fps.eulerAngles.y;
 		Do("stick RotateJoystick 1 0 0.5");
 		Assert.True(Mathf.DeltaAngle(yaw, fps.eulerAngles.y) > 10, "the rotate stick turns the player right");
+		Assert.False(Play.Threw, string.Join("\n", Play.Log));
 	}
 
 	[Fact]

@@ -28,7 +28,7 @@ public class EasyJoystick : MonoBehaviour
 	bool touched;
 
 	/// <summary>Console `stick NAME X Y S`: TouchStart in the next frame, Move with joystickAxis (x, y)
-	/// each frame for the given seconds (at least that frame), then MoveEnd and TouchUp with the stick back at
+	/// each frame for the given seconds from the frame after (the finger's first move), then MoveEnd and TouchUp with the stick back at
 	/// its centre (and Tap when it was not moved off it).</summary>
 	public static void Drive(string name, float x, float y, float seconds)
 	{
@@ -55,10 +55,9 @@ public class EasyJoystick : MonoBehaviour
 		if (driveFor >= 0)
 		{
 			touched = true;
-			releaseAt = Time.time + driveFor;
+			releaseAt = Time.time + Engine.FrameTime + driveFor;
 			driveFor = -1;
 			Raise(On_JoystickTouchStart, axis);
-			Raise(On_JoystickMove, axis);
 		}
 		else if (touched && Time.time < releaseAt - 1e-4f)
 		{
