@@ -124,13 +124,22 @@ public class NetworkTests
 		Do("wait 17");
 		Assert.Equal(2, server.round_number);
 		kill();
-		Assert.Equal(Server.server_modes.end, server.server_mode);
+		// After the end the server puts the players into advertisement mode: the camera tours the advert spots.
+		Assert.Equal(Server.server_modes.advertisment, server.server_mode);
 		Assert.Equal(10, server.groupOneWinners);
+		Assert.True(server.next_btn.enable);
+		var tour = GameObject.Find("cam_ads").transform.parent;
+		Vector3 spot = tour.position;
 		Do("wait 6");
 		Assert.True(server.show_result);
-		Do("wait 8");
+		Do("wait 3");
+		Assert.NotEqual(spot, tour.position);
+		Do("wait 5");
 		Assert.Equal(0, server.groupOneWinners);
 		Assert.Equal(Server.server_modes.count_down, server.server_mode);
+		Do("wait 10");
+		Assert.Equal(GameObject.Find("soldier_positions").GetComponent<soldier_positions>().soldierPositions_groupOne[0].position, server.real_player.localPosition);
+		Assert.True(server.easy_joysticks.All(j => j.enable));
 	}
 
 	[Fact]

@@ -5,7 +5,7 @@
 // shoot_to_player calls, and what its own client would send (player_setLayer, first_pos,
 // player_relife, client_ready, player_die, and, when the settings ask, its shots and its grenade)
 // the server sends in its name. Rounds: waiting, countdown, start, finish when a team has no
-// living player, end at ten wins, reset.
+// living player, end at ten wins with advertisement mode until the reset, reset.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -338,6 +338,8 @@ namespace GameServer
 				Mode = Mode.End;
 				modeEnds = Time.time + S.EndSeconds;
 				ToServerView("end_mode", winner);
+				// The pause between matches: the players watch the adverts until the reset.
+				ToServerView("advertisment_mode", InPlay(1), InPlay(2));
 			}
 			else
 			{
