@@ -32,7 +32,6 @@ namespace GameWeb
             ["/Products/black_and_white/masters_v25.xml"] = "masters_v25.xml",
             ["/Products/black_and_white/advers22.xml"] = "advers22.xml",
             ["/Products/black_and_white/news_pics.xml"] = "news_pics.xml",
-            ["/Products/black_and_white/messages.xml"] = "messages.xml",
             ["/Products/our_products_tablighat/products.xml"] = "products.xml",
         };
         static readonly Regex picPath = new Regex(@"^/Products/[A-Za-z0-9_/]+/pics/([A-Za-z0-9_-]+)_(\d{1,4})x(\d{1,4})\.png$", RegexOptions.IgnoreCase);
