@@ -20,9 +20,6 @@ public class EasyJoystick : MonoBehaviour
 	public bool enable = true;
 	public Texture2D areaTexture;
 
-	/// <summary>The stick's position now; zero when it is not touched.</summary>
-	public Vector2 JoystickAxis { get { return touched ? axis : Vector2.zero; } }
-
 	Vector2 axis;
 	float driveFor = -1, releaseAt;
 	bool touched;
