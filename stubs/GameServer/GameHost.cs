@@ -28,7 +28,7 @@ namespace GameServer
 
 		readonly Backend backend;
 		Settings S { get { return backend.Settings; } }
-		public readonly string GameType, Name, Password;
+		public readonly string GameType, Password;
 		public readonly int Port, PlayerLimit;
 		readonly int idlePlayers;
 		int nextPlayerIndex = 1;
@@ -44,7 +44,7 @@ namespace GameServer
 		internal GameHost(Backend backend, string gameType, string name, int port, string password, bool full)
 		{
 			this.backend = backend;
-			GameType = gameType; Name = name; Port = port; Password = password;
+			GameType = gameType; Port = port; Password = password;
 			Opponent = new Player { Net = new NetworkPlayer(nextPlayerIndex++), Name = S.OpponentName, Group = 2, Health = S.OpponentHealth };
 			// A full host is a small room (two players) that has its two.
 			PlayerLimit = full ? 3 : S.PlayerLimit;
@@ -60,8 +60,8 @@ namespace GameServer
 		public HostData Data()
 		{
 			return new HostData {
-				gameType = GameType, gameName = "baw25", comment = Name, ip = new[] { "127.0.0.1" }, port = Port,
-				guid = Port.ToString(), passwordProtected = Password != null, connectedPlayers = ConnectedPlayers, playerLimit = PlayerLimit
+				ip = new[] { "127.0.0.1" }, port = Port,
+				passwordProtected = Password != null, connectedPlayers = ConnectedPlayers, playerLimit = PlayerLimit
 			};
 		}
 

@@ -8,17 +8,16 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum RPCMode { Server, Others = 1, OthersBuffered = 5, All = 2, AllBuffered = 6 }
-	public enum NetworkDisconnection { LostConnection = 20, Disconnected = 19 }
+	public enum NetworkDisconnection { Disconnected = 19 }
 	public enum NetworkConnectionError
 	{
-		NoError = 0, RSAPublicKeyMismatch = 21, InvalidPassword = 23, ConnectionFailed = 15, TooManyConnectedPlayers = 18,
-		ConnectionBanned = 22, AlreadyConnectedToServer = 16, AlreadyConnectedToAnotherServer = -1, CreateSocketOrThreadFailure = -2,
-		IncorrectParameters = -3, EmptyConnectTarget = -4, InternalDirectConnectFailed = -5, NATTargetNotConnected = 69,
-		NATTargetConnectionLost = 71, NATPunchthroughFailed = 73
+		NoError = 0, InvalidPassword = 23, ConnectionFailed = 15, TooManyConnectedPlayers = 18,
+		AlreadyConnectedToServer = 16, AlreadyConnectedToAnotherServer = -1, CreateSocketOrThreadFailure = -2,
+		EmptyConnectTarget = -4
 	}
-	public enum MasterServerEvent { RegistrationFailedGameName, RegistrationFailedGameType, RegistrationFailedNoServer, RegistrationSucceeded, HostListReceived }
-	public enum NetworkPeerType { Disconnected, Server, Client, Connecting }
-	public enum NetworkStateSynchronization { Off, ReliableDeltaCompressed, Unreliable }
+	public enum MasterServerEvent { HostListReceived = 4 }
+	public enum NetworkPeerType { Disconnected, Client = 2, Connecting }
+	public enum NetworkStateSynchronization { Off, ReliableDeltaCompressed }
 
 	public struct NetworkPlayer
 	{
@@ -27,7 +26,6 @@ namespace UnityEngine
 		public string ipAddress { get { return "127.0.0.1"; } }
 		public int port { get { return 25000 + index; } }
 		public string externalIP { get { return ipAddress; } }
-		public string guid { get { return index.ToString(); } }
 		public static bool operator ==(NetworkPlayer a, NetworkPlayer b) { return a.index == b.index; }
 		public static bool operator !=(NetworkPlayer a, NetworkPlayer b) { return a.index != b.index; }
 		public override bool Equals(object o) { return o is NetworkPlayer p && p.index == index; }
@@ -50,17 +48,10 @@ namespace UnityEngine
 		public override string ToString() { return "AllocatedID: " + id; }
 	}
 
-	public struct NetworkMessageInfo
-	{
-		public double timestamp { get; internal set; }
-		public NetworkPlayer sender { get; internal set; }
-		public NetworkView networkView { get; internal set; }
-	}
+	public struct NetworkMessageInfo { }
 
 	public class HostData
 	{
-		public bool useNat;
-		public string gameType = "", gameName = "", comment = "", guid = "";
 		public int connectedPlayers, playerLimit, port;
 		public string[] ip = new string[0];
 		public bool passwordProtected;
@@ -70,12 +61,10 @@ namespace UnityEngine
 	{
 		public NetworkViewID viewID;
 		public NetworkStateSynchronization stateSynchronization = NetworkStateSynchronization.ReliableDeltaCompressed;
-		public int group;
 		public bool isMine { get { return viewID.isMine; } }
 		public NetworkPlayer owner { get { return viewID.owner; } }
 
 		public void RPC(string name, RPCMode mode, params object[] args) { Network.SendRPC(this, name, mode, args); }
-		public void RPC(string name, NetworkPlayer target, params object[] args) { Network.SendRPC(this, name, target, args); }
 		public static NetworkView Find(NetworkViewID id)
 		{
 			return Engine.Objects.SelectMany(g => g.components).OfType<NetworkView>().FirstOrDefault(v => !v.destroyed && v.viewID == id);
@@ -111,7 +100,6 @@ namespace UnityEngine
 		public static NetworkPlayer[] connections { get { return peerType == NetworkPeerType.Client ? new[] { ServerPlayer } : new NetworkPlayer[0]; } }
 		public static string natFacilitatorIP = "127.0.0.1";
 		public static int natFacilitatorPort = 50005;
-		public static double time { get { return Time.time; } }
 
 		/// <summary>For Host and tests: a fresh start, not connected, with this backend (or none).</summary>
 		public static void Reset(INetworkBackend backend)
@@ -128,7 +116,6 @@ namespace UnityEngine
 		{
 			return Connect(host.ip.FirstOrDefault() ?? "", host.port, password);
 		}
-		public static NetworkConnectionError Connect(string ip, int port) { return Connect(ip, port, ""); }
 		/// <summary>Starts connecting; the result comes later as OnConnectedToServer or OnFailedToConnect.</summary>
 		public static NetworkConnectionError Connect(string ip, int port, string password)
 		{
@@ -183,7 +170,6 @@ namespace UnityEngine
 			foreach (var view in go.GetComponentsInChildren<NetworkView>(true))
 			{
 				view.viewID = AllocateViewID(owner);
-				view.group = group;
 			}
 			instantiated.Add(go);
 			return copy;
@@ -194,11 +180,6 @@ namespace UnityEngine
 		{
 			if (mode == RPCMode.All || mode == RPCMode.AllBuffered) Deliver(view, name, args, player);
 			if (peerType == NetworkPeerType.Client) Backend?.RPC(view, name, mode, null, args.ToArray());
-		}
-		internal static void SendRPC(NetworkView view, string name, NetworkPlayer target, object[] args)
-		{
-			if (target == player) Deliver(view, name, args, player);
-			else if (peerType == NetworkPeerType.Client) Backend?.RPC(view, name, RPCMode.Server, target, args.ToArray());
 		}
 
 		/// <summary>Runs the [RPC] method of that name on the view's object, filling a trailing NetworkMessageInfo.</summary>
@@ -212,7 +193,7 @@ namespace UnityEngine
 				var ps = m.GetParameters();
 				var a = args.ToList();
 				if (ps.Length == a.Count + 1 && ps[ps.Length - 1].ParameterType == typeof(NetworkMessageInfo))
-					a.Add(new NetworkMessageInfo { sender = sender, networkView = view, timestamp = Time.time });
+					a.Add(new NetworkMessageInfo());
 				Engine.Call(mb, name, a.ToArray());
 				return;
 			}
@@ -232,7 +213,6 @@ namespace UnityEngine
 			else Disconnected(NetworkDisconnection.Disconnected);
 		}
 		public static void RemoveRPCs(NetworkPlayer p) { Backend?.RemoveRPCs(p); }
-		public static void RemoveRPCs(NetworkViewID id) { }
 		/// <summary>Destroys here the objects that player created with Network.Instantiate.</summary>
 		public static void DestroyPlayerObjects(NetworkPlayer p)
 		{
@@ -243,8 +223,6 @@ namespace UnityEngine
 				if (view != null && view.owner == p) { instantiated.Remove(go); Object.Destroy(go); }
 			}
 		}
-		public static void Destroy(NetworkViewID id) { var v = NetworkView.Find(id); if (v) Object.Destroy(v.gameObject); }
-		public static void Destroy(GameObject go) { Object.Destroy(go); }
 		public static int GetAveragePing(NetworkPlayer p) { return peerType == NetworkPeerType.Client && Backend != null ? Backend.Ping(p) : -1; }
 	}
 
