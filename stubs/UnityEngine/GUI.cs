@@ -7,9 +7,9 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight }
+	public enum FontStyle { Normal, Bold }
+	public enum ScaleMode { StretchToFill }
 
 	/// <summary>One control drawn in a frame.</summary>
 	public sealed class GuiControl
@@ -26,17 +26,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class GUIContent
-	{
-		public string text = "", tooltip = "";
-		public Texture image;
-		public GUIContent() { }
-		public GUIContent(string text) { this.text = text; }
-		public GUIContent(Texture image) { this.image = image; }
-		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-		public static GUIContent none { get { return new GUIContent(); } }
-	}
-
 	public class GUIStyleState
 	{
 		public Texture2D background;
@@ -45,34 +34,22 @@ namespace UnityEngine
 
 	public class RectOffset
 	{
-		public int left, right, top, bottom;
+		public int top;
 		public RectOffset() { }
-		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
 	}
 
 	public class GUIStyle
 	{
 		public string name = "";
-		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), focused = new GUIStyleState();
-		public GUIStyleState onNormal = new GUIStyleState(), onHover = new GUIStyleState(), onActive = new GUIStyleState(), onFocused = new GUIStyleState();
-		public RectOffset padding = new RectOffset(), margin = new RectOffset(), border = new RectOffset(), overflow = new RectOffset();
+		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState();
+		public GUIStyleState onNormal = new GUIStyleState(), onHover = new GUIStyleState(), onActive = new GUIStyleState();
+		public RectOffset padding = new RectOffset(), margin = new RectOffset();
 		public Font font;
 		public int fontSize;
 		public FontStyle fontStyle;
 		public TextAnchor alignment;
-		public bool wordWrap, richText, stretchWidth, stretchHeight;
 		public float fixedWidth, fixedHeight;
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other)
-		{
-			name = other.name; font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment;
-			wordWrap = other.wordWrap; fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
-			normal = Copy(other.normal); hover = Copy(other.hover); active = Copy(other.active); focused = Copy(other.focused);
-			onNormal = Copy(other.onNormal); onHover = Copy(other.onHover); onActive = Copy(other.onActive); onFocused = Copy(other.onFocused);
-		}
-		static GUIStyleState Copy(GUIStyleState s) { return new GUIStyleState { background = s.background, textColor = s.textColor }; }
-		public static implicit operator GUIStyle(string name) { return GUI.skin.GetStyle(name); }
-		public static GUIStyle none { get { return new GUIStyle(); } }
 	}
 
 	public class GUISkin : Object
@@ -110,12 +87,10 @@ namespace UnityEngine
 			get { return current ?? (current = defaultSkin ?? (defaultSkin = new GUISkin { name = "Default" })); }
 			set { current = value; }
 		}
-		public static Color color = Color.white, backgroundColor = Color.white, contentColor = Color.white;
+		public static Color color = Color.white;
 		public static bool enabled = true;
 		public static int depth;
 		public static Matrix4x4 matrix = Matrix4x4.identity;
-		public static string tooltip = "";
-		public static bool changed;
 
 		/// <summary>Console input: control N (of the last frame) is clicked in the next frame.</summary>
 		public static void Click(int n) { pending[n] = true; }
@@ -132,9 +107,9 @@ namespace UnityEngine
 		}
 		internal static void EndFrame() { Controls = drawing; }
 
-		static object Record(string kind, Rect rect, string text, GUIStyle style = null)
+		static object Record(string kind, Rect rect, string text)
 		{
-			style = style ?? (kind == "Label" ? skin.label : kind == "Box" ? skin.box : kind == "Button" ? skin.button : null);
+			var style = kind == "Label" ? skin.label : kind == "Box" ? skin.box : kind == "Button" ? skin.button : null;
 			drawing.Add(new GuiControl { kind = kind, rect = rect, text = text ?? "", enabled = enabled, background = style?.normal.background });
 			int n = drawing.Count;
 			// As in Unity, labels and textures take no control id, so a control name set before them goes to the next control.
@@ -142,27 +117,10 @@ namespace UnityEngine
 			return enabled && given.TryGetValue(n, out var v) ? v : null;
 		}
 		static string Text(Texture t) { return t == null ? "<no texture>" : "<" + t.name + " " + t.width + "x" + t.height + ">"; }
-		static string Text(GUIContent c) { return c == null ? "" : c.image != null && string.IsNullOrEmpty(c.text) ? Text(c.image) : c.text; }
 
 		public static void Label(Rect r, string text) { Record("Label", r, text); }
-		public static void Label(Rect r, string text, GUIStyle style) { Record("Label", r, text, style); }
-		public static void Label(Rect r, Texture image) { Record("Label", r, Text(image)); }
-		public static void Label(Rect r, Texture image, GUIStyle style) { Record("Label", r, Text(image)); }
-		public static void Label(Rect r, GUIContent content) { Record("Label", r, Text(content)); }
-		public static void Label(Rect r, GUIContent content, GUIStyle style) { Record("Label", r, Text(content)); }
 		public static void Box(Rect r, string text) { Record("Box", r, text); }
-		public static void Box(Rect r, string text, GUIStyle style) { Record("Box", r, text, style); }
-		public static void Box(Rect r, Texture image) { Record("Box", r, Text(image)); }
-		public static void Box(Rect r, Texture image, GUIStyle style) { Record("Box", r, Text(image)); }
-		public static void Box(Rect r, GUIContent content) { Record("Box", r, Text(content)); }
-		public static void Box(Rect r, GUIContent content, GUIStyle style) { Record("Box", r, Text(content)); }
 		public static bool Button(Rect r, string text) { return Record("Button", r, text) is bool; }
-		public static bool Button(Rect r, string text, GUIStyle style) { return Record("Button", r, text, style) is bool; }
-		public static bool Button(Rect r, Texture image) { return Button(r, Text(image)); }
-		public static bool Button(Rect r, Texture image, GUIStyle style) { return Button(r, Text(image)); }
-		public static bool Button(Rect r, GUIContent content) { return Button(r, Text(content)); }
-		public static bool Button(Rect r, GUIContent content, GUIStyle style) { return Button(r, Text(content)); }
-		public static bool Toggle(Rect r, bool value, string text) { return Record("Toggle", r, text) is bool ? !value : value; }
 
 		public static string TextField(Rect r, string text) { return TextField(r, text, -1); }
 		public static string TextField(Rect r, string text, int maxLength)
@@ -177,10 +135,6 @@ namespace UnityEngine
 			}
 			return text;
 		}
-		public static string TextField(Rect r, string text, GUIStyle style) { return TextField(r, text, -1); }
-		public static string TextField(Rect r, string text, int maxLength, GUIStyle style) { return TextField(r, text, maxLength); }
-		public static string PasswordField(Rect r, string text, char mask) { return TextField(r, text, -1); }
-		public static string PasswordField(Rect r, string text, char mask, int maxLength) { return TextField(r, text, maxLength); }
 
 		public static float HorizontalSlider(Rect r, float value, float left, float right)
 		{
@@ -188,16 +142,11 @@ namespace UnityEngine
 			if (v is string s && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var f)) return Mathf.Clamp(f, Mathf.Min(left, right), Mathf.Max(left, right));
 			return value;
 		}
-		public static float HorizontalSlider(Rect r, float value, float left, float right, GUIStyle slider, GUIStyle thumb) { return HorizontalSlider(r, value, left, right); }
 
 		public static void DrawTexture(Rect r, Texture image) { Record("Texture", r, Text(image)); }
-		public static void DrawTexture(Rect r, Texture image, ScaleMode mode) { DrawTexture(r, image); }
-		public static void DrawTexture(Rect r, Texture image, ScaleMode mode, bool alphaBlend) { DrawTexture(r, image); }
 		public static void DrawTexture(Rect r, Texture image, ScaleMode mode, bool alphaBlend, float aspect) { DrawTexture(r, image); }
 
 		public static Vector2 BeginScrollView(Rect r, Vector2 scroll, Rect view) { Record("ScrollView", r, ""); return scroll; }
-		public static Vector2 BeginScrollView(Rect r, Vector2 scroll, Rect view, bool alwaysH, bool alwaysV) { return BeginScrollView(r, scroll, view); }
-		public static Vector2 BeginScrollView(Rect r, Vector2 scroll, Rect view, GUIStyle h, GUIStyle v) { return BeginScrollView(r, scroll, view); }
 		public static void EndScrollView() { }
 
 		public static void SetNextControlName(string name) { nextName = name; }
@@ -208,20 +157,12 @@ namespace UnityEngine
 	public static class GUILayout
 	{
 		public static void Label(string text, params GUILayoutOption[] options) { GUI.Label(new Rect(0, 0, 0, 0), text); }
-		public static void Label(Texture image, params GUILayoutOption[] options) { GUI.Label(new Rect(0, 0, 0, 0), image); }
-		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Button(new Rect(0, 0, 0, 0), text); }
-		public static GUILayoutOption Height(float h) { return new GUILayoutOption(); }
 	}
 	public sealed class GUILayoutOption { }
 
 	public static class GUIUtility
 	{
-		public static int hotControl, keyboardControl;
-		/// <summary>Turns GUI.matrix by the angle around the pivot, as Unity does.</summary>
-		public static void RotateAroundPivot(float angle, Vector2 pivot)
-		{
-			var p = new Vector3(pivot.x, pivot.y, 0);
-			GUI.matrix = Matrix4x4.TRS(p, Quaternion.Euler(0, 0, angle), Vector3.one) * Matrix4x4.TRS(-p, Quaternion.identity, Vector3.one) * GUI.matrix;
-		}
+		/// <summary>Does nothing: the recorded controls do not go through GUI.matrix, so a turn of it would not show.</summary>
+		public static void RotateAroundPivot(float angle, Vector2 pivot) { }
 	}
 }
