@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
 	/// <summary>A blank clip: only its name, length and wrap mode.</summary>
@@ -13,11 +13,10 @@ namespace UnityEngine
 	{
 		public float length = 1f;
 		public WrapMode wrapMode;
-		public bool legacy = true;
 	}
 
 	/// <summary>
-	/// Like Unity's, time keeps growing past the length for Loop, PingPong and ClampForever (it is
+	/// Like Unity's, time keeps growing past the length for Loop (it is
 	/// wrapped only when sampled); a Once state stops and rewinds at its end.
 	/// </summary>
 	public class AnimationState
@@ -80,7 +79,6 @@ namespace UnityEngine
 
 		/// <summary>The state of that name, or null.</summary>
 		public AnimationState this[string name] { get { return Find(name); } }
-		public bool isPlaying { get { Sync(); return States().Any(s => s.enabled); } }
 		public bool IsPlaying(string name) { Sync(); var s = Find(name); return s != null && s.enabled; }
 
 		public void AddClip(AnimationClip clip, string newName)
@@ -118,17 +116,6 @@ namespace UnityEngine
 			s.enabled = true;
 			s.FadeTo(1f, fadeLength, false);
 		}
-		public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f)
-		{
-			var s = Require(animation);
-			if (s == null) return;
-			s.enabled = true;
-			s.FadeTo(targetWeight, fadeLength, false);
-		}
-		public void Stop() { Sync(); foreach (var s in States()) s.Stop(); }
-		public void Stop(string name) { Sync(); var s = Find(name); if (s != null) s.Stop(); }
-		public void Rewind() { foreach (var s in States()) s.time = 0f; }
-		public void Rewind(string name) { var s = Find(name); if (s != null) s.time = 0f; }
 
 		// Follows enabling and activation as Unity's OnEnable would.
 		internal void Sync()

@@ -7,19 +7,15 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int loadedLevel { get; internal set; } = -1;
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isPlaying { get { return true; } }
 
 		public static void LoadLevel(string name) { Engine.RequestLevel(name); }
-		public static void LoadLevel(int index) { Engine.RequestLevel(Engine.LevelName(index)); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLevelAsync(name); }
-		public static AsyncOperation LoadLevelAsync(int index) { return Engine.RequestLevelAsync(Engine.LevelName(index)); }
 		public static void Quit() { Engine.QuitRequested = true; Engine.Log("Application.Quit"); }
 		public static void OpenURL(string url) { Engine.Log("OpenURL: " + url); }
 	}
@@ -34,25 +30,22 @@ namespace UnityEngine
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	public static class Screen
 	{
 		public static int width { get; private set; } = 1024;
 		public static int height { get; private set; } = 768;
-		public static bool fullScreen { get; set; }
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 		/// <summary>A size of no pixels (DisplayMetricsAndroid's sizes off Android are 0) leaves the screen's size as it is.</summary>
-		public static void SetResolution(int w, int h, bool full) { if (w > 0 && h > 0) { width = w; height = h; } fullScreen = full; }
-		public static void SetResolution(int w, int h, bool full, int refresh) { SetResolution(w, h, full); }
+		public static void SetResolution(int w, int h, bool full) { if (w > 0 && h > 0) { width = w; height = h; } }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Log(message == null ? "Null" : message.ToString()); }
 		public static void LogError(object message) { Log(message); }
-		public static void LogException(Exception e) { Engine.LogException(e); }
 	}
 
 	/// <summary>Kept in a file in the folder that PLAYERPREFS_DIR names (or Folder, set before first use).</summary>
@@ -107,10 +100,8 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		public static readonly string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 		static int level = 3;
 		public static void SetQualityLevel(int index) { level = index; }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
 		public static int GetQualityLevel() { return level; }
 	}
 

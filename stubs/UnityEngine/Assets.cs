@@ -4,31 +4,27 @@ using System;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, ARGB4444, RGB24, RGBA32, ARGB32, RGB565 = 7, DXT1 = 10, DXT5 = 12 }
-	public enum TextureWrapMode { Repeat, Clamp }
+	public enum TextureFormat { ARGB32 = 5, DXT1 = 10 }
 
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
 	}
 
 	public class Texture2D : Texture
 	{
 		Color[] pixels;
-		public TextureFormat format { get; private set; }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
-			this.width = width; this.height = height; this.format = format;
+			this.width = width; this.height = height;
 		}
 		/// <summary>A blank placeholder picture of the given size, for Host's scene builders.</summary>
 		public static Texture2D Blank(string name, int width = 64, int height = 64) { return new Texture2D(width, height) { name = name }; }
 
 		public void SetPixel(int x, int y, Color c) { Pixels()[Index(x, y)] = c; }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 		Color[] Pixels() { return pixels ?? (pixels = new Color[Math.Max(1, width * height)]); }
 		int Index(int x, int y) { return Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1); }
 
@@ -68,10 +64,7 @@ namespace UnityEngine
 	}
 
 	public class Font : Object { }
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
+	public class Shader : Object { }
 
 	public class AudioClip : Object
 	{

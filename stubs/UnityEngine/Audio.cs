@@ -12,15 +12,15 @@ namespace UnityEngine
 	{
 		AudioClip clipValue;
 		public float volume = 1f, pitch = 1f, maxDistance = 500f;
-		public bool loop, mute, playOnAwake = true;
+		public bool loop, playOnAwake = true;
 		// Playback state is not copied by Instantiate.
 		[NonSerialized] float position;
-		[NonSerialized] bool playing, paused, seek, wasActive;
+		[NonSerialized] bool playing, seek, wasActive;
 
 		public AudioClip clip
 		{
 			get { return clipValue; }
-			set { if (value != clipValue) { Sync(); playing = paused = seek = false; position = 0f; } clipValue = value; }
+			set { if (value != clipValue) { Sync(); playing = seek = false; position = 0f; } clipValue = value; }
 		}
 		public float time { get { Sync(); return position; } set { Sync(); position = Mathf.Max(0f, value); seek = true; } }
 		public bool isPlaying { get { Sync(); return playing; } }
@@ -32,12 +32,10 @@ namespace UnityEngine
 			if (!isActiveAndEnabled || gameObject.isPrefab) { Engine.Log("Can not play a disabled audio source"); return; }
 			if (clipValue == null) return;
 			if ((playing && !seek) || position >= clipValue.length) position = 0f;
-			playing = true; paused = seek = false;
+			playing = true; seek = false;
 		}
-		public void Stop() { Sync(); playing = paused = seek = false; position = 0f; }
-		public void Pause() { Sync(); if (playing) { playing = false; paused = true; } }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+		public void Stop() { Sync(); playing = seek = false; position = 0f; }
+		public void Pause() { Sync(); if (playing) { playing = false; } }
 
 		// Follows enabling and activation as Unity's OnEnable and OnDisable would.
 		internal void Sync()
@@ -45,8 +43,8 @@ namespace UnityEngine
 			bool active = isActiveAndEnabled && !gameObject.isPrefab;
 			if (active == wasActive) return;
 			wasActive = active;
-			if (!active) { playing = paused = false; position = 0f; }
-			else if (playOnAwake && clipValue != null) { playing = true; paused = false; position = 0f; }
+			if (!active) { playing = false; position = 0f; }
+			else if (playOnAwake && clipValue != null) { playing = true; position = 0f; }
 		}
 
 		internal void Advance(float dt)

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+		public float fieldOfView = 60f, nearClipPlane = 0.3f;
 		public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
 
 		/// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>

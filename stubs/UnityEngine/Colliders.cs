@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Collider, BoxCollider, SphereCollider, CapsuleCollider, CharacterController and Rigidbody: plain shapes and motion, no real physics engine. Not Unity.
+// Stand-in for UnityEngine's Collider, BoxCollider, SphereCollider, CharacterController and Rigidbody: plain shapes and motion, no real physics engine. Not Unity.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -57,31 +57,20 @@ namespace UnityEngine
 		}
 	}
 
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f, height = 2f;
-		public int direction = 1;
-		internal override Shape GetShape() { return Capsule(center, radius, height, direction); }
-	}
-
 	[Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
 	/// <summary>
 	/// An upright capsule moved by Move: the motion is cut into steps no longer than half the radius and
 	/// after each step the capsule is pushed out of the enabled, non-trigger colliders it overlaps (its
-	/// own object and children excepted), which makes it slide along them. stepOffset and slopeLimit are
-	/// kept but not used.
+	/// own object and children excepted), which makes it slide along them.
 	/// </summary>
 	public class CharacterController : Collider
 	{
-		public float height = 2f, radius = 0.5f, slopeLimit = 45f, stepOffset = 0.3f;
+		public float height = 2f, radius = 0.5f;
 		public Vector3 center;
 		public bool detectCollisions = true;
-		[NonSerialized] Vector3 velocityValue;
 		[NonSerialized] CollisionFlags flags;
 
-		public Vector3 velocity { get { return velocityValue; } }
 		public bool isGrounded { get { return (flags & CollisionFlags.Below) != 0; } }
 
 		internal override Shape GetShape() { return Capsule(center, radius, height, 1); }
@@ -115,12 +104,11 @@ namespace UnityEngine
 				}
 			}
 			t.position = pos;
-			velocityValue = Time.deltaTime > 0f ? (pos - start) / Time.deltaTime : Vector3.zero;
 			return flags;
 		}
 	}
 
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
 
 	/// <summary>
 	/// A non-kinematic body gains gravity and its forces each physics step and moves by its velocity

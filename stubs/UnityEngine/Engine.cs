@@ -44,7 +44,7 @@ namespace UnityEngine
 			Objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pendingAwake.Clear(); levels.Clear();
 			pendingLevel = null; pendingAsync = null; QuitRequested = false;
 			Time.time = 0; Time.frameCount = 0;
-			Application.loadedLevelName = ""; Application.loadedLevel = -1;
+			Application.loadedLevelName = "";
 			PlayerPrefs.Reload();
 			Screen.SetResolution(1024, 768, false);
 		}
@@ -52,7 +52,6 @@ namespace UnityEngine
 		// ---- levels ----
 		public static void RegisterLevel(string name, Action build) { levels.Add(new KeyValuePair<string, Action>(name, build)); }
 		public static int LevelIndex(string name) { return levels.FindIndex(l => l.Key == name); }
-		internal static string LevelName(int index) { return index >= 0 && index < levels.Count ? levels[index].Key : null; }
 		internal static void RequestLevel(string name) { pendingLevel = name; }
 		internal static AsyncOperation RequestLevelAsync(string name)
 		{
@@ -71,7 +70,6 @@ namespace UnityEngine
 			}
 			foreach (var g in Objects.Where(g => g.transform.parent == null && !g.keep).ToList()) DestroyNow(g);
 			Application.loadedLevelName = name;
-			Application.loadedLevel = index;
 			Build(levels[index].Value);
 			Log("Loaded level " + name);
 			foreach (var mb in Behaviours(false)) Call(mb, "OnLevelWasLoaded", index);
@@ -294,11 +292,6 @@ namespace UnityEngine
 			Log(e.GetType().Name + ": " + e.Message + (at != null ? "\n  " + at : ""));
 		}
 
-		internal static Type FindType(string name)
-		{
-			return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
-		}
-
 		// ---- coroutines ----
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
 		{
@@ -358,7 +351,6 @@ namespace UnityEngine
 			invokes.Add(new Invocation { target = target, method = method, next = Time.time + time, repeat = repeat });
 		}
 		internal static void CancelInvoke(MonoBehaviour target, string method) { invokes.RemoveAll(i => i.target == target && (method == null || i.method == method)); }
-		internal static bool IsInvoking(MonoBehaviour target, string method) { return invokes.Any(i => i.target == target && (method == null || i.method == method)); }
 
 		static void RunInvokes()
 		{

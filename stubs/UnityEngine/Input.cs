@@ -15,14 +15,13 @@ namespace UnityEngine
 		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
 		Mouse0 = 323, Mouse1, Mouse2
 	}
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+	public enum TouchPhase { Began, Moved, Ended = 3 }
+	public enum TouchScreenKeyboardType { Default }
 
 	public struct Touch
 	{
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -53,7 +52,7 @@ namespace UnityEngine
 		public static void Drag(Vector2 position, Vector2 delta, int frames)
 		{
 			queuedTouches.Add(new Touch { position = position, phase = TouchPhase.Began });
-			for (int i = 0; i < frames; i++) queuedTouches.Add(new Touch { position = position += delta, deltaPosition = delta, deltaTime = Engine.FrameTime, phase = TouchPhase.Moved });
+			for (int i = 0; i < frames; i++) queuedTouches.Add(new Touch { position = position += delta, deltaPosition = delta, phase = TouchPhase.Moved });
 			queuedTouches.Add(new Touch { position = position, phase = TouchPhase.Ended });
 		}
 
@@ -72,7 +71,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetKey(string name) { return GetKey(ParseKey(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(ParseKey(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(ParseKey(name)); }
 		public static float GetAxis(string name) { return 0f; }
 
 		public static Touch[] touches { get { return current.ToArray(); } }
@@ -85,9 +83,8 @@ namespace UnityEngine
 		/// <summary>The keyboard open now, which the console's `keyboard TEXT` types into.</summary>
 		public static TouchScreenKeyboard Current { get; private set; }
 		public string text;
-		public bool done, active = true, wasCanceled;
+		public bool done, wasCanceled;
 
-		public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type, bool autocorrection = true, bool multiline = false, bool secure = false)
 		{
 			return Current = new TouchScreenKeyboard { text = text ?? "" };
@@ -99,7 +96,6 @@ namespace UnityEngine
 			if (Current == null) { Engine.Log("no on-screen keyboard is open"); return; }
 			Current.text = text;
 			Current.done = true;
-			Current.active = false;
 			Current = null;
 		}
 	}

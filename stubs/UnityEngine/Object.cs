@@ -33,9 +33,7 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.keep = true;
 		}
 
-		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
@@ -46,9 +44,6 @@ namespace UnityEngine
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
 
 	public sealed class GameObject : Object
 	{
@@ -90,8 +85,6 @@ namespace UnityEngine
 			Engine.ActivationChanged(this, before);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		internal Component AddComponentInternal(Type type)
 		{
 			var c = (Component)Activator.CreateInstance(type, true);
@@ -106,7 +99,6 @@ namespace UnityEngine
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
@@ -128,14 +120,6 @@ namespace UnityEngine
 			return transform.AllInTree().Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.GetComponents(type)).ToArray();
 		}
 
-		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
-		public void SendMessage(string method, object value, SendMessageOptions options)
-		{
-			Engine.Send(this, method, value, options == SendMessageOptions.RequireReceiver);
-		}
-
 		public static GameObject Find(string name)
 		{
 			if (name.Contains("/"))
@@ -151,12 +135,10 @@ namespace UnityEngine
 			}
 			return Engine.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindGameObjectWithTag(string tag) { return Engine.Objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
 
 		// Unity 4 shortcut properties
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
@@ -171,28 +153,15 @@ namespace UnityEngine
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) { return go.tag == t; }
 		[Obsolete] public bool active { get { return go.activeInHierarchy; } set { go.SetActive(value); } }
 
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
 		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
-		public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return go.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return go.GetComponentsInChildren(type, includeInactive); }
-
-		public void SendMessage(string method) { go.SendMessage(method); }
-		public void SendMessage(string method, object value) { go.SendMessage(method, value); }
-		public void SendMessage(string method, object value, SendMessageOptions options) { go.SendMessage(method, value, options); }
-		public void SendMessage(string method, SendMessageOptions options) { go.SendMessage(method, options); }
 
 		public Rigidbody rigidbody { get { return go.rigidbody; } }
 		public Collider collider { get { return go.collider; } }
-		public Renderer renderer { get { return go.renderer; } }
 		public AudioSource audio { get { return go.audio; } }
 		public Animation animation { get { return go.animation; } }
 		public Camera camera { get { return go.camera; } }
@@ -234,14 +203,8 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
 
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public sealed class Coroutine
@@ -277,7 +240,6 @@ namespace UnityEngine
 			get { return parentT; }
 			set { SetParent(value, true); }
 		}
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			Vector3 pos = position; Quaternion rot = rotation;
@@ -334,24 +296,11 @@ namespace UnityEngine
 			get { var s = localScale; return parentT == null ? s : Vector3.Scale(parentT.lossyScale, s); }
 		}
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-		public void Translate(Vector3 v) { Translate(v, Space.Self); }
-		public void Translate(Vector3 v, Space space) { position += space == Space.Self ? TransformDirection(v) : v; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-		public void Rotate(Vector3 euler, Space space)
-		{
-			var q = Quaternion.Euler(euler);
-			if (space == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
 		public void LookAt(Vector3 target, Vector3 up)
@@ -366,5 +315,4 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Method)] public sealed class RPC : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
 }

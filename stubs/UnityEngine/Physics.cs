@@ -7,30 +7,17 @@ namespace UnityEngine
 {
 	public struct LayerMask
 	{
-		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
 		int m_Mask;
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int mask) { return new LayerMask { m_Mask = mask }; }
-		public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName); }
 	}
 
 	public struct RaycastHit
 	{
 		internal Collider m_Collider;
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get { return m_Collider; } }
-		public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
-		public Transform transform
-		{
-			get
-			{
-				var rb = rigidbody;
-				return rb != null ? rb.transform : m_Collider != null ? m_Collider.transform : null;
-			}
-		}
 	}
 
 	public static class Physics
@@ -41,10 +28,6 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Cast(ray.origin, ray.direction, distance, layerMask, out hitInfo);
-		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Cast(origin, direction.normalized, distance, layerMask, out hitInfo);
 		}
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
 		{
@@ -81,7 +64,7 @@ namespace UnityEngine
 				if (Geometry.Raycast(c.GetShape(), origin, dir, best, out t, out n) && (!found || t < best))
 				{
 					found = true; best = t;
-					hit = new RaycastHit { m_Collider = c, point = origin + dir * t, normal = n, distance = t };
+					hit = new RaycastHit { m_Collider = c, point = origin + dir * t, distance = t };
 				}
 			}
 			return found;

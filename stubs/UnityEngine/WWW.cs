@@ -12,7 +12,6 @@ namespace UnityEngine
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string name, string value) { fields.Add(new KeyValuePair<string, string>(name, value ?? "")); }
 		public void AddField(string name, int value) { AddField(name, value.ToString()); }
-		public byte[] data { get { return Encoding.UTF8.GetBytes(new FormUrlEncodedContent(fields).ReadAsStringAsync().Result); } }
 	}
 
 	public class WWW : IDisposable
@@ -23,7 +22,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return task.IsCompleted; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 
 		public WWW(string url) : this(url, (WWWForm)null) { }
 		public WWW(string url, WWWForm form)
@@ -44,7 +42,6 @@ namespace UnityEngine
 
 		public byte[] bytes { get { return isDone ? result ?? new byte[0] : new byte[0]; } }
 		public string text { get { return isDone && result != null ? Encoding.UTF8.GetString(result) : ""; } }
-		public Texture2D texture { get { var t = new Texture2D(2, 2); LoadImageIntoTexture(t); return t; } }
 		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); tex.name = url; }
 		public void Dispose() { }
 	}
