@@ -14,7 +14,7 @@ namespace UnityEngine
 		public void AddField(string name, int value) { AddField(name, value.ToString()); }
 	}
 
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 		readonly System.Threading.Tasks.Task task;
@@ -43,6 +43,5 @@ namespace UnityEngine
 		public byte[] bytes { get { return isDone ? result ?? new byte[0] : new byte[0]; } }
 		public string text { get { return isDone && result != null ? Encoding.UTF8.GetString(result) : ""; } }
 		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); tex.name = url; }
-		public void Dispose() { }
 	}
 }
