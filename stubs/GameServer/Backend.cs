@@ -65,9 +65,9 @@ namespace GameServer
 			int port = 31000;
 			foreach (var type in Settings.GameTypes)
 			{
-				Hosts.Add(new GameHost(this, type, "1", port++, null, false));
-				Hosts.Add(new GameHost(this, type, "2", port++, Settings.Password, false));
-				Hosts.Add(new GameHost(this, type, "3", port++, null, true));
+				Hosts.Add(new GameHost(this, type, port++, null, false));
+				Hosts.Add(new GameHost(this, type, port++, Settings.Password, false));
+				Hosts.Add(new GameHost(this, type, port++, null, true));
 			}
 			Engine.FrameStarted += Tick;
 		}
@@ -101,7 +101,7 @@ namespace GameServer
 			Send(() => Network.Disconnected(NetworkDisconnection.Disconnected));
 		}
 
-		public void RPC(NetworkView view, string name, RPCMode mode, NetworkPlayer? target, object[] args)
+		public void RPC(NetworkView view, string name, RPCMode mode, object[] args)
 		{
 			var host = Current;
 			var id = view.viewID;

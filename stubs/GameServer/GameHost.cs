@@ -41,7 +41,7 @@ namespace GameServer
 		bool grenadeThrown;
 		NetworkViewID serverView;
 
-		internal GameHost(Backend backend, string gameType, string name, int port, string password, bool full)
+		internal GameHost(Backend backend, string gameType, int port, string password, bool full)
 		{
 			this.backend = backend;
 			GameType = gameType; Port = port; Password = password;
@@ -79,13 +79,13 @@ namespace GameServer
 			if (Mode != Mode.Waiting) { Mode = Mode.Waiting; Engine.Log("GameServer " + Port + ": waiting for players"); }
 		}
 
-		/// <summary>Calls an [RPC] on the client's object with that view id, as sent by that player.</summary>
-		void ToClient(NetworkViewID view, string name, NetworkPlayer sender, int delay, params object[] args)
+		/// <summary>Calls an [RPC] on the client's object with that view id.</summary>
+		void ToClient(NetworkViewID view, string name, params object[] args)
 		{
 			var c = Client;
-			backend.Send(() => { if (Client == c && c != null) Network.Deliver(NetworkView.Find(view), name, args, sender); }, delay);
+			backend.Send(() => { if (Client == c && c != null) Network.Deliver(NetworkView.Find(view), name, args); });
 		}
-		void ToServerView(string name, params object[] args) { ToClient(serverView, name, Network.ServerPlayer, 0, args); }
+		void ToServerView(string name, params object[] args) { ToClient(serverView, name, args); }
 
 		// ---- what the client sends ----
 		internal void Instantiated(UnityEngine.Object prefab, NetworkViewID view)
@@ -141,10 +141,10 @@ namespace GameServer
 			var o = Opponent;
 			if (o.Group != 0)
 			{
-				ToClient(o.View, "player_setLayer", o.Net, 0, o.Group, o.Name);
-				ToClient(o.View, "first_pos", o.Net, 0, SpawnPoint(o));
+				ToClient(o.View, "player_setLayer", o.Group, o.Name);
+				ToClient(o.View, "first_pos", SpawnPoint(o));
 			}
-			ToClient(serverView, "new_playerInfo", Network.ServerPlayer, 0, Client.Net, o.Net, o.View, o.Group, o.Name, o.Kills, o.Dies, o.InBattle);
+			ToClient(serverView, "new_playerInfo", Client.Net, o.Net, o.View, o.Group, o.Name, o.Kills, o.Dies, o.InBattle);
 			ToServerView("server_info", Count(1), Count(2), Wins[1], Wins[2]);
 			ToServerView("amar_battlePlayers", InPlay(1), InPlay(2));
 		}
@@ -187,8 +187,8 @@ namespace GameServer
 			c.Pose = FreePose(c);
 			ToServerView("server_change_res", group, c.Pose, Count(1), Count(2));
 			if (o.Group != 3 - c.Group) return;
-			ToClient(o.View, "player_setLayer_die", o.Net, 0, o.Group, Count(1), Count(2));
-			ToClient(serverView, "player_die", o.Net, 0, o.View, o.View, 0);
+			ToClient(o.View, "player_setLayer_die", o.Group, Count(1), Count(2));
+			ToClient(serverView, "player_die", o.View, o.View, 0);
 		}
 
 		void Hit(Player target, Player shooter, int damage, int killState)
@@ -198,7 +198,7 @@ namespace GameServer
 			if (target.Health > 0) return;
 			target.Health = 0;
 			// What the opponent's client sends when its player_health reaches zero.
-			ToClient(serverView, "player_die", target.Net, 0, shooter.View, target.View, killState);
+			ToClient(serverView, "player_die", shooter.View, target.View, killState);
 			Died(target, shooter);
 		}
 
@@ -231,8 +231,8 @@ namespace GameServer
 			if (throws)
 			{
 				grenadeThrown = true;
-				ToClient(o.View, "change_weapon_alert", o.Net, 0, 13);
-				ToClient(o.View, "grenade", o.Net, 0);
+				ToClient(o.View, "change_weapon_alert", 13);
+				ToClient(o.View, "grenade");
 				backend.Send(() => GrenadeExplodes(c, them, me), Mathf.RoundToInt(3.9f / Engine.FrameTime));
 			}
 			if (!fires) return;
@@ -241,7 +241,7 @@ namespace GameServer
 			backend.Send(() => { if (cube) cube.localScale = new Vector3(cube.localScale.x, cube.localScale.y, 1.001f); }, 10);
 			RaycastHit hit;
 			if (Physics.Linecast(from, at, out hit) && hit.collider.transform.root == me.transform)
-				ToClient(o.View, "shoot_to_player", o.Net, 0, from, hit.point, c.View, S.OpponentDamage, 0);
+				ToClient(o.View, "shoot_to_player", from, hit.point, c.View, S.OpponentDamage, 0);
 		}
 
 		/// <summary>Its grenade's explosion, 3.9 s after the throw (1 s to let go, a 3 s fuse) while the client's copy of the
@@ -257,7 +257,7 @@ namespace GameServer
 			RaycastHit hit;
 			foreach (var part in Physics.OverlapSphere(at, 10).Where(p => p.transform.root == me.transform))
 				if (Physics.Linecast(at, part.transform.position, out hit) && hit.collider.transform.root == me.transform)
-					ToClient(Opponent.View, "shoot_to_player", Opponent.Net, 0, at, hit.point, c.View, 70, 2);
+					ToClient(Opponent.View, "shoot_to_player", at, hit.point, c.View, 70, 2);
 		}
 
 		int FreePose(Player p) { return Players.Count(o => o != p && o.Group == p.Group); }
@@ -314,9 +314,9 @@ namespace GameServer
 			var o = Opponent;
 			o.Health = S.OpponentHealth;
 			o.InBattle = true;
-			ToClient(o.View, "player_relife", o.Net, 0);
-			ToClient(o.View, "first_pos", o.Net, 0, SpawnPoint(o));
-			ToClient(serverView, "client_ready", o.Net, 0, o.View);
+			ToClient(o.View, "player_relife");
+			ToClient(o.View, "first_pos", SpawnPoint(o));
+			ToClient(serverView, "client_ready", o.View);
 		}
 
 		void StartRound()

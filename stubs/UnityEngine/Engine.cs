@@ -272,12 +272,10 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static void Send(GameObject go, string method, object value, bool require)
+		internal static void Send(GameObject go, string method, object value)
 		{
-			bool found = false;
 			foreach (var c in go.components.ToList())
-				if (c is MonoBehaviour mb && !mb.destroyed) found |= Call(mb, method, value);
-			if (!found && require) Log("SendMessage " + method + " has no receiver!");
+				if (c is MonoBehaviour mb && !mb.destroyed) Call(mb, method, value);
 		}
 
 		/// <summary>Sends a message to every active script, as Unity does for OnConnectedToServer and the like.</summary>

@@ -82,7 +82,7 @@ namespace UnityEngine
 		NetworkConnectionError Connect(string ip, int port, string password);
 		/// <summary>The client closes its connection (Network.Disconnect or CloseConnection to the server).</summary>
 		void Disconnect();
-		void RPC(NetworkView view, string name, RPCMode mode, NetworkPlayer? target, object[] args);
+		void RPC(NetworkView view, string name, RPCMode mode, object[] args);
 		void Instantiated(Object prefab, NetworkView view, Vector3 position, Quaternion rotation, int group);
 		void RemoveRPCs(NetworkPlayer player);
 		int Ping(NetworkPlayer player);
@@ -178,12 +178,12 @@ namespace UnityEngine
 
 		internal static void SendRPC(NetworkView view, string name, RPCMode mode, object[] args)
 		{
-			if (mode == RPCMode.All || mode == RPCMode.AllBuffered) Deliver(view, name, args, player);
-			if (peerType == NetworkPeerType.Client) Backend?.RPC(view, name, mode, null, args.ToArray());
+			if (mode == RPCMode.All || mode == RPCMode.AllBuffered) Deliver(view, name, args);
+			if (peerType == NetworkPeerType.Client) Backend?.RPC(view, name, mode, args.ToArray());
 		}
 
 		/// <summary>Runs the [RPC] method of that name on the view's object, filling a trailing NetworkMessageInfo.</summary>
-		public static void Deliver(NetworkView view, string name, object[] args, NetworkPlayer sender)
+		public static void Deliver(NetworkView view, string name, object[] args)
 		{
 			if (!view) return;
 			foreach (var mb in view.gameObject.components.OfType<MonoBehaviour>().ToList())

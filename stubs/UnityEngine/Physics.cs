@@ -127,9 +127,9 @@ namespace UnityEngine
 		static void Deliver(Collider self, Collider other, string message)
 		{
 			if (self.destroyed) return;
-			Engine.Send(self.gameObject, message, other, false);
+			Engine.Send(self.gameObject, message, other);
 			var rb = self.attachedRigidbody;
-			if (rb != null && rb.gameObject != self.gameObject) Engine.Send(rb.gameObject, message, other, false);
+			if (rb != null && rb.gameObject != self.gameObject) Engine.Send(rb.gameObject, message, other);
 		}
 	}
 
