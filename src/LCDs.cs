@@ -16,14 +16,15 @@ public class LCDs : MonoBehaviour {
 	
 	void Update () {
 		if(!load_texture){
+			load_texture=true;
 			for(int i=0;i<lcds_detail.Count;i++){
-				// Materials whose picture is still null keep their current texture.
+				// Materials whose picture is still null keep their current texture until a later pass.
 				if(script_tablighat.menu_details.advers_pics[lcds_detail[i].num].pic!=null){
 					lcds_detail[i].mat.mainTexture=script_tablighat.menu_details.advers_pics[lcds_detail[i].num].pic;
+				}else{
+					load_texture=false;
 				}
 			}
-			// One pass only, so pictures arriving later are never applied to these materials.
-			load_texture=true;
 		}else{
 			this.enabled=false;
 		}

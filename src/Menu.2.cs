@@ -164,8 +164,9 @@ public partial class Menu : MonoBehaviour
 
 					// Each count is multiplied only when there is a multiplier, or when the first
 					// master's flag asks for it. For example, total_users "120" with multiple_user
-					// 3 shows 360. The inner masters_ip[0] is reached only when multiple_user is
-					// 0, and then the outer test has already proved the list has an entry.
+					// 3 shows 360, and with a multiplier of 0 the flag shows 120 as it is. The
+					// inner masters_ip[0] is reached only when multiple_user is 0, and then the
+					// outer test has already proved the list has an entry.
 					if(multiple_user != 0 || masters_ip.Count >=1)
 					{
 						if(multiple_user != 0 || masters_ip[0].total_users)
@@ -175,7 +176,7 @@ public partial class Menu : MonoBehaviour
 							// number.
 							if(total_users != "-")
 							{
-								int temp_total_users = Convert.ToInt32(total_users) * multiple_user;
+								int temp_total_users = Convert.ToInt32(total_users) * (multiple_user != 0 ? multiple_user : 1);
 								GUI.Label(new Rect(X - 320,Y - 280,500,50),temp_total_users.ToString());
 							}
 							else
@@ -200,7 +201,7 @@ public partial class Menu : MonoBehaviour
 						{
 							if(total_online_users != "-")
 							{
-								int temp_total_online_users = Convert.ToInt32(total_online_users) * multiple_online;
+								int temp_total_online_users = Convert.ToInt32(total_online_users) * (multiple_online != 0 ? multiple_online : 1);
 								GUI.Label(new Rect(X - 320,Y - 220,500,50),temp_total_online_users.ToString());
 							}
 							else
@@ -616,7 +617,7 @@ public partial class Menu : MonoBehaviour
 					{
 						if(total_users != "-")
 						{
-							int temp_total_users = Convert.ToInt32(total_users) * multiple_user;
+							int temp_total_users = Convert.ToInt32(total_users) * (multiple_user != 0 ? multiple_user : 1);
 							GUI.Label(new Rect(X - 320,Y - 280,500,50),temp_total_users.ToString());
 						}
 						else
@@ -641,7 +642,7 @@ public partial class Menu : MonoBehaviour
 					{
 						if(total_online_users != "-")
 						{
-							int temp_total_online_users = Convert.ToInt32(total_online_users) * multiple_online;
+							int temp_total_online_users = Convert.ToInt32(total_online_users) * (multiple_online != 0 ? multiple_online : 1);
 							GUI.Label(new Rect(X - 320,Y - 220,500,50),temp_total_online_users.ToString());
 						}
 						else

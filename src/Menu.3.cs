@@ -219,7 +219,7 @@ public partial class Menu : MonoBehaviour
 				XmlNodeList nodes = xmlDoc.SelectNodes ("Users/User");
 				foreach (XmlNode node in nodes) {
 					if(node.SelectSingleNode("pass").InnerText == "0") {
-						mail = string.Empty;
+						this.mail = string.Empty;
 						message_box_num = 21; show_progress = false;
 					}
 					else if(node.SelectSingleNode("pass").InnerText == "1") {
@@ -297,6 +297,7 @@ public partial class Menu : MonoBehaviour
 		WWWForm post_data = new WWWForm ();
 		post_data.AddField ("action", "edit_pass");
 		post_data.AddField ("mail", script_menu_details.mail);
+		post_data.AddField ("pass", last_password);
 		post_data.AddField ("new_pass", new_password);
 				
 		string url = "http://www.gamestudio.example/Products/black_and_white/edit_profile_data_v1_1.php";
@@ -890,6 +891,7 @@ IEnumerator masters_xml()//این تابع از شبکه اطلاعات مربو
 								break;
 						}
 						}
+						if(a == script_menu_details.advers_pics.Count - 1) adver_complete = true;
 					}
 				}
 			}

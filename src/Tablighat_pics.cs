@@ -18,16 +18,20 @@ public class tablighat_pics : MonoBehaviour {
 
     private void Update() {
         // advers_pics must hold at least as many entries as lcds_detail, or indexing throws. The
-        // textures are applied once; the next frame disables this script.
+        // textures are applied each frame until every picture has arrived; the next frame disables
+        // this script.
         if (!load_texture && menu_details.advers_pics.Count > 0) {
+            load_texture = true;
             for (int i = 0; i < lcds_detail.Count; i++) {
                 if (menu_details.advers_pics[i].pic != null) {
                     lcds_detail[i].mat.mainTexture = menu_details.advers_pics[i].pic;
                 }
+                else {
+                    load_texture = false;
+                }
             }
-            load_texture = true;
         }
-        else {
+        else if (load_texture) {
             base.enabled = false;
         }
     }

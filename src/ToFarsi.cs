@@ -14,8 +14,9 @@ public class ToFarsi : MonoBehaviour {
 						"ﺎ","ﺂ","ﺒ","ﭙ","ﺘ","ﺜ","ﺠ","ﭽ","ﺤ","ﺨ","ﺪ","ﺬ","ﺮ","ﺰ","ﮋ","ﺴ","ﺸ","ﺼ","ﻀ","ﻄ","ﻈ","ﻌ","ﻐ","ﻔ","ﻘ","ﻜ","ﮕ","ﻠ","ﻤ","ﻨ","ﻮ","ﻬ","ﻴ","ﺌ","ي"};
 						
 	/// <summary>
-	/// Only the first 34 entries are letters shaped through the alphabet table. Entries from index
-	/// 34 onward are only remapped in the first pass of longer strings.
+	/// Only the first 34 entries are letters shaped through the alphabet table. Entry 34 (1740) is
+	/// also remapped for a single character; the entries after it only in the first pass of longer
+	/// strings.
 	/// </summary>
 	int[] code_ASCII={1575,1570,1576,1662,1578,1579,1580,1670,1581,1582,1583,1584,1585,1586,1688,1587,1588,1589,1590,1591,1592,1593,1594
      				,1601,1602,1705,1711,1604,1605,1606,1608,1607,1610,1574,1740,1603,1609,8207};
@@ -41,7 +42,7 @@ public class ToFarsi : MonoBehaviour {
 		//if string is singler
 		if(ch.Length==1){
 			// A single character is only remapped, never shaped, because it has no neighbours.
-			for(int i=0;i<34;i++){
+			for(int i=0;i<35;i++){
      			if(code_ASCII[i]==(int)ch[0]){
 					if(code_ASCII[i]==1740){
 						ch[0]=System.Convert.ToChar(1610);

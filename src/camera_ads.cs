@@ -92,8 +92,8 @@ public class camera_ads : MonoBehaviour {
 		if (follow_killer){
 			if(!killer_pos){
 				follow_killer=false;
-				// When the killer object is gone, the delay is zeroed so the coroutine moves on.
-				count_dellay=0;
+				// When the killer object is gone, the delay is cut to this frame so the coroutine moves on.
+				count_dellay=Time.deltaTime;
 			}else{
 				// The follow distance is copied every frame from the killer's wall-clamped zoom
 				// distance.
@@ -125,7 +125,7 @@ public class camera_ads : MonoBehaviour {
 
 		// A running but unpaused task is unpaused, which is expected to have no effect.
 		if(ads_task.Running == false){
-			ads_task.Start();
+			ads_task = new Task(ads_dellay());
 		}else{
 			if(!ads_task.Paused){
 		    	ads_task.Unpause();
@@ -159,7 +159,7 @@ public class camera_ads : MonoBehaviour {
 		change_pose(script_ads.ads_pos[ads_num]);
 		
 		if(ads_task.Running == false) {
-			ads_task.Start();
+			ads_task = new Task(ads_dellay());
 		}
 
 		script_server.server_mode=Server.server_modes.advertisment;

@@ -27,6 +27,14 @@ public class ExtrasTests
 			Assert.Equal(new[] { 512, 256 }, new[] { boards[i].mat.mainTexture.width, boards[i].mat.mainTexture.height });
 		}
 		Assert.Same(pics[0].pic, GameObject.Find("lcd").GetComponent<LCDs>().lcds_detail[0].mat.mainTexture);
+
+		// Pictures still loading when the map starts are applied when they arrive.
+		Play.Join(0);
+		Do("wait 0.1");
+		foreach (var a in Details.advers_pics) a.pic = new Texture2D(512, 256);
+		Do("wait 0.1");
+		Assert.Same(Details.advers_pics[3].pic, GameObject.Find("billboards").GetComponent<tablighat_pics>().lcds_detail[3].mat.mainTexture);
+		Assert.Same(Details.advers_pics[0].pic, GameObject.Find("lcd").GetComponent<LCDs>().lcds_detail[0].mat.mainTexture);
 	}
 
 	[Fact]
@@ -49,17 +57,27 @@ public class ExtrasTests
 		AssertAt(Spots[0]);
 	}
 
-	[Fact]
-	public void DeathCameraLooksDownShowsTheKillerThenTours()
+	/// <summary>Joins black in S2 with a living teammate, which keeps the round going after the player's death, and
+	/// lets reza's shot kill the player once the round has started.</summary>
+	static Server Die(Action beforeTeam)
 	{
 		var server = Play.Enter("S2");
-		MapScenes.Servers.Settings.ClientTeammates = 1; // a living teammate keeps the round going after the player's death
+		MapScenes.Servers.Settings.ClientTeammates = 1;
+		beforeTeam();
 		Do("button menu");
 		Do("click " + Play.Control(c => c.kind == "Button" && c.rect.x == 779));
 		Do("wait 14");
 		Assert.Equal(Server.server_modes.start, server.server_mode);
 		GameObject.Find("reza").networkView.RPC("shoot_to_player", RPCMode.All, Vector3.zero, Vector3.zero, server.real_player.networkView.viewID, 100, 0);
 		Do("wait 1");
+		return server;
+	}
+
+	[Fact]
+	public void DeathCameraLooksDownShowsTheKillerThenTours()
+	{
+		// A spot with no dwell time ends the tour before the team is chosen; the death starts it again.
+		var server = Die(() => { Spots[0].parent.GetComponent<ads_positions>().ads_times[1] = 0; Do("wait 8.5"); });
 		Assert.Equal(Server.server_modes.advertisment, server.server_mode);
 		Assert.Equal(90f, AdCamera.eulerAngles.x, 1);
 		Assert.True(server.next_btn.enable);
@@ -67,9 +85,21 @@ public class ExtrasTests
 		Assert.True(AdCamera.GetComponent<SmoothFollow>().enabled);
 		Assert.Equal(GameObject.Find("reza").GetComponent<server_link>().killer_pos, AdCamera.GetComponent<SmoothFollow>().target);
 		Do("wait 5");
-		AssertAt(Spots[1]);
-		Do("button next");
 		AssertAt(Spots[2]);
+		Do("button next");
+		AssertAt(Spots[3]);
+	}
+
+	[Fact]
+	public void TheTourGoesOnWhenTheKillerLeaves()
+	{
+		Die(() => { });
+		Do("wait 10");
+		Assert.True(AdCamera.GetComponent<SmoothFollow>().enabled);
+		UnityEngine.Object.Destroy(GameObject.Find("reza"));
+		Do("wait 0.1");
+		AssertAt(Spots[1]);
+		Assert.False(Play.Threw);
 	}
 
 	[Fact]

@@ -76,6 +76,7 @@ public class MenuTests : IDisposable
 	[Fact]
 	public void SplashLeadsToTheLoginPageWithNewsAndAdvertPictures()
 	{
+		NewAccount();
 		Play.Start();
 		Play.Run("wait 1");
 		Assert.Equal("Splash", Application.loadedLevelName);
@@ -89,6 +90,11 @@ public class MenuTests : IDisposable
 		Assert.True(Button("ورود") > 0 && Button("ثبت نام") > 0 && GUI.Controls.Exists(c => c.background == M.news[0].pic));
 		Assert.Equal("127.0.0.1", D.masters_ip[0].ip);
 		Assert.Equal(Play.Web.Pages.Accounts.Count.ToString(), M.total_users);
+		// masters_v25.xml's total_users flag with a multiplier of 0 shows the count as it is.
+		Assert.NotEqual("0", M.total_users);
+		M.multiple_user = 0;
+		Play.Run("wait 0.1");
+		Assert.Contains(GUI.Controls, c => c.kind == "Label" && c.rect.y == 768 - 280 && c.text == M.total_users);
 		Assert.True(M.news.Count == 3 && M.news.All(n => n.pic.width == 925 && n.pic.height == 540));
 		Assert.True(D.advers_pics.Count == 6 && D.advers_pics.All(a => a.pic.width == 512 && a.pic.height == 256));
 	}
@@ -378,6 +384,12 @@ public class MenuTests : IDisposable
 			Box(box, ok: true);
 		}
 		Assert.Equal(("1234", name), (a.Pass, a.Name));
+		// The password changed on another device: the site refuses the old one the page still holds.
+		a.Pass = "4321";
+		Fill(null, "1234", "5678", "5678");
+		TapSecond("اعمال");
+		Box(18, ok: true);
+		Assert.Equal("4321", a.Pass);
 	}
 
 	[Fact]

@@ -111,7 +111,7 @@ namespace GameWeb
         }
 
         // edit_name -> edit: 0 done (box 19), 1 failed (18), 2 name taken (32)
-        // edit_pass -> edit: 0 done (box 20), 1 failed (18)
+        // edit_pass -> edit: 0 done (box 20), 1 failed or the old pass is wrong (18)
         int Edit(Dictionary<string, string> f)
         {
             var a = Find(Get(f, "mail"));
@@ -127,7 +127,7 @@ namespace GameWeb
             if (action == "edit_pass")
             {
                 string pass = Get(f, "new_pass");
-                if (a == null || !ValidPass(pass)) return 1;
+                if (a == null || a.Pass != Get(f, "pass") || !ValidPass(pass)) return 1;
                 a.Pass = pass;
                 return 0;
             }
