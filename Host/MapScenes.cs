@@ -177,8 +177,7 @@ public static class MapScenes
 		server.players_toalInfo.Add(new Server.players_totalInfo_class());
 		server.script_ammo = ammo;
 		server.ping_limit = 400;
-		// The kill feed: each line goes after removeTimerAmount seconds (a removeTimer of 0 starts the first countdown).
-		server.removeTimer = 0;
+		// The kill feed: each line goes after removeTimerAmount seconds.
 		server.removeTimerAmount = 4;
 	}
 

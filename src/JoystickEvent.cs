@@ -134,7 +134,7 @@ public class JoystickEvent : MonoBehaviour {
 			if ( !setoriginalRotationY )
 			{
 				originalRotationY = mouse_red.transform.localRotation;
-				setoriginalRotationX = true ;
+				setoriginalRotationY = true ;
 			}
 
 				rotAverageY = 0f;

@@ -119,13 +119,14 @@ public class player_health : MonoBehaviour
         {
             HP_S = 0;
             die = true;
-            // Clears reload and full-ammo state on death so these flags are clear at respawn.
-            script_ammo.reloading = false;
-            script_ammo.full_ammo = false;
-            script_ammo.not_allow = false;
 
             if (soldier_parent.networkView.isMine)
             {
+                // Clears the local player's reload and full-ammo state on its death so these flags
+                // are clear at respawn.
+                script_ammo.reloading = false;
+                script_ammo.full_ammo = false;
+                script_ammo.not_allow = false;
                 script_server.networkView.RPC("player_die", RPCMode.All, killer_viewID, soldier_parent.networkView.viewID, kill_state);
             }
         }

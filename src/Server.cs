@@ -172,7 +172,7 @@ public class Server : MonoBehaviour {
 		
 	
 		public int serverMessageLength = 5;
-		public float removeTimer = 1;
+		public float removeTimer = 0;
 		public float removeTimerAmount = 1;
 
 		public bool stop_removeTimer = false;
@@ -348,12 +348,12 @@ AsyncOperation async;
 
 		#if UNITY_ANDROID
 		if (Application.platform == RuntimePlatform.Android) {
-				if (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(0).phase == TouchPhase.Moved ||  Input.GetTouch(0).phase == TouchPhase.Ended) {sleep_timer = sleep_amount;}
+				if (Input.touchCount > 0 && (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(0).phase == TouchPhase.Moved ||  Input.GetTouch(0).phase == TouchPhase.Ended)) {sleep_timer = sleep_amount;}
 		}
 		#endif
 		#if UNITY_IPHONE
 		if (Application.platform == RuntimePlatform.IPhonePlayer) {
-						if (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(0).phase == TouchPhase.Moved ||  Input.GetTouch(0).phase == TouchPhase.Ended) {sleep_timer = sleep_amount;}
+						if (Input.touchCount > 0 && (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(0).phase == TouchPhase.Moved ||  Input.GetTouch(0).phase == TouchPhase.Ended)) {sleep_timer = sleep_amount;}
 		}
 		#endif
 	}
@@ -1802,7 +1802,7 @@ void checkChatMessages () {
 	}
 	
 	void OnApplicationPause(bool pauseStatus) {
-		if (pauseStatus) {
+		if (pauseStatus && Network.connections.Length > 0) {
 		script_menu.disconnect = true;
 		Network.CloseConnection(Network.connections[0], true);
 		}

@@ -14,6 +14,7 @@ public class network_management : MonoBehaviour
     private Vector3 pos;
     private Vector3 pos_con;
     private float pos_con_x;
+    private float pos_con_z;
 
     private Vector3 scale;
     private Vector3 scale_con;
@@ -49,6 +50,7 @@ public class network_management : MonoBehaviour
         pos = transform.position;
         pos_con = pos;
         pos_con_x = pos_con.x;
+        pos_con_z = pos_con.z;
 
         if (!networkView.isMine)
         {
@@ -139,9 +141,10 @@ public class network_management : MonoBehaviour
             {
                 pos_con = pos;
 
-                if (pos_con_x != pos_con.x)
+                if (pos_con_x != pos_con.x || pos_con_z != pos_con.z)
                 {
                     pos_con_x = pos_con.x;
+                    pos_con_z = pos_con.z;
 
                     if (cube_follower.localScale.x == 1)
                     {

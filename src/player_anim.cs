@@ -363,9 +363,9 @@ public class player_anim : MonoBehaviour
         }
         else
         {
-            // When the player is locked, aim, run and movement sway are all undone, and the
-            // footstep audio is silenced once.
-            if (shoot_pos)
+            // When the player is locked, aim (once its aim-in move ends), run and movement sway are
+            // all undone, and the footstep audio is silenced once.
+            if (shoot_pos && !IE_shoot_pos)
             {
                 shoot_pos = false;
                 timer_move_shoot = weapons_anims[anim_num].time_to_move;
@@ -601,11 +601,10 @@ public class player_anim : MonoBehaviour
         {
             timer_move_shoot -= Time.deltaTime;
             Camera.mainCamera.fieldOfView = Camera.mainCamera.fieldOfView - (Camera.mainCamera.fieldOfView - 60) / 4;
-            // The return move steps only 0.2 units per second, so within time_to_move the camera
-            // and weapon may not fully reach their rest pose. cam_pos and reset_cam_pos place them
-            // exactly.
-            cam_handle4.localPosition = Vector3.MoveTowards(cam_handle4.localPosition, weapons_anims[anim_num].cam_pos, Time.deltaTime * 0.2f);
-            weapons[anim_num].localPosition = Vector3.MoveTowards(weapons[anim_num].localPosition, weapons_anims[anim_num].weapon_pos_normal, Time.deltaTime * 0.2f);
+            // The return move steps 10.2 units per second, as cam_pos does, so within time_to_move
+            // the camera and weapon reach their rest pose.
+            cam_handle4.localPosition = Vector3.MoveTowards(cam_handle4.localPosition, weapons_anims[anim_num].cam_pos, Time.deltaTime * 10.2f);
+            weapons[anim_num].localPosition = Vector3.MoveTowards(weapons[anim_num].localPosition, weapons_anims[anim_num].weapon_pos_normal, Time.deltaTime * 10.2f);
             weapons[anim_num].localRotation = Quaternion.Slerp(weapons[anim_num].localRotation, Quaternion.Euler(weapons_anims[anim_num].weapon_rot_normal), Time.deltaTime * 40);
             yield return null;
         }

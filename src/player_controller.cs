@@ -47,8 +47,8 @@ public class player_controller : MonoBehaviour
         ch_motor.movement.maxBackwardsSpeed = walk_speed;
         if (cube_follower)
         {
-            // Copies the y and z of cube_follower onto this transform, with x forced to 1.
-            transform.localScale = new Vector3(1, cube_follower.localScale.y, cube_follower.localScale.z);
+            // Sets the stance marker (x scale) of cube_follower to 1, walk, keeping its y and z.
+            cube_follower.localScale = new Vector3(1, cube_follower.localScale.y, cube_follower.localScale.z);
         }
 
     }

@@ -159,15 +159,13 @@ public class server_link : MonoBehaviour {
 		}
 	}
 
-	/// <summary>
-	/// Unlike unlock_player, this leaves player_anim.lockMoment as it is.
-	/// </summary>
 	public void unlockPlayerMoment() {
 		if(!script_health.die) {
 			Fps_Controller.GetComponent<player_shoot>().allow_shoot=true;
 			Fps_Controller.GetComponent<FPSInputController>().enabled=true;
 			Fps_Controller.GetComponent<player_controller>().enabled=true;
 			Fps_Controller.GetComponent<CharacterMotor>().canControl=true;
+			soldier_anim.GetComponent<player_anim>().lockMoment=false;
 			soldier_anim.GetComponent<player_anim>().reset_cam_pos();
 		}
 	}

@@ -130,7 +130,7 @@ public class shoot_alert : MonoBehaviour {
 				splash_alpha=2;
 				shake_time=shake_timeAmount;
 				originRotation=cam.transform.rotation;
-				StartCoroutine(splashBloodAlpha());
+				StartCoroutine("splashBloodAlpha");
 			}else{
 				splash_alpha=2;
 				shake_time=shake_timeAmount;

@@ -168,10 +168,14 @@ public class RoundTests
 		Assert.False(reza.GetComponent<server_link>().third_person.animation.enabled);
 		Assert.Equal(Server.server_modes.finish, server.server_mode);
 		Assert.True(Play.Shows("گروه سیاه برنده شد"));
+		// The kill feed drops its line removeTimerAmount (4) seconds later.
+		Assert.Contains(server.serverMessageEvents, m => m.Contains("reza"));
+		Do("wait 5");
+		Assert.All(server.serverMessageEvents, m => Assert.Equal(string.Empty, m));
 
 		// Next round reza fires every second, 30 a shot: the fourth kills.
 		settings.OpponentFireSeconds = 1;
-		Do("wait 21");
+		Do("wait 16");
 		// The next round's start recorded the last one's stars and kill on star_record.php.
 		Assert.Equal(score + 5, account().TotalScore);
 		Assert.Equal(kills + 1, account().Kills);
@@ -211,6 +215,15 @@ public class RoundTests
 			Do("button changeWeapon");
 			Assert.Equal(weapon, shoot.weapon_num);
 		}
+		// Aiming in and out brings the camera and the weapon back to rest.
+		var anim = link.soldier_anim.GetComponent<player_anim>();
+		Do("button neshane");
+		Do("wait 0.5");
+		Assert.NotEqual(anim.weapons_anims[0].weapon_pos_normal, anim.weapons[0].localPosition);
+		Do("button neshane");
+		Do("wait 0.5");
+		Assert.Equal(anim.weapons_anims[0].cam_pos, anim.cam_handle4.localPosition);
+		Assert.Equal(anim.weapons_anims[0].weapon_pos_normal, anim.weapons[0].localPosition);
 
 		Do("stick MoveJoystick 1 0 0.86");
 		Do("hold mouse0 0.5");
@@ -273,6 +286,24 @@ public class RoundTests
 		Do("stick MoveJoystick 0 -1 0.6");
 		Assert.True(box.not_allow);
 		Assert.True(Play.Shows("مهمات این راند تمام شد"));
+	}
+
+	[Fact]
+	public void TheAmmoBoxGoesOnReloadingWhenTheOpponentDies()
+	{
+		Join();
+		var box = Play.Find<Ammo_Box>();
+		Do("key 4");
+		Do("key mouse0");
+		Do("wait 1.1");
+		Do("key 1");
+		Do("stick MoveJoystick 1 0 0.86");
+		Do("hold mouse0 0.3");
+		Do("stick MoveJoystick 0 -1 0.6");
+		Assert.True(box.reloading && host.Opponent.Health == 100);
+		Do("wait 2");
+		Assert.Equal(0, host.Opponent.Health);
+		Assert.True(box.reloading);
 	}
 
 	[Fact]
