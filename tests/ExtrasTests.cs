@@ -113,6 +113,7 @@ public class ExtrasTests
 		Play.Click("نه");
 		Do("wait 0.1");
 		Assert.False(Play.Shows(ask));
+		Assert.False(Play.Threw); // no finger is on the screen now
 		Do("touch 862 544");
 		Play.Click("آره");
 		Do("wait 2");
