@@ -293,6 +293,7 @@ public class RoundTests
 	{
 		Join();
 		var box = Play.Find<Ammo_Box>();
+		// A grenade at reza (it leaves the hand after 1 s), then rifle shots at the wood panel and back into the box.
 		Do("key 4");
 		Do("key mouse0");
 		Do("wait 1.1");
