@@ -1,4 +1,4 @@
-// Examples: one small level for each component that the game's scenes do not place (job 28).
+// Examples: one small level for each component that the game's scenes do not place.
 // `Examples NAME` registers a level holding that component with the fields it reads, loads it and
 // runs Host's console loop (Program.Execute). Where the component prints nothing itself, a line of
 // what it computes follows each command (test_anim: each frame its playing clips change).

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 25 and 26: adverts in the map, map details, ambience, name tags, remote stance.</summary>
+/// <summary>Adverts in the map, map details, ambience, name tags, remote stance.</summary>
 public class ExtrasTests
 {
 	static void Do(string command) { Play.Run(command); }

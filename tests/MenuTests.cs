@@ -1,4 +1,4 @@
-// The menu's jobs (jobs.md 1-11 and 13) played from the start through Host's scene builders, with
+// The splash and the menu's pages played from the start through Host's scene builders, with
 // GameWeb answering the web pages; the wrong inputs each page checks are grouped at the end.
 using System;
 using System.Linq;

@@ -4,7 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 2 (online count), 12, 14, 15, 16, 23, 24 and 27 through Host's scene builders and GameServer.</summary>
+/// <summary>The online count, servers, joining, teams, rounds, chat, the scoreboard and disconnects, through Host's
+/// scene builders and GameServer.</summary>
 public class NetworkTests
 {
 	const string Anbar = "NHBServerGamesBlackAndWhiteSAnbar";

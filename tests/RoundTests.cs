@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 17-22, a round played from the console in S2 (move, shoot, damage and death, weapons, grenade and
+/// <summary>A round played from the console in S2 (move, shoot, damage and death, weapons, grenade and
 /// knife, HUD), and the rules they rest on. The player joins black: its first spawn faces reza's, 20 m ahead along +z,
 /// with the wood panel's line of fire 6 m to the right and the ammo box 5 m behind that.</summary>
 public class RoundTests
