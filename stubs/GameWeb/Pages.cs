@@ -1,6 +1,6 @@
 // Stand-in for the game's web backend (not the real one): the PHP pages the game posts to, with
 // the accounts kept in memory. Each answer has the XML shape and codes the client in
-// src/Menu.3.cs and src/Server.cs reads (element names, Users/User or Best_Users/best_user).
+// src/Menu.Web.cs and src/Server.cs reads (element names, Users/User or Best_Users/best_user).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,7 +21,7 @@ namespace GameWeb
     public class Pages
     {
         const string BW = "/products/black_and_white/"; // paths match in any case
-        /// <summary>The profile's change and cash buttons are greyed below this (src/Menu.2.cs profile page).</summary>
+        /// <summary>The profile's change and cash buttons are greyed below this (src/Menu.Gui.cs profile page).</summary>
         public const int CashMinimum = 250000;
         public const int TopCount = 20; // "لیست 20 نفر برتر بازی"
         readonly List<Account> accounts = new List<Account>();
