@@ -245,10 +245,10 @@ public class Ammo_Box : MonoBehaviour {
 			// Loaded becomes one full magazine and reserve the rest, e.g. 30 and 30 × 3 = 90,
 			// which restores the 120 checked in Update.
 			script_shoot.weapon[script_shoot.active_weapons[0,0]].bullet_num_S = script_shoot.weapon[script_shoot.active_weapons[0,0]].kheshab_S;
-			script_shoot.weapon[script_shoot.active_weapons[0,0]].total_bullet_S = (ObscuredInt)(script_shoot.weapon[script_shoot.active_weapons[0,0]].kheshab_S * (script_shoot.weapon[script_shoot.active_weapons[0,0]].kheshab_num_S-1));
+			script_shoot.weapon[script_shoot.active_weapons[0,0]].total_bullet_S = script_shoot.weapon[script_shoot.active_weapons[0,0]].kheshab_S * (script_shoot.weapon[script_shoot.active_weapons[0,0]].kheshab_num_S-1);
 			
 			script_shoot.weapon[script_shoot.active_weapons[1,0]].bullet_num_S = script_shoot.weapon[script_shoot.active_weapons[1,0]].kheshab_S;
-			script_shoot.weapon[script_shoot.active_weapons[1,0]].total_bullet_S = (ObscuredInt)(script_shoot.weapon[script_shoot.active_weapons[1,0]].kheshab_S * (script_shoot.weapon[script_shoot.active_weapons[1,0]].kheshab_num_S-1));   
+			script_shoot.weapon[script_shoot.active_weapons[1,0]].total_bullet_S = script_shoot.weapon[script_shoot.active_weapons[1,0]].kheshab_S * (script_shoot.weapon[script_shoot.active_weapons[1,0]].kheshab_num_S-1);   
 			
 			allow_reload=false;
 			reloading=false;

@@ -42,12 +42,12 @@ public class DisplayMetricsAndroid : MonoBehaviour {
 		}else if (res == 2) {			
 			// Multiplying before dividing keeps integer precision: 1080 * 2 / 3 = 720, while 2 / 3
 			// first would give 0.
-			int wid = (int)(WidthPixels * 2 / 3);
-			int hei = (int)(HeightPixels * 2 / 3);
+			int wid = WidthPixels * 2 / 3;
+			int hei = HeightPixels * 2 / 3;
 			Screen.SetResolution (wid, hei,true);
 		} else if (res == 3) {			
-			int wid = (int)(WidthPixels / 2);
-			int hei = (int)(HeightPixels / 2);
+			int wid = WidthPixels / 2;
+			int hei = HeightPixels / 2;
 			Screen.SetResolution (wid, hei,true);
 		}
 	}

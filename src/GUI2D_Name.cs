@@ -76,15 +76,15 @@ public class GUI2D_Name : MonoBehaviour {
                         GUI.skin.label.normal.textColor = Color.black;
                         // Black text drawn 2 pixels off first, then the colored text, gives a drop
                         // shadow.
-                        GUI.Label(new Rect(target.x - (float)(x_n - 2), target.y - 33f, 300f, 100f), name);
+                        GUI.Label(new Rect(target.x - (x_n - 2), target.y - 33f, 300f, 100f), name);
                         GUI.skin.label.normal.textColor = new Color32(180,255,0,255);
-                        GUI.Label(new Rect(target.x - (float)x_n, target.y - 35f, 300f, 100f), name);
+                        GUI.Label(new Rect(target.x - x_n, target.y - 35f, 300f, 100f), name);
                         GUI.skin.label.normal.background = HP_BG_texture;
                         GUI.Label(new Rect(target2.x - 25f, target.y - 5f, 50f, 2f), string.Empty);
                         GUI.skin.label.normal.background = HP_BAR_texture;
                         // HP_S is taken as 0 to 100 and mapped onto the 50 pixel bar, so 60 HP
                         // draws 30 pixels.
-                        GUI.Label(new Rect(target2.x - 25f, target.y - 5f, (int)script_health.HP_S * 50 / 100 , 2f), string.Empty);
+                        GUI.Label(new Rect(target2.x - 25f, target.y - 5f, script_health.HP_S * 50 / 100 , 2f), string.Empty);
                         GUI.skin.label.normal.background = null;
                         GUI.skin.label.alignment = TextAnchor.UpperRight;
                     }
@@ -100,7 +100,7 @@ public class GUI2D_Name : MonoBehaviour {
                     // && binds tighter than ||, so the HP_S nonzero check applies only to the
                     // Group_player 2 case. Group 1 pairs with layer 11 and group 2 with layer 12.
                     if (script_server.Group_player == 1 && hip_body.gameObject.layer == 11 || 
-                        script_server.Group_player == 2 && hip_body.gameObject.layer == 12 && (int)script_health.HP_S != 0) {
+                        script_server.Group_player == 2 && hip_body.gameObject.layer == 12 && script_health.HP_S != 0) {
                         name = soldier.name;
                         // Camera.main is used for the projection, while cam_main only gates
                         // whether this branch runs.
@@ -119,7 +119,7 @@ public class GUI2D_Name : MonoBehaviour {
                             GUI.skin.label.normal.background = HP_BG_texture;
                             GUI.Label(new Rect(target5.x - 25f, target4.y + 10f, 50f, 2f), string.Empty);
                             GUI.skin.label.normal.background = HP_BAR_texture;
-                            GUI.Label(new Rect(target5.x - 25f, target4.y + 10f, (int)script_health.HP_S * 50 / 100, 2f), string.Empty);
+                            GUI.Label(new Rect(target5.x - 25f, target4.y + 10f, script_health.HP_S * 50 / 100, 2f), string.Empty);
                             GUI.skin.label.normal.background = null;
                         }
                         GUI.skin.label.normal.textColor = Color.white;

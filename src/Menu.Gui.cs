@@ -1499,7 +1499,7 @@ public partial class Menu : MonoBehaviour
 
 				// The slider range 10 to 240 matches the clamps on the - and + buttons, so both
 				// controls keep the same bounds.
-				script_menu_details.aim_sensivity = (float)GUI.HorizontalSlider(new Rect(X/2-150, 170,300,100), (float)script_menu_details.aim_sensivity, 10, 240);
+				script_menu_details.aim_sensivity = GUI.HorizontalSlider(new Rect(X/2-150, 170,300,100), script_menu_details.aim_sensivity, 10, 240);
 				
 				GUI.skin.horizontalSlider.fixedHeight = skin.horizontalSlider.fixedHeight;
 				

@@ -57,7 +57,7 @@ public class player_health : MonoBehaviour
                 PW_S--;
                 start = false;
 
-                if ((int)PW_S <= 0)
+                if (PW_S <= 0)
                 {
                     PW = 0;
                     PW_S = 0;
@@ -111,11 +111,11 @@ public class player_health : MonoBehaviour
         {
             HP = 0;
         }
-        if ((int)HP_S <= 0)
+        if (HP_S <= 0)
         {
             HP_S = 0;
         }
-        if ((int)HP_S <= 0 && !die)
+        if (HP_S <= 0 && !die)
         {
             HP_S = 0;
             die = true;
@@ -144,11 +144,11 @@ public class player_health : MonoBehaviour
         {
             HP = 0;
         }
-        if ((int)HP_S <= 0)
+        if (HP_S <= 0)
         {
             HP_S = 0;
         }
-        if ((int)HP_S <= 0 && !die)
+        if (HP_S <= 0 && !die)
         {
             HP_S = 0;
             die = true;
@@ -166,7 +166,7 @@ public class player_health : MonoBehaviour
     /// </summary>
     public IEnumerator decrease_PW()
     {
-        while ((int)PW_S > 0 && (script_anim.run_anim || script_anim.cam_handle3.animation.IsPlaying("run_camera")))
+        while (PW_S > 0 && (script_anim.run_anim || script_anim.cam_handle3.animation.IsPlaying("run_camera")))
         {
             PW_STEP++;
             if (PW_STEP >= 5)
@@ -179,7 +179,7 @@ public class player_health : MonoBehaviour
             yield return null;
         }
 
-        if ((int)PW_S <= 0)
+        if (PW_S <= 0)
         {
             PW = 0;
             PW_S = 0;
@@ -200,7 +200,7 @@ public class player_health : MonoBehaviour
         // effect.
         StopCoroutine("decrease_PW");
         script_anim.run_anim = false;
-        if ((int)PW_S == 0)
+        if (PW_S == 0)
         {
             PW_STEP = -10;
         }
@@ -210,7 +210,7 @@ public class player_health : MonoBehaviour
     {
         // Adds 1 every 3 frames and stops when running starts, when leaving the ground, or when
         // full; from 0 to 100 takes 300 frames, 5 s at 60 fps.
-        while ((int)PW_S < 100 && !script_anim.run_anim && ch_motor.grounded && start)
+        while (PW_S < 100 && !script_anim.run_anim && ch_motor.grounded && start)
         {
             PW_STEP++;
             if (PW_STEP >= 3)
@@ -225,7 +225,7 @@ public class player_health : MonoBehaviour
             yield return null;
         }
 
-        if ((int)PW_S >= 100)
+        if (PW_S >= 100)
         {
             PW = 100;
             PW_S = 100;

@@ -265,9 +265,9 @@ public class player_ragdoll : MonoBehaviour
                 // Each weapon with a magazine count other than zero gets a full magazine, plus
                 // reserve ammo equal to one less magazine. Example: 4 magazines of 30 gives 30
                 // loaded and 90 in reserve.
-                if ((int)script_shoot.weapon[i].kheshab_num_S != 0)
+                if (script_shoot.weapon[i].kheshab_num_S != 0)
                 {
-                    script_shoot.weapon[i].total_bullet_S = (((int)script_shoot.weapon[i].kheshab_num_S - 1) * (int)script_shoot.weapon[i].kheshab_S);
+                    script_shoot.weapon[i].total_bullet_S = ((script_shoot.weapon[i].kheshab_num_S - 1) * script_shoot.weapon[i].kheshab_S);
                     script_shoot.weapon[i].bullet_num_S = script_shoot.weapon[i].kheshab_S;
                 }
             }

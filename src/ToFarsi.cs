@@ -43,7 +43,7 @@ public class ToFarsi : MonoBehaviour {
 		if(ch.Length==1){
 			// A single character is only remapped, never shaped, because it has no neighbours.
 			for(int i=0;i<35;i++){
-     			if(code_ASCII[i]==(int)ch[0]){
+     			if(code_ASCII[i]==ch[0]){
 					if(code_ASCII[i]==1740){
 						ch[0]=System.Convert.ToChar(1610);
 					}else{
@@ -61,7 +61,7 @@ public class ToFarsi : MonoBehaviour {
 			// the replacement codes.
 			for(int i=0;i<ch.Length;i++){
 	     		for(j=0;j<38;j++){
-	     			if(code_ASCII[j]==(int)ch[i]){
+	     			if(code_ASCII[j]==ch[i]){
 	     				if(code_ASCII[j]==1740 || code_ASCII[j]==1609){
 	     					ch[i]=System.Convert.ToChar(1610);
 	     					
@@ -83,7 +83,7 @@ public class ToFarsi : MonoBehaviour {
 	     		// c stays 0 when there is no match, but keep then selects the raw character
 	     		// instead of the table.
 	     		for(j=0;j<35;j++){
-	     			if(code_ASCII[j]==(int)ch[i]){
+	     			if(code_ASCII[j]==ch[i]){
 	     				c=j;
 	     				harf_array[i]=j;
 	   					keep=true;
@@ -98,7 +98,7 @@ public class ToFarsi : MonoBehaviour {
 		     			state1=false;
 		     		}else{
 		     			for(j=0;j<35;j++){
-				     		if((int)ch[i-1]==code_ASCII[j]){
+				     		if(ch[i-1]==code_ASCII[j]){
 				     			state1=true;
 				     			
 				     			// Letters at these indices never join forward, so the next letter
@@ -119,7 +119,7 @@ public class ToFarsi : MonoBehaviour {
 			     		state2=false;
 			     	}else{
 			     		for(j=0;j<35;j++){
-						     if((int)ch[i+1]==code_ASCII[j]){
+						     if(ch[i+1]==code_ASCII[j]){
 						     	state2=true;
 						     	// Any known letter after this one counts as joining, whatever its
 						     	// own index.

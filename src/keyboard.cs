@@ -79,10 +79,10 @@ public class keyboard : MonoBehaviour {
         GUI.Box(new Rect(0f, Y / 2f - 40f, X, Y / 2f + 40f), string.Empty);
         GUI.skin.button.normal.background = skin.GetStyle("button").normal.background;
         for (int i = 0; i < 10; i++) {
-            GUI.Button(new Rect((float)(23 + i * 99), Y / 2f - 20f, 88f, 70f), i.ToString());
+            GUI.Button(new Rect(23 + i * 99, Y / 2f - 20f, 88f, 70f), i.ToString());
         }
         for (int i = 0; i < 10; i++) {
-            GUI.Button(new Rect((float)(23 + i * 90), Y / 2f + 60f, 80f, 70f), keyboard_characters[i]);
+            GUI.Button(new Rect(23 + i * 90, Y / 2f + 60f, 80f, 70f), keyboard_characters[i]);
         }
         GUI.skin.button.fontSize = font_size + 10;
         GUI.Button(new Rect(923f, Y / 2f + 60f, 80f, 70f), back_space.ToString());
@@ -90,20 +90,20 @@ public class keyboard : MonoBehaviour {
         // The rows take indices 0-9, 10-18, 19-29, 30-32 and 33-35, so the 36 entries are each
         // used once.
         for (int i = 0; i < 9; i++) {
-            GUI.Button(new Rect((float)(70 + i * 90), Y / 2f + 140f, 80f, 70f), keyboard_characters[i + 10]);
+            GUI.Button(new Rect(70 + i * 90, Y / 2f + 140f, 80f, 70f), keyboard_characters[i + 10]);
         }
         GUI.Button(new Rect(880f, Y / 2f + 140f, 123f, 70f), "DONE");
         for (int i = 0; i < 11; i++) {
-            GUI.Button(new Rect((float)(23 + i * 90), Y / 2f + 220f, 80f, 70f), keyboard_characters[i + 19]);
+            GUI.Button(new Rect(23 + i * 90, Y / 2f + 220f, 80f, 70f), keyboard_characters[i + 19]);
         }
         GUI.skin.button.fontSize = font_size + 20;
         GUI.Button(new Rect(23f, Y / 2f + 300f, 80f, 70f), keyboard_characters[30]);
         GUI.skin.button.fontSize = font_size;
         for (int i = 1; i < 3; i++) {
-            GUI.Button(new Rect((float)(23 + i * 90), Y / 2f + 300f, 80f, 70f), keyboard_characters[i + 30]);
+            GUI.Button(new Rect(23 + i * 90, Y / 2f + 300f, 80f, 70f), keyboard_characters[i + 30]);
         }
         for (int i = 0; i < 3; i++) {
-            GUI.Button(new Rect((float)(743 + i * 90), Y / 2f + 300f, 80f, 70f), keyboard_characters[i + 33]);
+            GUI.Button(new Rect(743 + i * 90, Y / 2f + 300f, 80f, 70f), keyboard_characters[i + 33]);
         }
         GUI.Button(new Rect(293f, Y / 2f + 300f, 440f, 70f), string.Empty);
         GUI.skin.textField.font = font;

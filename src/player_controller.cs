@@ -114,7 +114,7 @@ public class player_controller : MonoBehaviour
             }
             // Running needs a forward input above 2, no shooting animation or pose, and stamina
             // above zero.
-            if (script_FPS.directionVector.z > 2 && !script_anim.shoot_anim && !script_anim.IE_shoot_pos && (int)script_health.PW_S > 0)
+            if (script_FPS.directionVector.z > 2 && !script_anim.shoot_anim && !script_anim.IE_shoot_pos && script_health.PW_S > 0)
             {
                 // Running from a crouch first stands up; jumping is still disabled during the
                 // wait, so the run speed is not applied yet.
