@@ -1144,7 +1144,7 @@ public partial class Menu : MonoBehaviour
 						// limit.
 						GUI.Label(new Rect(222,20 + 115 * i,155,75),(hostList[i].connectedPlayers - 1).ToString());
 						GUI.Label(new Rect(392,20 + 115 * i,95,75),(hostList[i].playerLimit - 1).ToString());
-						GUI.Label(new Rect(502,20 + 115 * i,135,75),((i + 1)).ToString());
+						GUI.Label(new Rect(502,20 + 115 * i,135,75),(i + 1).ToString());
 						GUI.skin.label.normal.background = scroll_thumb;
 						GUI.Label(new Rect(5,115 + 115 * i ,650,2),"");
 						GUI.skin.label.normal.background = null;

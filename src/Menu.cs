@@ -540,7 +540,7 @@ public partial class Menu : MonoBehaviour {
 		// Pressing Escape while signin is set and no box is showing opens the exit prompt, which
 		// is message box 30. The check on show_loading stops the prompt from opening again on top
 		// of an existing box.
-		if((int)page == 0 && signin && !show_loading && Input.GetKeyDown(KeyCode.Escape))
+		if(page == menu_items.login && signin && !show_loading && Input.GetKeyDown(KeyCode.Escape))
 		{
 			show_loading = true ;
 			message_box_num = 30;
