@@ -60,31 +60,31 @@ public class GUI2D_Name : MonoBehaviour {
                 // away from play.
                 if (soldier.position.y < 10000f) {
                     name = soldier.name;
-                    Vector3 target = cam_ads.WorldToScreenPoint(name_target.position);
+                    Vector3 name_screen = cam_ads.WorldToScreenPoint(name_target.position);
                     // Screen space has its origin at the bottom and GUI space at the top, so y is
                     // flipped.
-                    target.y = Screen.height - target.y;
-                    Vector3 target2 = cam_ads.WorldToScreenPoint(health_target.position);
-                    target2.y = Screen.height - target2.y;
-                    Vector3 target3 = cam_ads.WorldToViewportPoint(name_target.position);
+                    name_screen.y = Screen.height - name_screen.y;
+                    Vector3 health_screen = cam_ads.WorldToScreenPoint(health_target.position);
+                    health_screen.y = Screen.height - health_screen.y;
+                    Vector3 name_viewport = cam_ads.WorldToViewportPoint(name_target.position);
                     GUI.skin.label.font = font;
                     GUI.skin.label.fontSize = font_size;
                     // The viewport test hides labels that are off screen or behind the camera (z
                     // not above 0).
-                    if (target3.x >= 0f && target3.x <= 1f && target3.y >= 0f && target3.y <= 1f && target3.z > 0f) {
+                    if (name_viewport.x >= 0f && name_viewport.x <= 1f && name_viewport.y >= 0f && name_viewport.y <= 1f && name_viewport.z > 0f) {
                         GUI.skin.label.alignment = TextAnchor.UpperCenter;
                         GUI.skin.label.normal.textColor = Color.black;
                         // Black text drawn 2 pixels off first, then the colored text, gives a drop
                         // shadow.
-                        GUI.Label(new Rect(target.x - (x_n - 2), target.y - 33f, 300f, 100f), name);
+                        GUI.Label(new Rect(name_screen.x - (x_n - 2), name_screen.y - 33f, 300f, 100f), name);
                         GUI.skin.label.normal.textColor = new Color32(180,255,0,255);
-                        GUI.Label(new Rect(target.x - x_n, target.y - 35f, 300f, 100f), name);
+                        GUI.Label(new Rect(name_screen.x - x_n, name_screen.y - 35f, 300f, 100f), name);
                         GUI.skin.label.normal.background = HP_BG_texture;
-                        GUI.Label(new Rect(target2.x - 25f, target.y - 5f, 50f, 2f), string.Empty);
+                        GUI.Label(new Rect(health_screen.x - 25f, name_screen.y - 5f, 50f, 2f), string.Empty);
                         GUI.skin.label.normal.background = HP_BAR_texture;
                         // HP_S is taken as 0 to 100 and mapped onto the 50 pixel bar, so 60 HP
                         // draws 30 pixels.
-                        GUI.Label(new Rect(target2.x - 25f, target.y - 5f, script_health.HP_S * 50 / 100 , 2f), string.Empty);
+                        GUI.Label(new Rect(health_screen.x - 25f, name_screen.y - 5f, script_health.HP_S * 50 / 100 , 2f), string.Empty);
                         GUI.skin.label.normal.background = null;
                         GUI.skin.label.alignment = TextAnchor.UpperRight;
                     }
@@ -104,22 +104,22 @@ public class GUI2D_Name : MonoBehaviour {
                         name = soldier.name;
                         // Camera.main is used for the projection, while cam_main only gates
                         // whether this branch runs.
-                        Vector3 target4 = Camera.main.WorldToScreenPoint(name_target.position);
-                        target4.y = Screen.height - target4.y;
-                        Vector3 target5 = Camera.main.WorldToScreenPoint(health_target.position);
-                        target5.y = Screen.height - target5.y;
-                        Vector3 target6 = Camera.main.WorldToViewportPoint(name_target.position);
+                        Vector3 name_screen = Camera.main.WorldToScreenPoint(name_target.position);
+                        name_screen.y = Screen.height - name_screen.y;
+                        Vector3 health_screen = Camera.main.WorldToScreenPoint(health_target.position);
+                        health_screen.y = Screen.height - health_screen.y;
+                        Vector3 name_viewport = Camera.main.WorldToViewportPoint(name_target.position);
                         GUI.skin.label.font = font;
                         GUI.skin.label.fontSize = font_size;
-                        if (target6.x >= 0f && target6.x <= 1f && target6.y >= 0f && target6.y <= 1f && target6.z > 0f) {
+                        if (name_viewport.x >= 0f && name_viewport.x <= 1f && name_viewport.y >= 0f && name_viewport.y <= 1f && name_viewport.z > 0f) {
                             GUI.skin.label.normal.textColor = Color.black;
-                            GUI.Label(new Rect(target4.x - 148f, target4.y - 48f, 300f, 100f), name);
+                            GUI.Label(new Rect(name_screen.x - 148f, name_screen.y - 48f, 300f, 100f), name);
                             GUI.skin.label.normal.textColor = new Color32(180,255,0,255);
-                            GUI.Label(new Rect(target4.x - 150f, target4.y - 50f, 300f, 100f), name);
+                            GUI.Label(new Rect(name_screen.x - 150f, name_screen.y - 50f, 300f, 100f), name);
                             GUI.skin.label.normal.background = HP_BG_texture;
-                            GUI.Label(new Rect(target5.x - 25f, target4.y + 10f, 50f, 2f), string.Empty);
+                            GUI.Label(new Rect(health_screen.x - 25f, name_screen.y + 10f, 50f, 2f), string.Empty);
                             GUI.skin.label.normal.background = HP_BAR_texture;
-                            GUI.Label(new Rect(target5.x - 25f, target4.y + 10f, script_health.HP_S * 50 / 100, 2f), string.Empty);
+                            GUI.Label(new Rect(health_screen.x - 25f, name_screen.y + 10f, script_health.HP_S * 50 / 100, 2f), string.Empty);
                             GUI.skin.label.normal.background = null;
                         }
                         GUI.skin.label.normal.textColor = Color.white;
