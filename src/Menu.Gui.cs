@@ -346,9 +346,9 @@ public partial class Menu : MonoBehaviour
 							// the lowercased name. Any change the filter makes to it counts as
 							// rejection, which clears the field and raises the red alert instead
 							// of sending the request.
-							string tmp1 = name.ToLower();
-							string tmp2 = script_filter.checkText(name);
-							if(tmp2.IndexOf(tmp1) != -1)
+							string lower_name = name.ToLower();
+							string filtered_name = script_filter.checkText(name);
+							if(filtered_name.IndexOf(lower_name) != -1)
 							{
 								StartCoroutine(login_req(mail,mobile_number,name,pass));
 								alert_incorrectName = false;
@@ -971,10 +971,10 @@ public partial class Menu : MonoBehaviour
 				{
 					btn_sound.Play();
 					
-					string tmp1 = edit_name.ToLower();
-					string tmp2 = script_filter.checkText(edit_name);
+					string lower_name = edit_name.ToLower();
+					string filtered_name = script_filter.checkText(edit_name);
 					
-					if(tmp2.IndexOf(tmp1) != -1)
+					if(filtered_name.IndexOf(lower_name) != -1)
 					{
 						StartCoroutine(editProfileName(edit_name));
 						alert_incorrectName = false;

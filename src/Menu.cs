@@ -327,8 +327,8 @@ public partial class Menu : MonoBehaviour {
 				news[i].pic = script_menu_details.news[i].pic;
 			}
 			for(int a = 0 ; a < script_menu_details.masters_ip.Count ; a++){
-				masters_details ip = new masters_details();
-				masters_ip.Add(ip);
+				masters_details new_master = new masters_details();
+				masters_ip.Add(new_master);
 				masters_ip[a].ip = script_menu_details.masters_ip[a].ip;
 				masters_ip[a].mas_port = script_menu_details.masters_ip[a].mas_port;
 				masters_ip[a].fac_port = script_menu_details.masters_ip[a].fac_port;

@@ -122,8 +122,8 @@ public class Menu_Details : MonoBehaviour
     #region //# Add masters, news, works, adver #
     public void new_master()
     {
-        masters_details new_num = new masters_details();
-        masters_ip.Add(new_num);
+        masters_details new_list = new masters_details();
+        masters_ip.Add(new_list);
     }
 
     public void new_work()

@@ -1639,13 +1639,13 @@ AsyncOperation async;
     
     
     
-    public void addNewMessageEvent(string text,string text2) {
+    public void addNewMessageEvent(string text,string shadow_text) {
 		for (int i=serverMessageLength-1; i>=1; i--) {
 			serverMessageEvents[i] = serverMessageEvents[i-1];
 			serverMessageEvents_shaow[i] = serverMessageEvents_shaow[i-1];
 		}
 		serverMessageEvents[0] = text;
-			serverMessageEvents_shaow[0] = text2;
+			serverMessageEvents_shaow[0] = shadow_text;
 		if (removeTimer==0) {
 			stop_removeTimer = true;
 			StopCoroutine("removeEventMessages");

@@ -133,8 +133,8 @@ public class network_management : MonoBehaviour
         {
             if (!networkView.isMine)
             {
-                Vector3 yaw = new Vector3((cube_follower.localScale.y - 1) * 100000, kamar.localEulerAngles.y, kamar.localEulerAngles.z);
-                kamar.localEulerAngles = yaw;
+                Vector3 kamar_angles = new Vector3((cube_follower.localScale.y - 1) * 100000, kamar.localEulerAngles.y, kamar.localEulerAngles.z);
+                kamar.localEulerAngles = kamar_angles;
             }
 
             if (pos_con != pos)
