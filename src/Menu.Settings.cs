@@ -253,8 +253,7 @@ public partial class Menu : MonoBehaviour
         tdes.Mode = CipherMode.ECB;
         ICryptoTransform cTransform = tdes.CreateEncryptor();
         byte[] resultArray = cTransform.TransformFinalBlock(value, 0, value.Length);
-        string value_end = System.Convert.ToBase64String(resultArray, 0, resultArray.Length);
-        return value_end;
+        return System.Convert.ToBase64String(resultArray, 0, resultArray.Length);
     }
 
     private string decrypt_value(byte[] secret, string value)
