@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Refills both carried weapons after an on-screen bar fills while the local player stands in the
